@@ -1,0 +1,52 @@
+using System.Xml.Serialization;
+
+namespace BranoZa.Common.RemoteService
+{
+    public enum UpdateFrequency
+    {
+        /// <summary>
+        /// Invalid is -1 and no member has 0, so a default-initialized field is undefined rather
+        /// than Invalid.
+        /// </summary>
+        Invalid = -1,
+        Realtime = 1,
+        Daily = 2,
+        Weekly = 3,
+        Monthly = 4
+    }
+
+    public enum CurrencyType
+    {
+        Yen = 1,
+        Dollar = 2,
+        Euro = 3
+    }
+
+    public enum UploadDeviceHistoryOperationType
+    {
+        Request = 1,
+        Upload = 2
+    }
+
+    public enum UploadDeviceHistoryResult
+    {
+        /// <summary>
+        /// OK is 0, so an unset result reads as success; every other value is a distinct failure or
+        /// deferral reason.
+        /// </summary>
+        OK = 0,
+        NG = 1,
+        AlreadyExistEvents = 2,
+        InvalidManagedPC = 3,
+        UnregisteredDevice = 4,
+        DelayRequested = 5,
+        NoPassedElapsedTime = 6
+    }
+
+    public enum UploadDeviceHistoryUploadType
+    {
+        Normal = 1,
+        Forced = 2,
+        ReplaceEventNumber = 3
+    }
+}

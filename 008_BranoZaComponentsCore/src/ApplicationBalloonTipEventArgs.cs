@@ -1,0 +1,4 @@
+namespace BranoZa.Components.Core
+{
+    public delegate void ApplicationBalloonTipEventHandler(object sender, ApplicationBalloonTipEventArgs e);
+}

@@ -1,0 +1,20 @@
+namespace BranoZa.Components.Core
+{
+    public enum BranoZaEdition
+    {
+        /// <summary>
+        /// ユーザー用
+        /// </summary>
+        EndUser,
+
+        /// <summary>
+        /// フィールドサービス用
+        /// </summary>
+        FieldService,
+
+        /// <summary>
+        /// BranoZa センター用
+        /// </summary>
+        SupportCenter,
+    }
+}

@@ -1,0 +1,8 @@
+namespace BranoZa.Components.Core
+{
+    public enum CreateInstanceType
+    {
+        System,
+        User
+    }
+}

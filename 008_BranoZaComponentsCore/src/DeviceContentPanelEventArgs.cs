@@ -1,0 +1,4 @@
+namespace BranoZa.Components.Core
+{
+    public delegate void DeviceContentPanelEventHandler(object sender, DeviceContentPanelEventArgs e);
+}

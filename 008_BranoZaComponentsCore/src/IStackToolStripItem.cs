@@ -1,0 +1,8 @@
+namespace BranoZa.Components.Core
+{
+    public interface IStackToolStripItem
+    {
+        ContentPanel Panel { get; }
+        bool Checked { get; set; }
+    }
+}

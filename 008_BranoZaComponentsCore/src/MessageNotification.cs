@@ -1,0 +1,9 @@
+namespace BranoZa.Components.Core
+{
+    public enum MessageNotification
+    {
+        HaveNotNotificated,
+        NotifyAgain,
+        DoNotNotify,
+    }
+}

@@ -1,0 +1,5 @@
+namespace BranoZa.Components.Core
+{
+    public delegate void SetMenuOperationEnableHandler(bool enable);
+    public delegate void OperationCancelRequestHandler();
+}

@@ -1,0 +1,8 @@
+namespace BranoZa.Components.Core.Status.GlobalMessages
+{
+    public enum MessageTokenType
+    {
+        Label,
+        LinkLabel,
+    }
+}

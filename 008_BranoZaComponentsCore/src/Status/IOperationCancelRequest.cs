@@ -1,0 +1,7 @@
+namespace BranoZa.Components.Core.Status
+{
+    public interface IOperationCancelRequest
+    {
+        void OperationCancelRequested();
+    }
+}

@@ -1,0 +1,19 @@
+using BranoZa.Components.Core;
+
+namespace BranoZa.Components.DeviceSetting
+{
+    /// <summary>
+    /// 機器のステータスが変わった場合に呼ばれるデリゲート
+    /// </summary>
+    public delegate void DeviceStatusChangedHander(ICombinedDeviceInfo combinedDeviceInfo);
+
+    /// <summary>
+    /// 機器ステータス監視のイベントハンドラのデリゲート
+    /// </summary>
+    public delegate void DeviceStatusWatcherEventHandler(object sender, DeviceStatusWatcherEventArgs e);
+
+    /// <summary>
+    /// 設定ページ移動を指示するイベントハンドラのデリゲート
+    /// </summary>
+    public delegate void SettingPageEventHandler(object sender, SettingPageEventArgs e);
+}

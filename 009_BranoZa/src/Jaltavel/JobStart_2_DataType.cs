@@ -1,0 +1,11 @@
+namespace Jaltavel
+{
+    /// <summary>
+    /// Source of a print job.
+    /// </summary>
+    public enum JobStart_2_DataType : int
+    {
+        External = 0,
+        TestPattern = 1
+    }
+}

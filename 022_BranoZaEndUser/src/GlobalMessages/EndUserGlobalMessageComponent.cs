@@ -1,0 +1,11 @@
+using BranoZa.Components.Core.GlobalMessages;
+
+namespace BranoZa.EndUser.GlobalMessages
+{
+    /// <summary>
+    /// Adds nothing and inherits all behavior from GlobalMessageComponent.
+    /// </summary>
+    class EndUserGlobalMessageComponent : GlobalMessageComponent
+    {
+    }
+}
