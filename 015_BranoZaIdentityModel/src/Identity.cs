@@ -137,6 +137,7 @@ namespace BranoZa.IdentityModel
         Activate = 0x00,
         Deactivate = 0x01,
         Register = 0x02,
+        VersaworksExport = 0x03,
     }
 }
 

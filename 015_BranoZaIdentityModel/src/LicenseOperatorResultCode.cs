@@ -22,6 +22,8 @@ namespace BranoZa.IdentityModel
         // ライセンスキーは無効化されている
         AlreadyDeactivated = 7,
         // バイナリは無効化されていない
-        NotActive = 8
+        NotActive = 8,
+        // サーバーエラー
+        ServerError = 9
     }
 }

@@ -154,12 +154,12 @@ namespace Jaltavel
             return Contains(item) && innerDic.Remove( item.Key);
         }
 
-        IEnumerator<KeyValuePair<string, Key>> IEnumerable<KeyValuePair<string, Key>>.GetEnumerator()
+        public IEnumerator<KeyValuePair<string, Key>> GetEnumerator()
         {
             return (IEnumerator<KeyValuePair<string, Key>>)innerDic.GetEnumerator();
         }
 
-        public System.Collections.IEnumerator GetEnumerator()
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
             return (System.Collections.IEnumerator)innerDic.GetEnumerator();
         }

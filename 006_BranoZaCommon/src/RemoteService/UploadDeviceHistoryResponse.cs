@@ -46,7 +46,7 @@ namespace BranoZa.Common.RemoteService
 
 			// MaxEventSequenceNumber is written only on success. A reader of a failed reply gets
 			// whatever TryParseUintAttributeValue leaves in its out value.
-			if (this.Result == UploadDeviceHistoryResult.Succeed)
+			if (this.Result == UploadDeviceHistoryResult.OK)
 			{
 				XmlLinqHelper.AddAttribute(root, "MaxEventSequenceNumber", this.MaxEventSequenceNumber.ToString());
 			}

@@ -1,6 +1,5 @@
 using System;
 
-using BranoZa;
 
 namespace Jaltavel
 {

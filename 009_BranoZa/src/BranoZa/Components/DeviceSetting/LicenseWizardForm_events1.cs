@@ -274,7 +274,7 @@ namespace BranoZa.Components.DeviceSetting
             {
                 var result = this.DoActivate(this.CombinedDeviceInfo);
 
-                if (result.Code == LicenseOperatorResultCode.Done)
+                if (result.Code == LicenseOperatorResultCode.Success)
                 {
                     bool ioSuccessed = true;
                     try
@@ -338,7 +338,7 @@ namespace BranoZa.Components.DeviceSetting
 
                     this.wizard.Enabled = true;
 
-                    if (res.Code == LicenseOperatorResultCode.Done)
+                    if (res.Code == LicenseOperatorResultCode.Success)
                     {
                         this.onlinePage2.CanCancel = false;
                         this.wizard.SelectedTab = this.lastPage;
@@ -432,7 +432,7 @@ namespace BranoZa.Components.DeviceSetting
             {
                 var result = DoDeactivate(this.CombinedDeviceInfo);
 
-                if (result.Code == LicenseOperatorResultCode.Done)
+                if (result.Code == LicenseOperatorResultCode.Success)
                 {
                     bool ioSuccessed = true;
                     try
@@ -490,7 +490,7 @@ namespace BranoZa.Components.DeviceSetting
 
                     this.wizard.Enabled = true;
 
-                    if (res.Code == LicenseOperatorResultCode.Done)
+                    if (res.Code == LicenseOperatorResultCode.Success)
                     {
                         this.onlinePage2.CanCancel = false;
                         this.wizard.SelectedTab = this.lastPage;

@@ -1,0 +1,9 @@
+#!/bin/bash
+# Builds the solution into bin/; with "test", runs the tests under Mono and Xvfb.
+set -euo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+dotnet build BranoZa.sln -m:1 -nologo -v:q
+if [ "${1:-}" = "test" ]; then
+    xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe bin/tests/BranoZa.Tests.dll
+fi
