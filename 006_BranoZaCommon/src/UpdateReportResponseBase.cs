@@ -26,6 +26,10 @@ namespace BranoZa.Common
             Updated = 1,
             UpToDate = 2,
             ReportNotFound = 3,
+            NewReport = 4,
+            LogError = 5,
+            Failure = 6,
+            Error = 7,
         }
 
         /// <summary>

@@ -392,7 +392,7 @@ namespace BranoZa.Components.Core
       try
       {
         // A type is instantiated only if it is a public concrete Component subclass whose first
-        // CreateInstanceAttribute has type Default. This uses its parameterless constructor, and a
+        // CreateInstanceAttribute has type System. This uses its parameterless constructor, and a
         // throwing constructor just skips the type.
         if (type.IsClass && type.IsPublic
           && !type.IsAbstract
@@ -404,7 +404,7 @@ namespace BranoZa.Components.Core
           {
             if (atts[0] is CreateInstanceAttribute att)
             {
-              if (att.Type == CreateType.Default)
+              if (att.Type == CreateInstanceType.System)
               {
                 component = asm.CreateInstance(type.FullName, true, BindingFlags.Default, null, null, null, null)
                   as Component;

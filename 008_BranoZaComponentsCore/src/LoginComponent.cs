@@ -158,7 +158,7 @@ namespace BranoZa.Components.Core
         protected virtual void OnLoginIdRegistrationPanelClosed(LoginIdRegistrationPanel.ClosedEventArgs e)
         {
             //ログインIDを登録していた場合に、ログインIDとして設定する
-            if (e.Result == ClosedResult.OK &&
+            if (e.Result == LoginIdRegistrationPanel.Result.Success &&
                 !string.IsNullOrEmpty(e.RegisteredId))
             {
                 // Only a successful close with a non-empty ID replaces the login ID; a cancel or

@@ -41,7 +41,7 @@ namespace BranoZa.Components.Core
             // キー確認
             if (message.KeyCode == _targetKey)
             {
-                if (message.TransitionState == HookFunction.KeystrokeMessage.TransitionStates.Down)
+                if (message.TransitionState == HookFunction.KeystrokeMessage.KeyState.Down)
                 {
                     _tracer.TraceInformation("RaiseKeyHooked");
                     // キーが押下されたタイミングで、イベント発火依頼

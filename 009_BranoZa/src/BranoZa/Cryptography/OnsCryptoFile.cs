@@ -9,6 +9,11 @@ namespace BranoZa.Cryptography
 
         string OriginalPath;
 
+        /// <summary>
+        /// The terminal's registry string that the crypto component keeps for the program.
+        /// </summary>
+        public static string RegistryString { get; set; } = string.Empty;
+
         public OnsCryptoFile(string path)
         {
             OriginalPath = path;

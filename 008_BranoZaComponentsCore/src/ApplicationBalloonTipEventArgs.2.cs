@@ -1,0 +1,8 @@
+using System;
+
+namespace BranoZa.Components.Core
+{
+    public class ApplicationBalloonTipEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace BranoZa.Components.Core
+{
+    /// <summary>
+    /// The preferences dialog: one page for each preference's panel. OK writes each panel back
+    /// into its setting.
+    /// </summary>
+    public class PreferenceForm : Dialog
+    {
+        private readonly TabControl tabControl = new TabControl { Dock = DockStyle.Fill };
+        private readonly Button okButton = new Button { DialogResult = DialogResult.OK };
+        private readonly Button cancelButton = new Button { DialogResult = DialogResult.Cancel };
+        private IPreference[] preference = new IPreference[0];
+
+        public PreferenceForm()
+        {
+            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
+            buttons.Controls.AddRange(new Control[] { cancelButton, okButton });
+            Controls.Add(tabControl);
+            Controls.Add(buttons);
+            AcceptButton = okButton;
+            CancelButton = cancelButton;
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            StartPosition = FormStartPosition.CenterParent;
+            ClientSize = new System.Drawing.Size(420, 300);
+            okButton.Click += (sender, e) =>
+            {
+                foreach (IPreference item in preference)
+                {
+                    item.PreferencePanel.SyncSetting();
+                }
+            };
+        }
+
+        public IPreference[] Preference
+        {
+            get { return preference; }
+            set
+            {
+                preference = value.Where(item => item.PreferencePanel != null).OrderBy(item => item.PreferenceOrder).ToArray();
+                tabControl.TabPages.Clear();
+                foreach (IPreference item in preference)
+                {
+                    item.PreferencePanel.Setting = item.Setting;
+                    item.PreferencePanel.Dock = DockStyle.Fill;
+                    var page = new TabPage { Tag = item };
+                    page.Controls.Add(item.PreferencePanel);
+                    tabControl.TabPages.Add(page);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The page of the preference of this type, or whose setting is of this type, is shown
+        /// first.
+        /// </summary>
+        public Type StartPage
+        {
+            set
+            {
+                foreach (TabPage page in tabControl.TabPages)
+                {
+                    var item = (IPreference)page.Tag;
+                    if (value != null && (item.GetType() == value || item.Setting.GetType() == value))
+                    {
+                        tabControl.SelectedTab = page;
+                    }
+                }
+            }
+        }
+
+        public override void Localize()
+        {
+            Text = ResourceService.GetString("PreferenceForm_Title");
+            okButton.Text = ResourceService.GetString("Common_OK");
+            cancelButton.Text = ResourceService.GetString("Common_Cancel");
+            foreach (TabPage page in tabControl.TabPages)
+            {
+                var panel = ((IPreference)page.Tag).PreferencePanel;
+                panel.Localize();
+                page.Text = panel.Name;
+            }
+        }
+    }
+}
