@@ -6,7 +6,7 @@ namespace BranoZa.Components.CommonUI
     /// <summary>
     /// Label that draws an image at the left and the text after it on a white background.
     /// </summary>
-    public class ImageLabel : Label
+    public class ImageLabel : System.Windows.Forms.Label
     {
         private PointF labelPosition = new PointF();
         private int imageSize;

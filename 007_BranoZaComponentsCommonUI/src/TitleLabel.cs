@@ -9,7 +9,7 @@ namespace BranoZa.Components.CommonUI
     /// The label draws its own accent bar, optional image and text. The base OnPaint is not called,
     /// so Label's own rendering does not appear.
     /// </summary>
-    public class TitleLabel : Label
+    public class TitleLabel : System.Windows.Forms.Label
     {
         /// <summary>
         /// Paint 이벤트이다

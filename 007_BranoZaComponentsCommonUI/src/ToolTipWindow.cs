@@ -14,8 +14,8 @@ namespace BranoZa.Components.CommonUI
         private Timer hideTimer;
         private System.ComponentModel.IContainer components;
 
-        protected internal Label captionLabel;
-        protected internal Label titleLabel;
+        protected internal System.Windows.Forms.Label captionLabel;
+        protected internal System.Windows.Forms.Label titleLabel;
 
         /// <summary>
         /// デフォルトコンストラクタ

@@ -19,7 +19,7 @@ namespace BranoZa.Components.CommonUI
         private Thread formOwnerThread;
 
         private System.ComponentModel.IContainer components;
-        private Button closeButton;
+        private System.Windows.Forms.Button closeButton;
 
         /// <summary>
         /// デフォルトコンストラクタ

@@ -46,6 +46,10 @@ namespace BranoZa.Components.Core
                 // A start with "-minimized" keeps the window hidden until it is opened from the
                 // tray.
                 bootMinimizedPending = value != null && value.BootMinimized;
+                if (value != null)
+                {
+                    value.CultureChanged += (sender, e) => Localize();
+                }
             }
         }
         private BranoZaContext branoZa;
@@ -68,6 +72,15 @@ namespace BranoZa.Components.Core
         #endregion
 
         #region Panels and menus
+
+        public virtual void Localize()
+        {
+            foreach (KeyValuePair<MenuCategory, ToolStripMenuItem> menu in categoryMenus)
+            {
+                menu.Value.Text = ResourceService.GetString("MainFormMenu_" + menu.Key);
+            }
+            stackPanel.Localize();
+        }
 
         /// <summary>
         /// Adds a content panel with its button and shows it.

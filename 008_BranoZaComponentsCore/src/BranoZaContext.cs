@@ -872,15 +872,29 @@ namespace BranoZa.Components.Core
 
       if (string.IsNullOrEmpty(CpuID))
       {
-        CpuID = Identifier("Win32_Processor", "UniqueId");
+        try
+        {
+          CpuID = Identifier("Win32_Processor", "UniqueId");
+        }
+        catch (NotImplementedException)
+        {
+          // WMI is missing on this host; the ID stays empty.
+        }
       }
 
       if (string.IsNullOrEmpty(MacAddress))
       {
         // WMI reports the address with colons, for example "00:11:22:AA:BB:CC". The fallback below
         // gives "001122AABBCC", so stored values must come from the same source to compare equal.
-        MacAddress =
-          Identifier("Win32_NetworkAdapterConfiguration", "MACAddress", "IPEnabled");
+        try
+        {
+          MacAddress =
+            Identifier("Win32_NetworkAdapterConfiguration", "MACAddress", "IPEnabled");
+        }
+        catch (NotImplementedException)
+        {
+          // WMI is missing on this host; the fallback below is used.
+        }
         if (string.IsNullOrEmpty(MacAddress))
         {
           // The fallback takes the first interface that is up, which may be a loopback or virtual

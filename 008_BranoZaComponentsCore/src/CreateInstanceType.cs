@@ -3,6 +3,7 @@ namespace BranoZa.Components.Core
     public enum CreateInstanceType
     {
         System,
-        User
+        User,
+        Singleton
     }
 }

@@ -83,7 +83,7 @@ namespace BranoZa.Components.Core
         /// <summary>
         /// パスワードプロパティ
         /// </summary>
-        internal string LoginPassword { get; set; }
+        protected internal string LoginPassword { get; set; }
 
         /// <summary>
         /// ログインIDを記録する設定プロパティ

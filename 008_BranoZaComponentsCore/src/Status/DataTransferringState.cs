@@ -18,6 +18,8 @@ namespace BranoZa.Components.Core.Status
         BothDirection = Both,
         Both = RightDirection | LeftDirection,
 
+        UnprocessableRequest = 0x4000,
+
         Error = 0x8000
     }
 }
