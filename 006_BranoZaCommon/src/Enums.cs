@@ -46,5 +46,6 @@ namespace BranoZa.Common
         IDNotFound,
         IncorrentPassword,
         AllReadyLogined,
+        InputError,
     }
 }

@@ -132,8 +132,8 @@ namespace Jaltavel
 				if (data.Length < dataIndex + 1)
 					break;//pass
 				int len = GetLen(dataIndex);
-				// A length above 0x7F used two length bytes, so 0x81 0x02 gives 258.
-				dataIndex = len > 0x7F ? dataIndex + 2 : dataIndex + 1;
+				// A first byte with its high bit set means two length bytes, so 0x81 0x02 gives 258.
+				dataIndex = (data[dataIndex] & 0x80) != 0 ? dataIndex + 2 : dataIndex + 1;
 
 				if (data.Length < dataIndex + len)
 					break;//pass

@@ -67,11 +67,6 @@ namespace Jaltavel.Device {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly char[] splitter1 = new char[] { sp1 };
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly char[] splitter2 = new char[] { sp2 };
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly char[] splitter3 = new char[] { sp3 };
-        /// <summary>
-        /// This static dictionary is cleared and refilled on every parse, so parsing from several
-        /// threads at once mixes their keys.
-        /// </summary>
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly Dictionary<string, string> dic = new Dictionary<string, string>();
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly string KEYWORD_BIT = ":";
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly string KEYWORD_END = "E";
@@ -90,7 +85,7 @@ namespace Jaltavel.Device {
         /// None is built from an empty string, so it has an empty table list and default fields. It
         /// is one shared instance and its setters are public.
         /// </summary>
-        public static readonly DeviceStatus None = new DeviceStatus(String.Empty, null, EndianType.Big);
+        public static readonly DeviceStatus None = new DeviceStatus(String.Empty, null, EndianType.BigEndian);
 
         #region " private methods "
         /// <summary>
@@ -99,7 +94,7 @@ namespace Jaltavel.Device {
         /// </summary>
         private static void Parse(string data, Encoding encoding, EndianType endian, ref string modelName, ref string firmwareVersion, ref string serialNumber, ref string fmiVersion) {
             if (false == String.IsNullOrEmpty(data)) {
-                dic.Clear();
+                var dic = new Dictionary<string, string>();
                 string[] keyValue;
                 string[] array = data.Split(splitter1);
 
@@ -136,7 +131,7 @@ namespace Jaltavel.Device {
         /// </summary>
         private static List<StatusTable> Parse(string data, KeyTable[] keyTables, Encoding encoding, EndianType endian, ref string modelName, ref string firmwareVersion, ref string serialNumber, ref string fmiVersion) {
             if (false == String.IsNullOrEmpty(data) && keyTables != null) {
-                dic.Clear();
+                var dic = new Dictionary<string, string>();
                 string[] keyValue;
                 string[] array = data.Split(splitter1);
                 KeyTable keyTable;
@@ -249,7 +244,7 @@ namespace Jaltavel.Device {
             this.serialNumber = String.Empty;
             this.fmiVersion = "1.00";
 
-            this.endian = EndianType.Big;
+            this.endian = EndianType.BigEndian;
 
             modelName = String.Empty;
             firmwareVersion = String.Empty;
@@ -319,7 +314,7 @@ namespace Jaltavel.Device {
             this.firmwareVersion = String.Empty;
             this.serialNumber = String.Empty;
             this.fmiVersion = "1.00";
-            this.endian = EndianType.Big;
+            this.endian = EndianType.BigEndian;
             this.encoding = DEFAULT_ENCODING;
         }
         #endregion

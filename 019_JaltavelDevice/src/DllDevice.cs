@@ -194,16 +194,16 @@ namespace Jaltavel.Device
 		}
 
 		/// <summary>
-		/// Each instance gets its own lock object, and the native function pointers start at zero.
+		/// Each instance gets its own lock object, and the native function pointers start null.
 		/// </summary>
 		public DllDevice()
 		{
 			this.syncObject = new object();
-			this.pGetAPIVersion = 0;
-			this.pOpen = 0;
-			this.pClose = 0;
-			this.pGetStatus = 0;
-			this.pGetFirmwareVersion = 0;
+			this.pGetAPIVersion = null;
+			this.pOpen = null;
+			this.pClose = null;
+			this.pGetStatus = null;
+			this.pGetFirmwareVersion = null;
 		}
 
 		#region DLL関数の呼び出し

@@ -36,6 +36,40 @@ namespace Jaltavel.Device
 		}
 
 		/// <summary>
+		/// The device registered under deviceName, made on first use for the interface type
+		/// (Type0, Type1 or Type2). An unknown interface type gives null.
+		/// </summary>
+		public static IDllDevice GetDevice(string dllName, string interfaceType, string deviceName, string apiVersion)
+		{
+			lock (instances)
+			{
+				IDllDevice device;
+				if (instances.TryGetValue(deviceName, out device))
+				{
+					return device;
+				}
+				switch (interfaceType)
+				{
+				case "Type0":
+					device = new DllPort_Type0(dllName, deviceName, apiVersion);
+					break;
+				case "Type1":
+					device = new DllPort_Type1(dllName, deviceName, apiVersion);
+					break;
+				case "Type2":
+					device = new DllPort_Type2(dllName, deviceName, apiVersion);
+					break;
+				default:
+					return null;
+				}
+				device.InstanceID = Guid.NewGuid().ToString();
+				instances.Add(deviceName, device);
+				Trace.WriteLine(string.Format("Add Device {0} {1}", deviceName, device.InstanceID));
+				return device;
+			}
+		}
+
+		/// <summary>
 		/// Null, empty and unknown names are skipped. Each device is closed before it is dropped
 		/// from the list.
 		/// </summary>

@@ -5,7 +5,7 @@ using System.Threading;
 
 namespace Jaltavel.Device
 {
-    public class DllPort_Type0 : DllDevice, IDisposable
+    public partial class DllPort_Type0 : DllDevice, IDisposable
     {
         /// <summary>
         /// Stores names only; no library is loaded here, and the handle and instance pointer start

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 namespace Jaltavel.Device
 {
     [Serializable]
-    public class DllPort_Type2 : DllDevice, IDisposable
+    public partial class DllPort_Type2 : DllDevice, IDisposable
     {
         private int openCount;
 

@@ -9,7 +9,7 @@ namespace Jaltavel.Device {
         #region Field
 
         /// <summary>
-        /// Stays null unless set elsewhere; then GetStatus does nothing and returns null.
+        /// Null when the interface type is unknown; then GetStatus does nothing and returns null.
         /// </summary>
         private IDllDevice dll;
 
@@ -18,6 +18,20 @@ namespace Jaltavel.Device {
         /// close.
         /// </summary>
         private static readonly object @lock = new object();
+
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// The driver comes from DllDeviceManager, shared with any terminal open on the same
+        /// device name.
+        /// </summary>
+        public DllStatusChecker(string dllName, string interfaceType, string deviceName, string apiVersion, KeyTable[] keyTables, EndianType endian) {
+            this.dll = DllDeviceManager.GetDevice(dllName, interfaceType, deviceName, apiVersion);
+            this.keyTables = keyTables;
+            this.endian = endian;
+        }
 
         #endregion
 

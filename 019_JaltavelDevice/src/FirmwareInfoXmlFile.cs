@@ -389,7 +389,7 @@ namespace Jaltavel.Device
             {
                 // Little endian is the default both when EndianType is absent and when its text is
                 // not an EndianType member.
-                EndianType endianType = EndianType.Little;
+                EndianType endianType = EndianType.LittleEndian;
                 XmlNode endianTypeNode = presentationInfoNode.SelectSingleNode(XML_PRESENTATIONCONTROLINFO_ENDIANTYPE);
                 if (endianTypeNode != null)
                 {
@@ -401,7 +401,7 @@ namespace Jaltavel.Device
                     catch (Exception e)
                     {
                         exception = e;
-                        endianType = EndianType.Little;
+                        endianType = EndianType.LittleEndian;
                         System.Diagnostics.Debug.WriteLine(exception);
                     }
                 }
@@ -627,7 +627,7 @@ namespace Jaltavel.Device
                 }
                 else
                 {
-                    dllPortInfo.DllName = Path.Combine(this.extlibrarypath, dllNameNode.InnerText);
+                    dllPortInfo.DllName = System.IO.Path.Combine(this.extlibrarypath, dllNameNode.InnerText);
                 }
                 // The port is named after the combined path, so two ports naming the same DLL
                 // under one library path share a name.
@@ -721,7 +721,7 @@ namespace Jaltavel.Device
             {
                 // Fixed is used when DataLengthType text does not parse; an absent node leaves the
                 // KeyTable default untouched.
-                DataLengthType dataLengthType = DataLengthType.Fixed;
+                DataLengthType dataLengthType = DataLengthType.FixedLength;
                 try
                 {
                     dataLengthType = (DataLengthType)Enum.Parse(typeof(DataLengthType), dataLengthTypeNode.InnerText);
@@ -729,7 +729,7 @@ namespace Jaltavel.Device
                 catch (Exception e)
                 {
                     exception2 = e;
-                    dataLengthType = DataLengthType.Fixed;
+                    dataLengthType = DataLengthType.FixedLength;
                     System.Diagnostics.Debug.WriteLine(exception2);
                 }
                 keyTable.DataLengthType = dataLengthType;

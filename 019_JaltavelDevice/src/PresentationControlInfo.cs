@@ -22,7 +22,7 @@ namespace Jaltavel.Device {
         }
         public PresentationControlInfo() : base() {
             this.Name = "PresentationControlInfo";
-            this.endianType = EndianType.Little;
+            this.endianType = EndianType.LittleEndian;
         }
 
         #endregion

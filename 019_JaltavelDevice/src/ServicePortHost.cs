@@ -136,7 +136,7 @@ namespace Jaltavel.Device {
                 int mdx;
                 int eindex;
                 byte[] temp;
-                for (; sindex < len; ) {
+                for (; sindex < len + 3; ) {
                     mdx = this.materials.IndexOf(LOG_START_MARK, sindex);
                     if (mdx == -1) {
                         break;

@@ -8,6 +8,25 @@ namespace Jaltavel.Device {
     /// Lists the printers Windows reports through the WMI Win32_Printer class.
     /// </summary>
     public class Win32Printer {
+        /// <summary>
+        /// Name and driver of each printer WMI reports; a failing query gives the ones read
+        /// before it, possibly none.
+        /// </summary>
+        static public PrinterInfo[] GetPrinters() {
+            var printers = new List<PrinterInfo>();
+            try {
+                var searcher = new ManagementObjectSearcher("SELECT Name, DriverName FROM Win32_Printer");
+                foreach (ManagementObject managementObject in searcher.Get()) {
+                    printers.Add(new PrinterInfo(
+                        Convert.ToString(managementObject["Name"]),
+                        Convert.ToString(managementObject["DriverName"])));
+                }
+            } catch (Exception e) {
+                Debug.WriteLine(e);
+            }
+            return printers.ToArray();
+        }
+
         static private string[] GetPrinterNames() {
             var printerNames = new List<string>();
             var managementObject = default(ManagementObject);
@@ -39,5 +58,19 @@ namespace Jaltavel.Device {
             // Returns an empty array, never null, when WMI yields nothing.
             return printerNames.ToArray();
         }
+    }
+
+    /// <summary>
+    /// A Windows printer and the driver it uses.
+    /// </summary>
+    public class PrinterInfo {
+        public PrinterInfo(string printerName, string driverName) {
+            this.PrinterName = printerName;
+            this.DriverName = driverName;
+        }
+
+        public string PrinterName { get; private set; }
+
+        public string DriverName { get; private set; }
     }
 }

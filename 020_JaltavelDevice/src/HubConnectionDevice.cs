@@ -75,8 +75,8 @@ namespace Jaltavel.Device
                     // Waits up to 30000 ms for the connection; after that Start returns even if
                     // still connecting.
                     if (connection.State != Microsoft.AspNet.SignalR.Client.ConnectionState.Connected
-                        || connection.State != Microsoft.AspNet.SignalR.Client.ConnectionState.Connecting
-                        || connection.State != Microsoft.AspNet.SignalR.Client.ConnectionState.Reconnecting)
+                        && connection.State != Microsoft.AspNet.SignalR.Client.ConnectionState.Connecting
+                        && connection.State != Microsoft.AspNet.SignalR.Client.ConnectionState.Reconnecting)
                         connection.Start().Wait(30000);
                 }
             }

@@ -163,17 +163,17 @@ namespace BranoZa.Components.Common.BrivaVoId
             AuthenticationResult result = BrivaVoIdManager.ChangePasswordV2(brivaVoId, oldPassword, newPassword);
             switch (result)
             {
-                case AuthenticationResult.Success: // 処理成功
+                case AuthenticationResult.Succeed: // 処理成功
                     success = true;
                     message = ResourceService.GetString("ChangePasswordForm_PasswordChanged");
                     break;
-                case AuthenticationResult.ServerError: // サーバーに繋がらない
+                case AuthenticationResult.CannotConnectServer: // サーバーに繋がらない
                     message = ResourceService.GetString("ChangePasswordForm_CannotConnectServer");
                     break;
-                case AuthenticationResult.AuthenticationFailureNoMatch: // IDが登録されていないかパスワードが誤っている
+                case AuthenticationResult.IDNotFoundOrIncorrentPassword: // IDが登録されていないかパスワードが誤っている
                     message = ResourceService.GetString("ChangePasswordForm_IDNotFoundOrIncorrentPassword");
                     break;
-                case AuthenticationResult.AuthenticationFailureNotCorrect: // パスワードが誤っている
+                case AuthenticationResult.IncorrentPassword: // パスワードが誤っている
                     message = ResourceService.GetString("ChangePasswordForm_IncorrentPassword");
                     break;
                 // Any other AuthenticationResult value ends up here.

@@ -36,7 +36,7 @@ namespace BranoZa.Components.Common.BrivaVoId
 
 		private Label noticeLabel;
 
-		public BrivaVoId ServerResource { get; set; }
+		public BranoZa.Common.ServerResources.BrivaVoId ServerResource { get; set; }
 
 		public ResetPasswordForm()
 		{

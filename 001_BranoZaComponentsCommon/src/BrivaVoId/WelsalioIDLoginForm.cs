@@ -7,7 +7,6 @@ using BranoZa.Common;
 
 using BranoZa.Common.ServerResources;
 
-using BranoZa.Common.Authentication;
 using BranoZa.Components.CommonUI;
 
 namespace BranoZa.Components.Common.BrivaVoId
@@ -106,7 +105,7 @@ namespace BranoZa.Components.Common.BrivaVoId
             Control control;
             switch (result)
             {
-                case (AuthenticationResult.ConnectionError):
+                case (AuthenticationResult.CannotConnectServer):
                     control = cancelButton;
                     break;
 
@@ -120,7 +119,7 @@ namespace BranoZa.Components.Common.BrivaVoId
             }
             control.Focus();
 
-            if (result == AuthenticationResult.Success)//ログインが成功した場合
+            if (result == AuthenticationResult.Succeed)//ログインが成功した場合
             {
                 // Settings are persisted only after a successful login, so the keep-login flag and
                 // password are written together with a valid session.
@@ -194,19 +193,19 @@ namespace BranoZa.Components.Common.BrivaVoId
                 return AuthenticationResult.InputError;
             }
 
-            // Only a completed Login call sets Success; the catches below overwrite this value.
+            // Only a completed Login call sets Succeed; the catches below overwrite this value.
             var result = AuthenticationResult.UnknownError;
 
             try
             {
                 this.WelsalioIDManager.Login(welsalioId, password);
-                result = AuthenticationResult.Success;
+                result = AuthenticationResult.Succeed;
             }
             catch (LoginFunctionException loginFunctionException)
             {
                 // Any code not handled below, including ApplicationUpdateRequired and
-                // ServiceClientError, stays ConnectionError, so focus goes to Cancel.
-                result = AuthenticationResult.ConnectionError;
+                // ServiceClientError, stays CannotConnectServer, so focus goes to Cancel.
+                result = AuthenticationResult.CannotConnectServer;
 
                 switch (loginFunctionException.ResultCode)
                 {
@@ -214,7 +213,7 @@ namespace BranoZa.Components.Common.BrivaVoId
                     // The manager throws AllReadyLogined when a session already exists; it is
                     // treated as success so the dialog still closes with OK.
                     case LoginFunctionResultCode.AllReadyLogined:
-                        result = AuthenticationResult.Success;
+                        result = AuthenticationResult.Succeed;
                         errorMessage = String.Empty;
                         break;
 
@@ -254,7 +253,7 @@ namespace BranoZa.Components.Common.BrivaVoId
                 errorMessage = ServiceModelClientErrorMessages.FormatUnknownErrorMessage(exception.Message);
             }
 
-            if (result == AuthenticationResult.Success)
+            if (result == AuthenticationResult.Succeed)
             {
                 // Closing here makes the focus change in loginButton_Click act on a form that is
                 // already closing.

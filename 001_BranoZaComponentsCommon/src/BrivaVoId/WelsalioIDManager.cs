@@ -28,7 +28,7 @@ namespace BranoZa.Components.Common.BrivaVoId
 
         public BranoZa.Components.Core.UpdateStatusHandler UpdateStatus;
 
-        public BrivaVoId ServerResource { get; set; }
+        public BranoZa.Common.ServerResources.BrivaVoId ServerResource { get; set; }
         public BranoZa.Common.ServerResources.Account AccountServerResource { get; set; }
 
         public WelsalioIDManager()
@@ -171,7 +171,7 @@ namespace BranoZa.Components.Common.BrivaVoId
             }
             catch (WebException) //ネットワーク的な引数
             {
-                result = AuthenticationResult.ConnectionError;
+                result = AuthenticationResult.CannotConnectServer;
 
                 UpdateServerAccessStatus(DataTransferringState.UnprocessableRequest);
             }
@@ -187,7 +187,7 @@ namespace BranoZa.Components.Common.BrivaVoId
             return result;
         }
         /// <summary>
-        /// Any exception, including a service fault, becomes ConnectionError. Unknown result codes
+        /// Any exception, including a service fault, becomes CannotConnectServer. Unknown result codes
         /// become InputError.
         /// </summary>
         public AuthenticationResult ChangePasswordV2(string brivaVoId, string oldPassword, string newPassword)
@@ -204,11 +204,11 @@ namespace BranoZa.Components.Common.BrivaVoId
 				switch (changeResult)
 				{
 					case AccountServiceClientChangePasswordResultCode.Success:
-						result = AuthenticationResult.Success;
+						result = AuthenticationResult.Succeed;
 						break;
 
 					case AccountServiceClientChangePasswordResultCode.IncorrectPassword:
-						result = AuthenticationResult.ChangeOldPasswordError;
+						result = AuthenticationResult.IncorrentPassword;
 						break;
 
 					default:
@@ -218,7 +218,7 @@ namespace BranoZa.Components.Common.BrivaVoId
 			}
 			catch (Exception)
 			{
-				result = AuthenticationResult.ConnectionError;
+				result = AuthenticationResult.CannotConnectServer;
 
 				UpdateServerAccessStatus(DataTransferringState.UnprocessableRequest);
 			}

@@ -54,8 +54,8 @@ namespace BranoZa.Components.Common.BrivaVoId
 		public override void Initialize(System.Reflection.Assembly assembly, BranoZaContext owner)
 		{
 			base.Initialize(assembly, owner);
-			// Only the Standard edition offers the create-account menu item.
-			if (owner.Edition != BranoZaEdition.Standard)
+			// Only the EndUser edition offers the create-account menu item.
+			if (owner.Edition != BranoZaEdition.EndUser)
 			{
 				this.menus = new ToolStripItem[] { new ToolStripSeparator(), this.loginMenuItem, this.changePasswordMenuItem };
 			}
@@ -90,7 +90,7 @@ namespace BranoZa.Components.Common.BrivaVoId
 		{
 			get
 			{
-				return MenuCategory.Tools;
+				return MenuCategory.Tool;
 			}
 		}
 
@@ -121,9 +121,9 @@ namespace BranoZa.Components.Common.BrivaVoId
 		public override void Login()
 		{
 			base.ShowDialog();
-			// Only the NotRegisterMibModel result leads on to the registration panel. Every other
+			// Only the NeedNewAccount result leads on to the registration panel. Every other
 			// result ends here.
-			if (this.LoginDialogResult == LoginDialog.Result.NotRegisterMibModel)
+			if (this.LoginDialogResult == LoginDialog.Result.NeedNewAccount)
 			{
 				this.ShowLoginIdRegistrationPanel();
 			}

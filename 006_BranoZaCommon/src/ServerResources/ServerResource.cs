@@ -178,6 +178,15 @@ namespace BranoZa.Common.ServerResources
         }
 
         /// <summary>
+        /// リモート診断関連情報
+        /// </summary>
+        public RemoteDiagnosis RemoteDiagnosis
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
         /// 履歴データ関連情報
         /// </summary>
         public History History
@@ -273,6 +282,9 @@ namespace BranoZa.Common.ServerResources
 
             this.Diagnosis = new Diagnosis();
             contents.Add(this.Diagnosis);
+
+            this.RemoteDiagnosis = new RemoteDiagnosis();
+            contents.Add(this.RemoteDiagnosis);
 
             this.History = new History();
             contents.Add(this.History);

@@ -8,7 +8,7 @@ using BranoZa.Components.CommonUI;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
 
-namespace BranoZa.EndUser.WelsalioID
+namespace BranoZa.Components.Common.BrivaVoId
 {
     /// <summary>
     /// ComVisible is required because this instance is assigned as ObjectForScripting, and
@@ -70,7 +70,7 @@ namespace BranoZa.EndUser.WelsalioID
         /// and the return value is ignored.
         /// </summary>
         public Func<bool> ApplyInternetProxyHandler;
-        public BrivaVoId ServerResource { get; set; }
+        public BranoZa.Common.ServerResources.BrivaVoId ServerResource { get; set; }
         public LanguageSettings LanguageSettings { get; set; }
 
         private System.ComponentModel.IContainer components;
@@ -154,7 +154,7 @@ namespace BranoZa.EndUser.WelsalioID
         /// <param name="e">イベント</param>
         private void serverAvailableChecker_DoWork(object sender, DoWorkEventArgs e)
         {
-            UpdateStatus(Status.OperationStatus.BusyServerToPC);
+            UpdateStatus(Core.Status.OperationStatus.BusyServerToPC);
 
             bool reachable = false;
             string url = null;
@@ -185,7 +185,7 @@ namespace BranoZa.EndUser.WelsalioID
                 UpdateStatus(UpdateStatusSender.ErrorAccessStatus);
             }
 
-            UpdateStatus(Status.OperationStatus.Idle);   // サーバ可用性確認終了を示す
+            UpdateStatus(Core.Status.OperationStatus.Idle);   // サーバ可用性確認終了を示す
 
             // 登録サイトへ接続する場合は、インターネットオプションを設定する
             InternetOption.SetInternetState(true);
@@ -222,12 +222,12 @@ namespace BranoZa.EndUser.WelsalioID
             {
                 // メッセージを表示してClose処理
                 string caption = Application.ProductName;
-                string error = Status.OperationStatusMessage.ServerConnectionError;
+                string error = Core.Status.OperationStatusMessage.ServerConnectionError;
                 MessageBox.Show(this, error, caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             // Idle is reported again here, on the UI thread, after the worker finishes.
-            UpdateStatus(Status.OperationStatus.Idle);  // サーバ可用性確認終了を示す
+            UpdateStatus(Core.Status.OperationStatus.Idle);  // サーバ可用性確認終了を示す
 
             // 通信可能であればボタンを使用可能にする
             UpdateNavigteBar(reachable);
@@ -241,7 +241,7 @@ namespace BranoZa.EndUser.WelsalioID
         /// <summary>
         /// 購入情報入力画面をCloseする
         /// </summary>
-        /// <param name="result">Welsalio ID登録を行っていない場合[Result.Cancel]、Welsalio ID登録を行った場合[Result.OK]</param>
+        /// <param name="result">Welsalio ID登録を行っていない場合[Result.Cancel]、Welsalio ID登録を行った場合[Result.Success]</param>
         public void ClosePanel(Result result)
         {
             // RegistrationResult is set before OnClosed runs, so anything reacting to the close
@@ -259,10 +259,10 @@ namespace BranoZa.EndUser.WelsalioID
         /// <param name="serviceEnable">サーバ接続可能の場合[true]、サーバ接続不可の場合[false]</param>
         private void UpdateNavigteBar(bool serviceEnable)
         {
-            // Previous and Next are disabled at load and enabled only once the server check
+            // GoBack and GoForward are disabled at load and enabled only once the server check
             // succeeds.
-            registrationBrowser.NavigateBar.NavigateItems[NavigateEvent.Previous].Enabled = serviceEnable;
-            registrationBrowser.NavigateBar.NavigateItems[NavigateEvent.Next].Enabled = serviceEnable;
+            registrationBrowser.NavigateBar.NavigateItems[NavigateEvent.GoBack].Enabled = serviceEnable;
+            registrationBrowser.NavigateBar.NavigateItems[NavigateEvent.GoForward].Enabled = serviceEnable;
         }
 
       
@@ -273,7 +273,7 @@ namespace BranoZa.EndUser.WelsalioID
         public void CloseBrowser()
         {
             // OK扱いのパネル終了
-            ClosePanel(Result.OK);
+            ClosePanel(Result.Success);
         }
 
         /// <summary>
@@ -294,7 +294,7 @@ namespace BranoZa.EndUser.WelsalioID
         {
             // IDを返して登録ページを閉じる
             RegisteredId = id;
-            ClosePanel(Result.OK);
+            ClosePanel(Result.Success);
         }
 
         /// <summary>
