@@ -5,5 +5,5 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build BranoZa.sln -m:1 -nologo -v:q
 if [ "${1:-}" = "test" ]; then
-    xvfb-run -a mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe "${BinDir:-bin/}tests/BranoZa.Tests.dll"
+    xvfb-run -a -s "-screen 0 1280x1024x24" mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe "${BinDir:-bin/}tests/BranoZa.Tests.dll"
 fi

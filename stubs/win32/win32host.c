@@ -7,6 +7,7 @@
  *   here; a hook is accepted and given a handle, and no keystroke ever reaches it.
  * - GetCurrentThreadId: the calling thread's id.
  * - GetUserGeoID: the user's nation is not known on this host (GEOID_NOT_AVAILABLE).
+ * - CoFreeUnusedLibraries (ole32): there are no COM libraries to free.
  */
 #define _GNU_SOURCE
 #include <stdint.h>
@@ -41,4 +42,8 @@ intptr_t GetUserGeoID(uint32_t geo_class)
 {
     (void)geo_class;
     return -1;
+}
+
+void CoFreeUnusedLibraries(void)
+{
 }
