@@ -53,6 +53,13 @@ namespace BranoZa.Tests
             app = Run("mono", "\"Welsalio BranoZa.exe\" " + args);
         }
 
+        /// <summary>Waits until the main window exists, shown or not, and the tray icon is docked.</summary>
+        void WaitUntilStarted()
+        {
+            Assert.NotEmpty(WaitForWindows("^Welsalio BranoZa$", false));
+            Thread.Sleep(3000);
+        }
+
         static string Xdotool(string args) => Output("xdotool", args);
 
         static string Output(string file, string args)
@@ -126,7 +133,7 @@ namespace BranoZa.Tests
         public void MinimizedStartsInTrayAndTrayOpensHidesAndExits()
         {
             StartApp("-minimized");
-            Thread.Sleep(8000);
+            WaitUntilStarted();
             Assert.Empty(WaitForWindows("^Welsalio BranoZa$|^Cancel$", true, 0));
 
             TrayMenu(exit: false);
@@ -145,7 +152,7 @@ namespace BranoZa.Tests
         public void ExitSavesEncodedSettingsAndNextStartRestoresBounds()
         {
             StartApp("-minimized");
-            Thread.Sleep(6000);
+            WaitUntilStarted();
             TrayMenu(exit: false);
             Xdotool("windowmove " + MainWindow() + " 150 120");
             Thread.Sleep(1000);
