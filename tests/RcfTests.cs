@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using BranoZa.Components.Core.Cryptography;
 using Jaltavel;
 using Jaltavel.RcfCodec;
 using Xunit;
@@ -77,6 +78,19 @@ namespace BranoZa.Tests
             File.WriteAllText(path, "<Settings />");
 
             Assert.Throws<RcfException>(() => Rcf.Decode(path, out byte[] data, out string name));
+        }
+
+        [Fact]
+        public void SettingsReadPrefersEncodedFileThenPlainFile()
+        {
+            string plain = Path.Combine(dir, "App.settings");
+            Assert.Null(RcfCodecFile.LoadRcfOrPlain(plain));
+
+            File.WriteAllText(plain, "<BranoZa Edition=\"plain\" />");
+            Assert.Equal("plain", RcfCodecFile.LoadRcfOrPlain(plain).DocumentElement.GetAttribute("Edition"));
+
+            RcfCodecFile.Save(plain, "<BranoZa Edition=\"encoded\" />");
+            Assert.Equal("encoded", RcfCodecFile.LoadRcfOrPlain(plain).DocumentElement.GetAttribute("Edition"));
         }
 
         private static int RunDecoder(params string[] args)
