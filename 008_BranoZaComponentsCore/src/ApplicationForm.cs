@@ -87,8 +87,8 @@ namespace BranoZa.Components.Core
         /// </summary>
         public ToolStripItem AddPanel(ContentPanel panel)
         {
-            ToolStripItem button = stackPanel.AddPanel(panel);
             AddToContentHost(panel);
+            ToolStripItem button = stackPanel.AddPanel(panel);
             stackPanel.CurrentPanel = panel;
             return button;
         }
@@ -149,8 +149,8 @@ namespace BranoZa.Components.Core
             {
                 if (component.Panel is ContentPanel panel)
                 {
-                    component.Button = stackPanel.AddPanel(panel);
                     AddToContentHost(panel);
+                    component.Button = stackPanel.AddPanel(panel);
                     component.ApplyStatusPanelComponentHandler(panel);
                 }
             }
@@ -166,9 +166,11 @@ namespace BranoZa.Components.Core
             {
                 stackPanel.CurrentPanel = stackPanel.Panels.FirstOrDefault();
             }
-            ShowCurrentPanel();
         }
 
+        /// <summary>
+        /// Hosts the panel hidden; the stack panel's current panel is the one shown.
+        /// </summary>
         private void AddToContentHost(ContentPanel panel)
         {
             panel.Dock = DockStyle.Fill;
