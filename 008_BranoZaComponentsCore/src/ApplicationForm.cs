@@ -95,10 +95,12 @@ namespace BranoZa.Components.Core
 
         public void RemovePanel(ContentPanel panel)
         {
+            // Asked before the button goes: the stack panel's current panel is its checked button's.
+            bool wasCurrent = stackPanel.CurrentPanel == panel;
             ToolStripItem button = stackPanel.Items.FirstOrDefault(item => (item as IStackToolStripItem)?.Panel == panel);
             button?.Owner?.Items.Remove(button);
             contentHost.Controls.Remove(panel);
-            if (stackPanel.CurrentPanel == panel)
+            if (wasCurrent)
             {
                 stackPanel.CurrentPanel = stackPanel.Panels.FirstOrDefault();
             }
