@@ -108,9 +108,12 @@ namespace BranoZa.Tests
             Click(cancel, 10, 10);
         }
 
-        void ExitFromTray()
+        void ExitFromTray(bool closingMessage = false)
         {
+            IntPtr display = X11.WatchMaps();
             TrayMenu(exit: true);
+            string[] shown = X11.MappedNames(display, () => !app.HasExited);
+            Assert.True(!closingMessage || shown.Contains("ClosingMessageForm"), "the closing message shows");
             Assert.True(app.WaitForExit(20000), "the program ends");
             Assert.Equal(0, app.ExitCode);
         }
@@ -156,7 +159,7 @@ namespace BranoZa.Tests
             TrayMenu(exit: false);
             Xdotool("windowmove " + MainWindow() + " 150 120");
             Thread.Sleep(1000);
-            ExitFromTray();
+            ExitFromTray(closingMessage: true);
 
             Rcf.Decode(SettingsFile, out byte[] data, out string name);
             string xml = Encoding.UTF8.GetString(data);
@@ -206,6 +209,49 @@ namespace BranoZa.Tests
             [DllImport("libX11.so.6")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
             [DllImport("libX11.so.6")] static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, ref XClientMessageEvent e);
             [DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
+            [DllImport("libX11.so.6")] static extern IntPtr XDefaultRootWindow(IntPtr display);
+            [DllImport("libX11.so.6")] static extern int XSelectInput(IntPtr display, IntPtr window, IntPtr mask);
+            [DllImport("libX11.so.6")] static extern int XSync(IntPtr display, bool discard);
+            [DllImport("libX11.so.6")] static extern int XPending(IntPtr display);
+            [DllImport("libX11.so.6")] static extern int XNextEvent(IntPtr display, byte[] e);
+            [DllImport("libX11.so.6")] static extern int XFetchName(IntPtr display, IntPtr window, out IntPtr name);
+            [DllImport("libX11.so.6")] static extern int XFree(IntPtr data);
+            [DllImport("libX11.so.6")] static extern IntPtr XSetErrorHandler(ErrorHandler handler);
+            delegate int ErrorHandler(IntPtr display, IntPtr error);
+            // A window may be gone before its name is read: Xlib's own handler would end the process.
+            static readonly ErrorHandler IgnoreErrors = (display, error) => 0;
+
+            /// <summary>A connection that is told of every window mapped from now on.</summary>
+            public static IntPtr WatchMaps()
+            {
+                XSetErrorHandler(IgnoreErrors);
+                IntPtr display = XOpenDisplay(IntPtr.Zero);
+                XSelectInput(display, XDefaultRootWindow(display), (IntPtr)(1 << 19)); // SubstructureNotifyMask
+                XSync(display, false);
+                return display;
+            }
+
+            /// <summary>The names of the windows mapped while the condition holds, read as each is mapped.</summary>
+            public static string[] MappedNames(IntPtr display, Func<bool> running)
+            {
+                var names = new System.Collections.Generic.List<string>();
+                var e = new byte[192];
+                while (running())
+                {
+                    while (XPending(display) > 0)
+                    {
+                        XNextEvent(display, e);
+                        if (BitConverter.ToInt32(e, 0) == 19 && XFetchName(display, (IntPtr)BitConverter.ToInt64(e, 40), out IntPtr name) != 0) // MapNotify
+                        {
+                            names.Add(Marshal.PtrToStringAnsi(name));
+                            XFree(name);
+                        }
+                    }
+                    Thread.Sleep(1);
+                }
+                XCloseDisplay(display);
+                return names.ToArray();
+            }
 
             public static void Close(string window)
             {
