@@ -17,17 +17,7 @@ namespace BranoZa.Components.Core
 
         public PreferenceForm()
         {
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
-            buttons.Controls.AddRange(new Control[] { cancelButton, okButton });
-            Controls.Add(tabControl);
-            Controls.Add(buttons);
-            AcceptButton = okButton;
-            CancelButton = cancelButton;
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new System.Drawing.Size(420, 300);
+            LayoutWithButtons(tabControl, okButton, cancelButton, FormStartPosition.CenterParent, new System.Drawing.Size(420, 300));
             okButton.Click += (sender, e) =>
             {
                 foreach (IPreference item in preference)

@@ -15,17 +15,7 @@ namespace BranoZa.Components.Core
 
         public ViewOptionForm()
         {
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
-            buttons.Controls.AddRange(new Control[] { cancelButton, okButton });
-            Controls.Add(panelLayout);
-            Controls.Add(buttons);
-            AcceptButton = okButton;
-            CancelButton = cancelButton;
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new System.Drawing.Size(420, 300);
+            LayoutWithButtons(panelLayout, okButton, cancelButton, FormStartPosition.CenterParent, new System.Drawing.Size(420, 300));
         }
 
         public IEnumerable<ViewOptionPanel> Panels

@@ -58,18 +58,8 @@ namespace BranoZa.Components.Core.SilverlightSetup
                 var message = new Label { Dock = DockStyle.Fill, Padding = new Padding(12), Text = ResourceService.GetString("SilverlightSetup_Message") };
                 var installButton = new Button { DialogResult = DialogResult.OK, Text = ResourceService.GetString("SilverlightSetup_Install"), AutoSize = true };
                 var cancelButton = new Button { DialogResult = DialogResult.Cancel, Text = ResourceService.GetString("Common_Cancel"), AutoSize = true };
-                var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
-                buttons.Controls.AddRange(new Control[] { cancelButton, installButton });
-                Controls.Add(message);
-                Controls.Add(buttons);
-                AcceptButton = installButton;
-                CancelButton = cancelButton;
+                LayoutWithButtons(message, installButton, cancelButton, FormStartPosition.CenterScreen, new Size(400, 160));
                 Text = Application.ProductName;
-                FormBorderStyle = FormBorderStyle.FixedDialog;
-                MaximizeBox = false;
-                MinimizeBox = false;
-                StartPosition = FormStartPosition.CenterScreen;
-                ClientSize = new Size(400, 160);
             }
         }
     }
