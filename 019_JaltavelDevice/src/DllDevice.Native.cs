@@ -177,7 +177,8 @@ namespace Jaltavel.Device
 			}
 			return names.ToArray();
 		}
-			/// <summary>
+
+		/// <summary>
 		/// Opens the printer on the first call and counts the later ones, so the status checker
 		/// and a terminal can hold the same device open together.
 		/// </summary>
