@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -108,12 +109,15 @@ namespace BranoZa.Tests
             Click(cancel, 10, 10);
         }
 
+        /// <summary>Exits from the tray; with closingMessage, a window shows over the shown main window meanwhile.</summary>
         void ExitFromTray(bool closingMessage = false)
         {
+            Match m = Regex.Match(closingMessage ? Xdotool("getwindowgeometry " + MainWindow(0)) : "", "Position: (\\d+),(\\d+).*Geometry: (\\d+)x(\\d+)", RegexOptions.Singleline);
+            int[] main = Enumerable.Range(1, 4).Select(i => m.Success ? int.Parse(m.Groups[i].Value) : 0).ToArray();
             IntPtr display = X11.WatchMaps();
             TrayMenu(exit: true);
-            string[] shown = X11.MappedNames(display, () => !app.HasExited);
-            Assert.True(!closingMessage || shown.Contains("ClosingMessageForm"), "the closing message shows");
+            Rectangle[] shown = X11.MappedBounds(display, () => !app.HasExited);
+            Assert.True(!closingMessage || shown.Any(new Rectangle(main[0], main[1], main[2], main[3]).Contains), "the closing message shows over the main window");
             Assert.True(app.WaitForExit(20000), "the program ends");
             Assert.Equal(0, app.ExitCode);
         }
@@ -214,43 +218,43 @@ namespace BranoZa.Tests
             [DllImport("libX11.so.6")] static extern int XSync(IntPtr display, bool discard);
             [DllImport("libX11.so.6")] static extern int XPending(IntPtr display);
             [DllImport("libX11.so.6")] static extern int XNextEvent(IntPtr display, byte[] e);
-            [DllImport("libX11.so.6")] static extern int XFetchName(IntPtr display, IntPtr window, out IntPtr name);
-            [DllImport("libX11.so.6")] static extern int XFree(IntPtr data);
-            [DllImport("libX11.so.6")] static extern IntPtr XSetErrorHandler(ErrorHandler handler);
-            delegate int ErrorHandler(IntPtr display, IntPtr error);
-            // A window may be gone before its name is read: Xlib's own handler would end the process.
-            static readonly ErrorHandler IgnoreErrors = (display, error) => 0;
 
             /// <summary>A connection that is told of every window mapped from now on.</summary>
             public static IntPtr WatchMaps()
             {
-                XSetErrorHandler(IgnoreErrors);
                 IntPtr display = XOpenDisplay(IntPtr.Zero);
                 XSelectInput(display, XDefaultRootWindow(display), (IntPtr)(1 << 19)); // SubstructureNotifyMask
                 XSync(display, false);
                 return display;
             }
 
-            /// <summary>The names of the windows mapped while the condition holds, read as each is mapped.</summary>
-            public static string[] MappedNames(IntPtr display, Func<bool> running)
+            /// <summary>
+            /// The bounds (x, y, width, height) of the windows mapped until the condition fails, read
+            /// from the events alone: a window may be gone by the time they are read.
+            /// </summary>
+            public static Rectangle[] MappedBounds(IntPtr display, Func<bool> running)
             {
-                var names = new System.Collections.Generic.List<string>();
+                var bounds = new System.Collections.Generic.Dictionary<long, Rectangle>();
+                var mapped = new System.Collections.Generic.List<long>();
                 var e = new byte[192];
-                while (running())
+                for (bool more = true; more; Thread.Sleep(1))
                 {
+                    more = running();
+                    if (!more)
+                        XSync(display, false); // the events of all that happened before are in
                     while (XPending(display) > 0)
                     {
                         XNextEvent(display, e);
-                        if (BitConverter.ToInt32(e, 0) == 19 && XFetchName(display, (IntPtr)BitConverter.ToInt64(e, 40), out IntPtr name) != 0) // MapNotify
-                        {
-                            names.Add(Marshal.PtrToStringAnsi(name));
-                            XFree(name);
-                        }
+                        int type = BitConverter.ToInt32(e, 0);
+                        long window = BitConverter.ToInt64(e, 40);
+                        if (type == 16 || type == 22) // CreateNotify, ConfigureNotify
+                            bounds[window] = new Rectangle(BitConverter.ToInt32(e, 48), BitConverter.ToInt32(e, 52), BitConverter.ToInt32(e, 56), BitConverter.ToInt32(e, 60));
+                        else if (type == 19) // MapNotify
+                            mapped.Add(window);
                     }
-                    Thread.Sleep(1);
                 }
                 XCloseDisplay(display);
-                return names.ToArray();
+                return mapped.Where(bounds.ContainsKey).Select(w => bounds[w]).ToArray();
             }
 
             public static void Close(string window)
