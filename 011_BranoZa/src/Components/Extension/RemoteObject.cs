@@ -20,7 +20,7 @@ namespace BranoZa.Components.Extension
         /// <summary>リクエストタイムアウト値</summary>
         static private int REQUEST_TIMEOUT = 30000; // 30秒
 
-        /// <summary>プロキシ</summary>
+        /// <summary>プロキシ (unset: the program's default proxy, which the network settings apply)</summary>
         internal static IWebProxy Proxy { get; set; }
 
         /// <summary>スレッド実行用の関数</summary>
@@ -80,7 +80,7 @@ namespace BranoZa.Components.Extension
                     // 送信内容の設定
                     HttpWebRequest req = WebRequest.Create(sendurl) as HttpWebRequest;
                     req.CachePolicy = new RequestCachePolicy(RequestCacheLevel.NoCacheNoStore);
-                    req.Proxy = Proxy;
+                    req.Proxy = Proxy ?? WebRequest.DefaultWebProxy;
                     req.Method = "POST"; // 送信方法
                     req.Timeout = REQUEST_TIMEOUT; // タイムアウトを設定
                     req.ContentType = "application/x-www-form-urlencoded"; // POST だからこう
@@ -159,7 +159,7 @@ namespace BranoZa.Components.Extension
                     // 送信内容の設定
                     HttpWebRequest req = WebRequest.Create(sendurl) as HttpWebRequest;
                     req.Method = "GET"; // 送信方法
-                    req.Proxy = Proxy;
+                    req.Proxy = Proxy ?? WebRequest.DefaultWebProxy;
 
                     // ストリーム取得準備
                     HttpWebResponse res = req.GetResponse() as HttpWebResponse;
