@@ -179,7 +179,7 @@ namespace BranoZa.Tests
         public void StartsInTheSavedLanguage()
         {
             string plain = Path.Combine(home, "Welsalio BranoZa.settings");
-            File.WriteAllText(plain, "<BranoZa Edition=\"EndUser\"><Preference><LanguageSettings><Culture>ja</Culture></LanguageSettings></Preference></BranoZa>");
+            File.WriteAllText(plain, "<BranoZa Edition=\"EndUser\"><Preference><LanguageSettings><CultureInfo>ja</CultureInfo></LanguageSettings></Preference></BranoZa>");
             Directory.CreateDirectory(Path.GetDirectoryName(SettingsFile));
             using (Stream encoded = Rcf.Encode(plain))
             using (FileStream file = File.Create(SettingsFile))

@@ -10,7 +10,7 @@ namespace BranoZa.Components.Core
     public sealed class LanguageSettings : Setting
     {
         const string XML_LANGUAGESETTINGS_NODE = "LanguageSettings";
-        const string XML_CULTURE_NODE = "Culture";
+        const string XML_CULTURE_NODE = "CultureInfo";
         const string XML_ADDEDCULTURE_NODE = "AddedCulture";
 
         public LanguageSettings()
