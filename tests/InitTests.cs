@@ -99,9 +99,10 @@ namespace BranoZa.Tests
 
         static void Click(string window) => Xdotool("mousemove --window " + window + " 10 10 click 1");
 
-        /// <summary>The text of the message box now shown (caption, message and buttons).</summary>
+        /// <summary>The text of the message box with an OK button (caption, message and buttons).</summary>
         static string MessageText()
         {
+            WaitForWindow("^OK$");
             string text = "";
             for (int i = 0; i < 20 && !text.Contains("---"); i++)
             {
