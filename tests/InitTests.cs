@@ -38,9 +38,17 @@ namespace BranoZa.Tests
             Directory.Delete(home, true);
         }
 
-        /// <summary>The settings file (in Japanese, the window moved), ServerResource.xml and a device's history.</summary>
+        /// <summary>
+        /// The settings file (in Japanese, the window moved), ServerResource.xml, a device's history
+        /// and the History component's settings naming its Silverlight storage.
+        /// </summary>
         void LeaveData()
         {
+            string storage = Path.Combine(home, "IsolatedStorage", "History");
+            Directory.CreateDirectory(storage);
+            File.WriteAllText(Path.Combine(storage, "History.dat"), "history");
+            File.WriteAllText(Path.Combine(DataFolder, "Component.History.settings"),
+                "<HistoryComponent><HistoryPanelStatus><SilverlightStorageDirectory><Folder Name=\"History\">" + storage + "</Folder></SilverlightStorageDirectory></HistoryPanelStatus></HistoryComponent>");
             string plain = Path.Combine(home, "Welsalio BranoZa.settings");
             File.WriteAllText(plain, "<?xml version=\"1.0\" encoding=\"utf-8\"?><BranoZa Version=\"1.0.0.0\" Edition=\"EndUser\"><InstallPath>" + Bin + "</InstallPath>"
                 + "<ApplicationStatus><MainFormBounds>150,120,960,640</MainFormBounds></ApplicationStatus>"
@@ -55,7 +63,7 @@ namespace BranoZa.Tests
             File.WriteAllText(Path.Combine(DataFolder, "DeviceHistory", "Printer_0001", "InkStatus.xml"), "<InkStatus />");
         }
 
-        string[] DataFiles() => Directory.GetFiles(DataFolder, "*", SearchOption.AllDirectories).OrderBy(f => f)
+        string[] DataFiles() => Directory.GetFiles(home, "*", SearchOption.AllDirectories).OrderBy(f => f)
             .Select(f => f + ":" + Convert.ToBase64String(File.ReadAllBytes(f))).ToArray();
 
         static string Decode(string file)
@@ -133,6 +141,7 @@ namespace BranoZa.Tests
             CloseLastMessage(init);
 
             Assert.Equal(new[] { SettingsFile }, Directory.GetFileSystemEntries(DataFolder));
+            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(home, "IsolatedStorage")));
             string xml = Decode(SettingsFile);
             Assert.Contains("<BranoZa Version=\"1.0.0.0\" Edition=\"EndUser\">", xml);
             Assert.Contains("<Id>someone@example.com</Id>", xml);
