@@ -244,7 +244,7 @@ namespace BranoZa_Updater
         private void SetBranoZaDllPathToWriteBytesCollection(IDictionary<string, byte[]> rwCollection)
         {
             //BranoZa で、使用される dll の数。
-            const int DLL_COUNT = 19;
+            const int DLL_COUNT = 27;
 
             string[] fullPath;
             string[] fileName;
@@ -276,6 +276,14 @@ namespace BranoZa_Updater
             fileName[16] = "Jaltavel.RcfCodec.dll";
             fileName[17] = "rfp.dll";
             fileName[18] = "System.Threading.dll";
+            fileName[19] = "Microsoft.AspNet.SignalR.Client.dll";
+            fileName[20] = "System.Resources.Extensions.dll";
+            fileName[21] = "System.Memory.dll";
+            fileName[22] = "System.Buffers.dll";
+            fileName[23] = "System.Numerics.Vectors.dll";
+            fileName[24] = "System.Runtime.CompilerServices.Unsafe.dll";
+            fileName[25] = "BranoZa.Components.Core.dll.config";
+            fileName[26] = "libwin32host.so";
 
             //Welsalio BranoZa.exe などの、
             //各 dll が置かれる予定の、各ファイルのフルパスを作成する。
@@ -305,6 +313,14 @@ namespace BranoZa_Updater
             rwCollection.Add(fullPath[16], Resources.Jaltavel_RcfCodec);
             rwCollection.Add(fullPath[17], Resources.rfp);
             rwCollection.Add(fullPath[18], Resources.System_Threading);
+            rwCollection.Add(fullPath[19], Resources.Microsoft_AspNet_SignalR_Client);
+            rwCollection.Add(fullPath[20], Resources.System_Resources_Extensions);
+            rwCollection.Add(fullPath[21], Resources.System_Memory);
+            rwCollection.Add(fullPath[22], Resources.System_Buffers);
+            rwCollection.Add(fullPath[23], Resources.System_Numerics_Vectors);
+            rwCollection.Add(fullPath[24], Resources.System_Runtime_CompilerServices_Unsafe);
+            rwCollection.Add(fullPath[25], Resources.BranoZa_Components_Core_dll_config);
+            rwCollection.Add(fullPath[26], Resources.libwin32host);
         }
         /// <summary>
         ///   テスト端末の、ServerResource.xml を、削除する。

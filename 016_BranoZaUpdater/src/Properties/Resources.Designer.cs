@@ -968,5 +968,245 @@ namespace BranoZa_Updater.Properties {
                 return ((byte[])(obj));
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_ARM {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_ARM", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_SOLJET_PRO4 {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_SOLJET_PRO4", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_SOLJET_PRO4_XF {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_SOLJET_PRO4_XF", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_SRM {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_SRM", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_VersaArt_RA {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_VersaArt_RA", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_VersaArt_RE {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_VersaArt_RE", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_VersaCAMM_VS {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_VersaCAMM_VS", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_VersaCAMM_VSi {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_VersaCAMM_VSi", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_VersaEXPRESS_RF {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_VersaEXPRESS_RF", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_VersaSTUDIO {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_VersaSTUDIO", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_VersaUV {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_VersaUV", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_VersaUV_LEC_300 {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_VersaUV_LEC_300", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_VersaUV_v2_540 {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_VersaUV_v2_540", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_VersaUV_v2_640 {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_VersaUV_v2_640", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_VersaUV_v3 {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_VersaUV_v3", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] png_DocLib_VersaUV_v4 {
+            get {
+                object obj = ResourceManager.GetObject("png_DocLib_VersaUV_v4", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] Microsoft_AspNet_SignalR_Client {
+            get {
+                object obj = ResourceManager.GetObject("Microsoft_AspNet_SignalR_Client", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] System_Resources_Extensions {
+            get {
+                object obj = ResourceManager.GetObject("System_Resources_Extensions", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] System_Memory {
+            get {
+                object obj = ResourceManager.GetObject("System_Memory", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] System_Buffers {
+            get {
+                object obj = ResourceManager.GetObject("System_Buffers", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] System_Numerics_Vectors {
+            get {
+                object obj = ResourceManager.GetObject("System_Numerics_Vectors", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] System_Runtime_CompilerServices_Unsafe {
+            get {
+                object obj = ResourceManager.GetObject("System_Runtime_CompilerServices_Unsafe", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] BranoZa_Components_Core_dll_config {
+            get {
+                object obj = ResourceManager.GetObject("BranoZa_Components_Core_dll_config", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
+        internal static byte[] libwin32host {
+            get {
+                object obj = ResourceManager.GetObject("libwin32host", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
     }
 }
