@@ -107,12 +107,12 @@ namespace BranoZa.Tests
             // The folder dialog: expand Personal (the home folder), pick its one folder, OK.
             Click(Windows("^\\.\\.\\.$").First(), 10, 10);
             string dialog = Windows("^Browse For Folder$").First();
-            Thread.Sleep(1000);
+            Thread.Sleep(2000);
             Click(dialog, 45, 86);
-            Thread.Sleep(1000);
+            Thread.Sleep(2000);
             Click(dialog, 104, 102);
             Click(Windows("^OK$").First(), 10, 10);
-            Thread.Sleep(500);
+            Thread.Sleep(1000);
             Click(update, 10, 10);
 
             Assert.NotEmpty(Windows("^更新中$"));
