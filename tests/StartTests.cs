@@ -17,7 +17,7 @@ namespace BranoZa.Tests
     /// (trayer) at the top left, and drives it with xdotool. Each test has its own home folder.
     /// </summary>
     [Collection("X display")]
-    public class StartTests : IDisposable
+    public partial class StartTests : IDisposable
     {
         static readonly string Bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(StartTests).Assembly.CodeBase).LocalPath), ".."));
         readonly string home = Path.Combine(Path.GetTempPath(), "branoza-" + Guid.NewGuid().ToString("N"));

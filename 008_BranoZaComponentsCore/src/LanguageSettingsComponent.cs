@@ -21,7 +21,9 @@ namespace BranoZa.Components.Core
         public override void Initialize(Assembly assembly, BranoZaContext owner)
         {
             base.Initialize(assembly, owner);
-            panel.MessageNotificationSetting = owner.ApplicationSettings?.MessageNotificationSetting;
+            // The preference component holds the message-notification choice that the page shows
+            // and saves; it is initialized first (its order is lower).
+            panel.MessageNotificationSetting = owner.Components.Find<PreferenceComponent>()?.MessageNotificationSetting;
         }
 
         public override void Localize()
