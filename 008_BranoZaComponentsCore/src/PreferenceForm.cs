@@ -46,8 +46,8 @@ namespace BranoZa.Components.Core
         }
 
         /// <summary>
-        /// The page of the preference of this type, or whose setting is of this type, is shown
-        /// first.
+        /// The page of the preference of this type, or whose setting or panel is of this type, is
+        /// shown first (the mail component asks for its panel's type).
         /// </summary>
         public Type StartPage
         {
@@ -56,7 +56,8 @@ namespace BranoZa.Components.Core
                 foreach (TabPage page in tabControl.TabPages)
                 {
                     var item = (IPreference)page.Tag;
-                    if (value != null && (item.GetType() == value || item.Setting.GetType() == value))
+                    if (value != null && (item.GetType() == value || item.Setting.GetType() == value
+                        || item.PreferencePanel.GetType() == value))
                     {
                         tabControl.SelectedTab = page;
                     }
