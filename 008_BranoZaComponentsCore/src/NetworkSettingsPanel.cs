@@ -18,7 +18,8 @@ namespace BranoZa.Components.Core
         public NetworkSettingsPanel()
         {
             var layout = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown };
-            var manualLayout = new FlowLayoutPanel { AutoSize = true };
+            // The address and port take input only while the manual proxy is chosen.
+            var manualLayout = new FlowLayoutPanel { AutoSize = true, Enabled = false };
             manualLayout.Controls.AddRange(new Control[] { addressLabel, addressTextBox, portLabel, portUpDown });
             layout.Controls.AddRange(new Control[] { directRadioButton, autoDetectRadioButton, manualRadioButton, manualLayout });
             Controls.Add(layout);
