@@ -172,8 +172,11 @@ namespace BranoZa.Tests
                 Press("OK");
             }
 
-            /// <summary>The first line of the next request that the listener gets.</summary>
-            static string Request(TcpListener listener)
+            /// <summary>
+            /// The first line of the next request that the listener gets; the program waits for the
+            /// answer until check has run.
+            /// </summary>
+            static string Request(TcpListener listener, Action check = null)
             {
                 Task<TcpClient> accept = listener.AcceptTcpClientAsync();
                 Assert.True(accept.Wait(30000), "a request arrives");
@@ -181,6 +184,7 @@ namespace BranoZa.Tests
                 using (var reader = new StreamReader(client.GetStream()))
                 {
                     string line = reader.ReadLine();
+                    check?.Invoke();
                     byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.0 404 Not Found\r\nContent-Length: 0\r\n\r\n");
                     client.GetStream().Write(answer, 0, answer.Length);
                     return line;
@@ -204,10 +208,13 @@ namespace BranoZa.Tests
                 Assert.False(proxy.Pending(), "no request took the proxy");
 
                 SetManualProxy("127.0.0.1", port);
-                Assert.StartsWith("GET http://branoza.test:8780/BranoZaServer/", Request(proxy));
+                Assert.StartsWith("GET http://branoza.test:8780/BranoZaServer/", Request(proxy, () =>
+                {
+                    // Saved by OK: the update's own saving comes after the answer.
+                    Rcf.Decode(program.SettingsFile, out byte[] data, out string name);
+                    Assert.Matches("<NetworkProxyType>Manual</NetworkProxyType>\\s*<ProxyAddress>127.0.0.1</ProxyAddress>\\s*<Port>" + port + "</Port>", Encoding.UTF8.GetString(data));
+                }));
                 WaitForTrace(UpdateEnd, 2);
-                Rcf.Decode(program.SettingsFile, out byte[] data, out string name);
-                Assert.Matches("<NetworkProxyType>Manual</NetworkProxyType>\\s*<ProxyAddress>127.0.0.1</ProxyAddress>\\s*<Port>" + port + "</Port>", Encoding.UTF8.GetString(data));
                 program.ExitFromTray();
 
                 // OK on the page as the next start shows it keeps the proxy.
