@@ -75,7 +75,7 @@ namespace BranoZa.Tests
                 Thread.Sleep(500);
             }
 
-            /// <summary>The menu bar, the File menu and the tray menu as they are drawn.</summary>
+            /// <summary>The menu bar, the Edit menu (File, then Right) and the tray menu as they are drawn.</summary>
             Bitmap MenuShot()
             {
                 Match m = Regex.Match(Xdotool("getwindowgeometry " + main), "Position: (\\d+),(\\d+)");
@@ -87,9 +87,11 @@ namespace BranoZa.Tests
                     Thread.Sleep(500);
                     g.CopyFromScreen(x, y, 0, 0, new Size(400, 24));
                     Click(main, 29, 13);
+                    Thread.Sleep(800);
+                    Xdotool("key Right mousemove 1000 900");
                     Thread.Sleep(1000);
                     g.CopyFromScreen(x, y + 24, 0, 24, new Size(400, 36));
-                    Xdotool("key Escape mousemove 12 12 click 3");
+                    Xdotool("key Escape Escape mousemove 12 12 click 3");
                     Thread.Sleep(1000);
                     g.CopyFromScreen(0, 0, 0, 60, new Size(200, 80));
                     Xdotool("key Escape mousemove 1000 900");
@@ -115,7 +117,6 @@ namespace BranoZa.Tests
                 ChooseJapanese();
                 Press("OK");
                 WaitForTrace(UpdateEnd);
-                Thread.Sleep(2000);
                 Bitmap japanese = MenuShot();
                 Assert.False(Same(english, japanese), "OK relocalizes the open window");
                 program.ExitFromTray();
