@@ -16,5 +16,10 @@ namespace BranoZa.Components.Core
         /// BranoZa センター用
         /// </summary>
         SupportCenter,
+
+        // The editions that 009's device setting checks for.
+        Calibration,
+        Manager,
+        VersaWorks,
     }
 }

@@ -45,7 +45,7 @@ namespace BranoZa.Components.Core
         /// </summary>
         /// <param name="s"></param>
         /// <returns></returns>
-        public static DateTime ParseUtcTime(string s)
+        public static DateTime ParseUtcTime(this string s)
         {
             DateTime result = DateTime.MinValue;
 

@@ -12,7 +12,13 @@ namespace Jaltavel.Device {
         PrintAndCut,
         Cutter,
         MillingMachine,
-        ThreeDimensionalPrinter
+        ThreeDimensionalPrinter,
+        // The device kinds whose status 009's ActiveDeviceStatus words apart.
+        RDI0,
+        RDII0,
+        RMM0,
+        RAO0,
+        CL60,
     }
 
     public enum ServiceType : byte {

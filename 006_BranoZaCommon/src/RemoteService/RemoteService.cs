@@ -40,13 +40,22 @@ namespace BranoZa.Common.RemoteService
         InvalidManagedPC = 3,
         UnregisteredDevice = 4,
         DelayRequested = 5,
-        NoPassedElapsedTime = 6
+        NoPassedElapsedTime = 6,
+        // Set by 009's caller, not sent by the server: the server could not be reached, or the
+        // upload was not tried.
+        ServerAccessError = 7,
+        RestoreServerTrue = 8,
     }
 
     public enum UploadDeviceHistoryUploadType
     {
         Normal = 1,
         Forced = 2,
-        ReplaceEventNumber = 3
+        ReplaceEventNumber = 3,
+        // The uploads of 009's device management: the first after management starts, the last
+        // when it ends, and the initial history of a newly managed device.
+        Initial = 4,
+        Release = 5,
+        DevieHistoryInit = 6,
     }
 }

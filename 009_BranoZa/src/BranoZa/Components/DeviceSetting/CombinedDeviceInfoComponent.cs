@@ -380,7 +380,7 @@ namespace BranoZa.Components.DeviceSetting
 
 		public string GetActiveStatusString()
 		{
-			return ActiveDeviceStatus.GetActiveString( deviceInfo.DeviceStatus, firmwareInfo==null ? DeviceType.Unknown : firmwareInfo.DeviceType );
+			return ActiveDeviceStatus.GetActiveString( deviceInfo.DeviceStatus, firmwareInfo==null ? DeviceType.UnKnown : firmwareInfo.DeviceType );
 		}
 
 		public string MakeWorkingFolderName()

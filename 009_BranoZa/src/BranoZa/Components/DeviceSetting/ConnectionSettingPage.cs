@@ -223,13 +223,13 @@ namespace BranoZa.Components.DeviceSetting
 
 				// Checking a radio runs its CheckedChanged handler, which writes the same
 				// connection type back.
-				if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Tcp_IP ) {
+				if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Ethernet ) {
 					this.tcpipRadioButton.Checked = true;
 				}
-				else if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.USB ) {
+				else if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Usb ) {
 					this.usbRadioButton.Checked = true;
 				}
-				else if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.RemoteDevice ) {
+				else if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Remote ) {
 					this.remoteDeviceRadioButton.Checked = true;
 				}
 				else {
@@ -512,8 +512,8 @@ namespace BranoZa.Components.DeviceSetting
 				usbComboBox.Enabled = false;
 
 				if ( this.currentCombinedDeviceInfo != null ) {
-				    this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType = VerifyingDeviceType.Tcp_IP;
-					this.currentCombinedDeviceInfo.DeviceInfo.ConnectionSetting.Type = ConnectionType.Tcp_IP;
+				    this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType = VerifyingDeviceType.Ethernet;
+					this.currentCombinedDeviceInfo.DeviceInfo.ConnectionSetting.Type = ConnectionType.Ethernet;
 					this.OnDeviceInfoValueChanged( new SettingPageEventArgs( this.currentCombinedDeviceInfo ) );
 				}
 			}
@@ -533,8 +533,8 @@ namespace BranoZa.Components.DeviceSetting
 				usbComboBox.Enabled = true;
 
 				if ( this.currentCombinedDeviceInfo != null ) {
-				    this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType = VerifyingDeviceType.USB;
-					this.currentCombinedDeviceInfo.DeviceInfo.ConnectionSetting.Type = ConnectionType.USB;
+				    this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType = VerifyingDeviceType.Usb;
+					this.currentCombinedDeviceInfo.DeviceInfo.ConnectionSetting.Type = ConnectionType.Usb;
 					this.OnDeviceInfoValueChanged( new SettingPageEventArgs( this.currentCombinedDeviceInfo ) );
 				}
 			}
@@ -555,8 +555,8 @@ namespace BranoZa.Components.DeviceSetting
 				usbComboBox.Enabled = false;
 
 				if ( this.currentCombinedDeviceInfo != null ) {
-				    this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType = VerifyingDeviceType.RemoteDevice;
-					this.currentCombinedDeviceInfo.DeviceInfo.ConnectionSetting.Type = ConnectionType.RemoteDevice;
+				    this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType = VerifyingDeviceType.Remote;
+					this.currentCombinedDeviceInfo.DeviceInfo.ConnectionSetting.Type = ConnectionType.Remote;
 					this.OnDeviceInfoValueChanged( new SettingPageEventArgs( this.currentCombinedDeviceInfo ) );
 				}
 			}
@@ -603,7 +603,7 @@ namespace BranoZa.Components.DeviceSetting
 		{
 			IPAddress outAddress;
 			if ( this.currentCombinedDeviceInfo != null ) {
-				if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Tcp_IP ) {
+				if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Ethernet ) {
 					if ( IPAddress.TryParse( GetIpAddress(), out outAddress ) ) {
 						this.currentCombinedDeviceInfo.DeviceInfo.IpAddress = outAddress;
 						this.OnDeviceInfoValueChanged( new SettingPageEventArgs( this.currentCombinedDeviceInfo ) );
@@ -618,7 +618,7 @@ namespace BranoZa.Components.DeviceSetting
 		private void usbComboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			if ( this.currentCombinedDeviceInfo != null ) {
-				if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.USB ) {
+				if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Usb ) {
 					this.currentCombinedDeviceInfo.DeviceInfo.UsbPortName = this.usbComboBox.SelectedItem.ToString();
 					this.OnDeviceInfoValueChanged( new SettingPageEventArgs( this.currentCombinedDeviceInfo ) );
 				}
@@ -664,19 +664,19 @@ namespace BranoZa.Components.DeviceSetting
 				DeviceStatus status = null;
 			    ServicePortInfo foundServicePortInfo = null;
 
-				if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Tcp_IP ) {
+				if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Ethernet ) {
 				    // STATUS_NOTIFYERに依存しないデフォールト設定
 					foundServicePortInfo = this.snmpDefaultSetting;
 				}
-                else if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.USB ) {
+                else if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Usb ) {
 					// If no printer is chosen, no port info is found and the check ends as "not
 					// found".
 					if ( usbComboBox.SelectedItem != null && usbComboBox.SelectedItem is UsbComboItem ) {
 					    var fwInfo = ( usbComboBox.SelectedItem as UsbComboItem ).FirmwareVersionInfo;
-                        foundServicePortInfo = fwInfo.ServicePortInfoList[ ServiceType.Dll ];
+                        foundServicePortInfo = fwInfo.ServicePortInfoList[ ServiceType.Summary ];
 					}
 				}
-				else if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.RemoteDevice ) {
+				else if ( this.currentCombinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Remote ) {
 					RemoteDevice remote = new RemoteDevice( string.Format( "{0}/RemoteControlServer", ServerResource.DefaultServer ) );
 					remote.Start();
 					// For the auto-setting model the user picks a device. Cancelling stops the
@@ -738,7 +738,7 @@ namespace BranoZa.Components.DeviceSetting
 									// would make the handler see no change and skip that.
 									modelNameComboBox.SelectedItem = item;
 									this.currentCombinedDeviceInfo.ModelInfo = item.ModelInfo;
-									foundServicePortInfo = versioninfo.ServicePortInfoList.Find(ServiceType.Dll);
+									foundServicePortInfo = versioninfo.ServicePortInfoList.Find(ServiceType.Summary);
 								
 									// The raw bytes are decoded with the status's own encoding and
 									// parsed again using the matched version's key table and
@@ -781,7 +781,7 @@ namespace BranoZa.Components.DeviceSetting
 					this.firmwareVersionValueLabel.Text = status.FirmwareVersion;
 					this.serialNumberValueLabel.Text = status.SerialNumber;
 					// Without a matched firmware info the device type is Unknown.
-					this.statusTextValueLabel.Text = ActiveDeviceStatus.GetActiveString(status, foundFirmwareInfo == null ? DeviceType.Unknown : foundFirmwareInfo.DeviceType);
+					this.statusTextValueLabel.Text = ActiveDeviceStatus.GetActiveString(status, foundFirmwareInfo == null ? DeviceType.UnKnown : foundFirmwareInfo.DeviceType);
 					found = true;
 				}
 				// found is true for any reply, including unknown models and unsupported firmware.
@@ -820,12 +820,12 @@ namespace BranoZa.Components.DeviceSetting
 		private bool IsSameIpDeviceExists( CombinedDeviceInfo info )
 		{
 			CombinedDeviceInfo testing = info;
-			if ( testing == null || testing.DeviceInfo.VerifyingDeviceType != VerifyingDeviceType.Tcp_IP ) {
+			if ( testing == null || testing.DeviceInfo.VerifyingDeviceType != VerifyingDeviceType.Ethernet ) {
 				return false;
 			}
 			foreach ( CombinedDeviceInfo combinedDeviceInfo in this.CombinedDeviceInfoList ) {
 				if ( testing != combinedDeviceInfo &&
-				     combinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Tcp_IP &&
+				     combinedDeviceInfo.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Ethernet &&
 				     combinedDeviceInfo.DeviceInfo.IpAddress.Equals( testing.DeviceInfo.IpAddress ) ) {
 					return true;
 				}
@@ -872,7 +872,7 @@ namespace BranoZa.Components.DeviceSetting
 		private void CreateSnmpDefaultSetting()
 		{
             var snmp = new SnmpPortInfo( DEFAULT_OID );
-			this.snmpDefaultSetting = new ServicePortInfo( ServiceType.Dll, snmp );
+			this.snmpDefaultSetting = new ServicePortInfo( ServiceType.Summary, snmp );
 		}
 		
 		/// <summary>

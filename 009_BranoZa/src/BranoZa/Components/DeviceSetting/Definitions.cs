@@ -8,11 +8,6 @@ namespace BranoZa.Components.DeviceSetting
     public delegate void DeviceStatusChangedHander(ICombinedDeviceInfo combinedDeviceInfo);
 
     /// <summary>
-    /// 機器ステータス監視のイベントハンドラのデリゲート
-    /// </summary>
-    public delegate void DeviceStatusWatcherEventHandler(object sender, DeviceStatusWatcherEventArgs e);
-
-    /// <summary>
     /// 設定ページ移動を指示するイベントハンドラのデリゲート
     /// </summary>
     public delegate void SettingPageEventHandler(object sender, SettingPageEventArgs e);

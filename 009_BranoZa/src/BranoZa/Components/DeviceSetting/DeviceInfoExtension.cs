@@ -13,7 +13,7 @@ namespace BranoZa.Components.DeviceSetting
             // Ip gives "IP:<address>" and Usb gives "USB:<port>". Any other type gives an empty
             // string, never null.
             string portName = null;
-            if (info.VerifyingDeviceType == Jaltavel.Device.VerifyingDeviceType.Ip)
+            if (info.VerifyingDeviceType == Jaltavel.Device.VerifyingDeviceType.Ethernet)
             {
                 portName = string.Format("IP:{0}", info.IpAddress);
             }

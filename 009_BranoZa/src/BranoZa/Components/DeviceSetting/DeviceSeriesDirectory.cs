@@ -88,6 +88,10 @@ namespace BranoZa.Components.DeviceSetting
         {
             get
             {
+                // Host guard: where there is no system folder (Mono on Linux) there is no system
+                // drive, and CreateSeriesDirectoryPathList skips the null path.
+                if (Environment.GetFolderPath(System.Environment.SpecialFolder.System).Length == 0)
+                    return null;
                 return Path.Combine(Path.Combine(Path.GetPathRoot(Environment.GetFolderPath(System.Environment.SpecialFolder.System)), WELSALIO_DIR_NAME), DEVICE_DIR_NAME);
             }
 

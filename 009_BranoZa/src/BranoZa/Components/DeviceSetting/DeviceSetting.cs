@@ -281,7 +281,7 @@ namespace BranoZa.Components.DeviceSetting
         {
             get
             {
-                return MenuCategory.System;
+                return MenuCategory.Tool;
             }
         }
 

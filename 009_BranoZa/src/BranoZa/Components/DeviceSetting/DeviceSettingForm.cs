@@ -281,11 +281,11 @@ namespace BranoZa.Components.DeviceSetting
             // ポート
             ListViewItem.ListViewSubItem subitem3 = new ListViewItem.ListViewSubItem();
             // The port cell stays empty for any other device type.
-            if (info.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Network)
+            if (info.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Ethernet)
             {
                 subitem3.Text = String.Format("IP:{0}", info.DeviceInfo.IpAddress);
             }
-            else if (info.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.USB)
+            else if (info.DeviceInfo.VerifyingDeviceType == VerifyingDeviceType.Usb)
             {
                 subitem3.Text = String.Format("USB:{0}", info.DeviceInfo.UsbPortName);
             }
@@ -682,15 +682,15 @@ namespace BranoZa.Components.DeviceSetting
                 item.SubItems[2].Text = e.CombinedDeviceInfo.ModelInfo.LongModelName;
                 item.SubItems[2].ForeColor = color;
 
-                if (e.CombinedDeviceInfo.DeviceInfo.ConnectionSetting.Type == Jaltavel.Device.ConnectionType.Network)
+                if (e.CombinedDeviceInfo.DeviceInfo.ConnectionSetting.Type == Jaltavel.Device.ConnectionType.Ethernet)
                 {
                     item.SubItems[3].Text = String.Format("IP:{0}", e.CombinedDeviceInfo.DeviceInfo.IpAddress);
                 }
-                else if (e.CombinedDeviceInfo.DeviceInfo.ConnectionSetting.Type == Jaltavel.Device.ConnectionType.USB)
+                else if (e.CombinedDeviceInfo.DeviceInfo.ConnectionSetting.Type == Jaltavel.Device.ConnectionType.Usb)
                 {
                     item.SubItems[3].Text = String.Format("USB:{0}", e.CombinedDeviceInfo.DeviceInfo.UsbPortName);
                 }
-                else if (e.CombinedDeviceInfo.DeviceInfo.ConnectionSetting.Type == Jaltavel.Device.ConnectionType.RemotePort)
+                else if (e.CombinedDeviceInfo.DeviceInfo.ConnectionSetting.Type == Jaltavel.Device.ConnectionType.Remote)
                 {
                     item.SubItems[3].Text = "Remote";
                 }
@@ -790,16 +790,16 @@ namespace BranoZa.Components.DeviceSetting
             // Two network entries with the same IP, or two USB entries with the same port name,
             // are the same device. Any other combination falls through to the model and serial
             // check.
-            if (info1.DeviceInfo.ConnectionType == ConnectionType.Network
-                && info2.DeviceInfo.ConnectionType == ConnectionType.Network)
+            if (info1.DeviceInfo.ConnectionType == ConnectionType.Ethernet
+                && info2.DeviceInfo.ConnectionType == ConnectionType.Ethernet)
             {
                 if (info1.DeviceInfo.IpAddress.Equals(info2.DeviceInfo.IpAddress))
                 {
                     return true;
                 }
             }
-            else if (info1.DeviceInfo.ConnectionType == ConnectionType.USB
-                && info2.DeviceInfo.ConnectionType == ConnectionType.USB)
+            else if (info1.DeviceInfo.ConnectionType == ConnectionType.Usb
+                && info2.DeviceInfo.ConnectionType == ConnectionType.Usb)
             {
                 if (info1.DeviceInfo.UsbPortName == info2.DeviceInfo.UsbPortName)
                 {

@@ -237,7 +237,7 @@ namespace BranoZa.Components.DeviceSetting
 				StatusNotifyer notifyer = null;
 				// Type4 connections poll through the device hub using the last valid model and
 				// serial number, so DeviceHubUrl must be set before Register.
-				if (combinedDeviceInfo.DeviceInfo.ConnectionSetting.Type == ConnectionType.Type4)
+				if (combinedDeviceInfo.DeviceInfo.ConnectionSetting.Type == ConnectionType.Remote)
 				{
 					string modelName = combinedDeviceInfo.LastValidDeviceInfo.ModelName;
 					string serialNumber = combinedDeviceInfo.LastValidDeviceInfo.SerialNumber;
@@ -298,7 +298,7 @@ namespace BranoZa.Components.DeviceSetting
 				}
 				// The hub checker is disposed only for Type4, matching the branch in Register that
 				// created it.
-				if (combinedDeviceInfo.DeviceInfo.ConnectionType == ConnectionType.Type4)
+				if (combinedDeviceInfo.DeviceInfo.ConnectionType == ConnectionType.Remote)
 				{
 					RemoteStatusChecker checker = notifyer.Checker as RemoteStatusChecker;
 					if (checker != null)

@@ -3,7 +3,7 @@ using System.Text;
 using System.IO;
 using System.Diagnostics;
 
-namespace BranoZa.Components.DeviceSetting
+namespace BranoZa.Components.DeviceSetting.Utility
 {
     /// <summary>
     /// このアプリケーションのスレッドセーフなロガーです。

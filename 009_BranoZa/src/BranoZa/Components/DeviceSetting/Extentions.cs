@@ -12,7 +12,7 @@ namespace BranoZa.Components.DeviceSetting
                 var fv = item.FirmwareVersionInfoList.LatestVerisonInfo;
                 if (fv != null)
                 {
-                    var sp = fv.ServicePortInfoList[ServiceType.Printer];
+                    var sp = fv.ServicePortInfoList[ServiceType.Summary];
                     if (sp != null && sp.PortInfo is DllPortInfo)
                     {
                         var di = (sp.PortInfo as DllPortInfo);
@@ -21,11 +21,11 @@ namespace BranoZa.Components.DeviceSetting
                     }
                 }
 
-                foreach (var fv1 in item.FirmwareVersionInfoList)
+                foreach (FirmwareVersionInfo fv1 in item.FirmwareVersionInfoList)
                 {
                     if (fv != fv1)
                     {
-                        var sp = fv1.ServicePortInfoList[ServiceType.Printer];
+                        var sp = fv1.ServicePortInfoList[ServiceType.Summary];
                         if (sp != null && sp.PortInfo is DllPortInfo)
                         {
                             var di = (sp.PortInfo as DllPortInfo);

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using BranoZa.Components.Core;
 using BranoZa.Components.DeviceSetting.RvwLicenseServiceReference;
 using BranoZa.IdentityModel;
-using Jaltavel.Device.Remote;
 
 namespace BranoZa.Components.DeviceSetting
 {
@@ -28,7 +27,7 @@ namespace BranoZa.Components.DeviceSetting
         /// Every bottom-left action button that shares the Next button's position; when any of them
         /// is visible the Next button is hidden so they never overlap.
         /// </summary>
-        internal Button[] actionButtons;
+        internal System.Windows.Forms.Button[] actionButtons;
 
         /// <summary>
         /// The page currently shown. Setting it moves the CanCancel, CanGoNext and CanGoPrev
@@ -197,7 +196,7 @@ namespace BranoZa.Components.DeviceSetting
 
             // 左下のBoolアクションボタン(Activate, Dectivate, generate, import, exportなど)
             //  表示状態に応じ、Nextボタンの表示状態を制御する
-            this.actionButtons = new Button[] { this.onlineActivateButton, this.onlineDeactivateButton, 
+            this.actionButtons = new System.Windows.Forms.Button[] { this.onlineActivateButton, this.onlineDeactivateButton, 
                         this.offlineActivateButton, this.offlineDeactivateButton, this.telActivateButton, 
                         this.telDeactivateButton, this.keyGenerateButton, this.exportButton, this.importButton };
             foreach (var button in actionButtons)

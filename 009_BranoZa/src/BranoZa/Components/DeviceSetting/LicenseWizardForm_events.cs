@@ -3,9 +3,9 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using BranoZa.Components.Core;
+using BranoZa.Components.DeviceSetting.Utility;
 using BranoZa.Components.DeviceSetting.RvwLicenseServiceReference;
 using BranoZa.IdentityModel;
-using Jaltavel.Device.Remote;
 
 namespace BranoZa.Components.DeviceSetting
 {

@@ -6,9 +6,9 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using BranoZa.Components.Core;
+using BranoZa.Components.DeviceSetting.Utility;
 using BranoZa.Components.DeviceSetting.RvwLicenseServiceReference;
 using BranoZa.IdentityModel;
-using Jaltavel.Device.Remote;
 
 namespace BranoZa.Components.DeviceSetting
 {
@@ -83,7 +83,7 @@ namespace BranoZa.Components.DeviceSetting
         private void loginLinkLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             this.LoginComponent.ShowDialog(this);
-            if (this.LoginComponent.LoginDialogResult == Core.LoginDialog.Result.LoginIdRegist)
+            if (this.LoginComponent.LoginDialogResult == Core.LoginDialog.Result.NeedNewAccount)
             {
                 this.LoginComponent.ShowLoginIdRegistrationPanel();
                 this.DialogResult = System.Windows.Forms.DialogResult.Abort;

@@ -4,6 +4,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using BranoZa.Components.Core;
+using BranoZa.Components.DeviceSetting.Utility;
 using BranoZa.Components.DeviceSetting.RvwLicenseServiceReference;
 using BranoZa.IdentityModel;
 

@@ -4,14 +4,13 @@ using BranoZa.Common.Device;
 using BranoZa.Common.RemoteService;
 using BranoZa.Components.Core;
 using System.Threading;
-using BranoZa.Components.Core.WebApi;
-using BranoZa.Common.RemoteService.WebApi;
 using UploadDeviceHistoryResult = BranoZa.Common.RemoteService.UploadDeviceHistoryResult;
 using UploadDeviceHistoryResponse = BranoZa.Common.RemoteService.UploadDeviceHistoryResponse;
 using UploadDeviceHistoryOperationType = BranoZa.Common.RemoteService.UploadDeviceHistoryOperationType;
 using UploadDeviceHistoryUploadType = BranoZa.Common.RemoteService.UploadDeviceHistoryUploadType;
 using System.ComponentModel;
 using System.Net;
+using Status = BranoZa.Components.Core.Status;
 using RemoteInfoComponent = BranoZa.Common.Device.RemoteInfoComponent;
 using RemoteInfoComponentList = BranoZa.Common.Device.RemoteInfoComponentList;
 using RemoteManagementInfo = BranoZa.Common.RemoteService.RemoteManagementInfo;
@@ -95,7 +94,7 @@ namespace BranoZa.Components.DeviceSetting
                 if (updateOperationStatus)
                 {
                     UpdateStatus(Status.OperationStatus.Busy);
-                    UpdateServerAccessStatus(Status.DataTransferringState.Busy);
+                    UpdateServerAccessStatus(Status.DataTransferringState.Both);
                 }
 
                 // 1. Requestデータ生成
@@ -251,7 +250,7 @@ namespace BranoZa.Components.DeviceSetting
                         if (responseString != null)
                         {
                             // リモート管理情報のレスポンスがXMLで来たのでOK。
-                            response = RemoteManagementInfo.Create(responseString);
+                            response = RemoteManagementInfo.Create(BranoZa.Common.RemoteService.RemoteManagementInfo.Create(responseString));
 
                             result = true;
                         }
@@ -320,7 +319,7 @@ namespace BranoZa.Components.DeviceSetting
                 result = response.Result;
                 // maxEventNumber is written back only on Ok; on any other result the caller's
                 // value is unchanged.
-                if (response.Result == UploadDeviceHistoryResult.Ok)
+                if (response.Result == UploadDeviceHistoryResult.OK)
                 {
                     maxEventNumber = response.MaxEventSequenceNumber;
                 }
@@ -373,7 +372,7 @@ namespace BranoZa.Components.DeviceSetting
                 // The local upload time and sequence number are recorded only after the server
                 // accepts the file, so a failed upload leaves the next request's starting point
                 // where it was.
-                if (response.Result == UploadDeviceHistoryResult.Ok)
+                if (response.Result == UploadDeviceHistoryResult.OK)
                 {
                     // createしたのち、
                     combinedDeviceInfo.RemoteManagementInfo.LastUploadDateTime = DateTime.UtcNow;
@@ -512,8 +511,6 @@ namespace BranoZa.Components.DeviceSetting
 
         #endregion
 
-        public delegate void DeviceStatusChangedHander(CombinedDeviceInfo info);
-
         // 中央値の更新時に、最後に得られた中央値が何だったのかを通知する。  
         public DeviceStatusChangedHander UpdateLatestInfoCompleted;
 
@@ -521,7 +518,7 @@ namespace BranoZa.Components.DeviceSetting
 
         public UpdateLatestInfoManager.PermitType PermitType
         {
-            get { return UpdateLatestInfoManager.PermitType.Hidden; }
+            get { return UpdateLatestInfoManager.PermitType.NeedInstallationID; }
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows.Forms;
 using BranoZa.Common.RemoteService;
 using BranoZa.Components.Core;
-using BranoZa.Common.Utility;
 
 namespace BranoZa.Components.DeviceSetting
 {
@@ -109,7 +108,7 @@ namespace BranoZa.Components.DeviceSetting
             LoginComponent.ShowDialog(this);
 
             // ログインIDを持っていない場合
-            if (LoginComponent.LoginDialogResult == LoginDialog.Result.GoToLoginIdRegistration)
+            if (LoginComponent.LoginDialogResult == LoginDialog.Result.NeedNewAccount)
             {
                 LoginComponent.LoginIdRegistrationPanelClosed += LoginComponent_RegistrationPanelClosed;
                 LoginComponent.ShowLoginIdRegistrationPanel();
@@ -129,7 +128,7 @@ namespace BranoZa.Components.DeviceSetting
         /// </summary>
         private void LoginComponent_RegistrationPanelClosed(object sender, LoginIdRegistrationPanel.ClosedEventArgs e)
         {
-            if (e.Result == LoginIdRegistrationPanel.Result.UpdateLoginId)
+            if (e.Result == LoginIdRegistrationPanel.Result.Success)
             {
                 // This only sets a flag. The login dialog is reopened by the next OnLoad, not from
                 // this handler.

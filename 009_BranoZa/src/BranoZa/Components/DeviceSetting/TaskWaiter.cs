@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Windows.Forms;
 using System.ComponentModel;
+using BranoZa.Components.CommonUI;
 
 namespace BranoZa.Components.DeviceSetting
 {
@@ -16,10 +17,10 @@ namespace BranoZa.Components.DeviceSetting
         public TaskWaiter(Form parent)
         {
             this.IsCanceled = false;
-            _waitingMessageBox = new WaitingMessageBox(parent);
+            _waitingMessageBox = WaitingMessageBox.Create(parent);
             // Cancelling aborts the task thread, so the task must tolerate ThreadAbortException at
             // any point; IsCanceled is set after the abort request.
-            _waitingMessageBox.Cancel += () =>
+            ((Control)_waitingMessageBox.CancelButton).Click += (s, e) =>
             {
                 _privateThread?.Abort();
                 this.IsCanceled = true;
