@@ -5,6 +5,8 @@
 // data, checksum). PrinterStandIn.fmi describes it. Its state is changed by lines on stdin.
 //
 //   mono PrinterStandIn.exe [--snmp-port N] [--tcp-port N] [--model M] [--serial S] [--version V]
+//                           [--fmi V] [--address A]   (the description version, default 1.00; a loopback
+//                           address such as 127.0.0.5 to listen on, default 127.0.0.1)
 //   (port 0 picks a free port; the ports in use are printed as "snmp N" and "tcp N", then "ready")
 //   stdin: printing on|off   error <code>   ink <C|M|Y|K> <level>   event <id> [hex payload]   quit
 //   each line is answered by "ok" or "error <reason>".
@@ -25,7 +27,7 @@ namespace PrinterStandIn
         private static readonly DateTime BaseTime = new DateTime(2000, 1, 1);
 
         private static readonly object sync = new object();
-        private static string model = "SP-1", serial = "SI000123", version = "1.20";
+        private static string model = "SP-1", serial = "SI000123", version = "1.20", fmi = "1.00";
         private static bool printing;
         private static byte errorCode;
         private static readonly byte[] ink = { 100, 100, 100, 100 };
@@ -34,6 +36,7 @@ namespace PrinterStandIn
         private static int Main(string[] args)
         {
             int snmpPort = 161, tcpPort = 9280;
+            IPAddress address = IPAddress.Loopback;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -43,11 +46,13 @@ namespace PrinterStandIn
                     case "--model": model = args[i + 1]; break;
                     case "--serial": serial = args[i + 1]; break;
                     case "--version": version = args[i + 1]; break;
+                    case "--fmi": fmi = args[i + 1]; break;
+                    case "--address": address = IPAddress.Parse(args[i + 1]); break;
                     default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
                 }
             }
-            var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, snmpPort));
-            var tcp = new TcpListener(IPAddress.Loopback, tcpPort);
+            var udp = new UdpClient(new IPEndPoint(address, snmpPort));
+            var tcp = new TcpListener(address, tcpPort);
             tcp.Start();
             Console.WriteLine("snmp " + ((IPEndPoint)udp.Client.LocalEndPoint).Port);
             Console.WriteLine("tcp " + ((IPEndPoint)tcp.LocalEndpoint).Port);
@@ -116,15 +121,15 @@ namespace PrinterStandIn
         {
             lock (sync)
             {
-                // Bit 0 is the most significant bit, as Jaltavel's parsers count bits.
-                byte flags = (byte)((printing ? 0x80 : 0) | (errorCode != 0 ? 0x40 : 0));
+                // Bit 0 is the most significant bit, as Jaltavel's parsers count bits: printing, error, ready.
+                byte flags = (byte)((printing ? 0x80 : 0) | (errorCode != 0 ? 0x40 : 0) | (!printing && errorCode == 0 ? 0x20 : 0));
                 return string.Format("STATUS:{0:X2}{1:X2};INK:{2};", flags, errorCode, string.Concat(ink.Select(b => b.ToString("X2"))));
             }
         }
 
         private static string Summary()
         {
-            return string.Format("MDL:{0};VER:{1};SN:{2};FMI:1.00;{3}", model, version, serial, StatusTables());
+            return string.Format("MDL:{0};VER:{1};SN:{2};FMI:{3};{4}", model, version, serial, fmi, StatusTables());
         }
 
         // ---- TCP service port ----

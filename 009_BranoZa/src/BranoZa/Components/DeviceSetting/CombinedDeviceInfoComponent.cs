@@ -818,12 +818,13 @@ namespace BranoZa.Components.DeviceSetting
 			XmlNode modelInfoNode = document.CreateElement(XML_MODELINFO_NODE);
 
 			XmlAttribute longModelNameAttr = document.CreateAttribute(XML_MODELINFO_LONGNAME);
-			// modelInfo is dereferenced here, so it must be set before Save is called.
-			longModelNameAttr.InnerText = this.modelInfo.LongModelName;
+			// An entry whose description was not found at load has no modelInfo; it keeps the MIB
+			// model name it was loaded with.
+			longModelNameAttr.InnerText = this.modelInfo == null ? string.Empty : this.modelInfo.LongModelName;
 			modelInfoNode.Attributes.Append(longModelNameAttr);
 
 			XmlAttribute mibModelNameAttr = document.CreateAttribute(XML_MODELINFO_MIBNAME);
-			mibModelNameAttr.InnerText = this.modelInfo.MibModelName;
+			mibModelNameAttr.InnerText = this.modelInfo == null ? this.lastValidDeviceInfo.ModelName : this.modelInfo.MibModelName;
 			modelInfoNode.Attributes.Append(mibModelNameAttr);
 
 			// シリアルナンバーはMIBで認証している場合がありえるので、
@@ -935,7 +936,7 @@ namespace BranoZa.Components.DeviceSetting
 			// The ID is copied, so a clone keeps the source's ID.
 			// CombinedDeviceInfoDictionary.Displace matches entries by this ID.
 			dest.ID				= src.ID;
-			dest.Guid			= dest.Guid;
+			dest.Guid			= src.Guid;
 			dest.deviceInfo.VerifyingDeviceType = src.deviceInfo.VerifyingDeviceType;
 			dest.deviceInfo.IpAddress			= src.deviceInfo.IpAddress;
 			dest.deviceInfo.UsbPortName			= src.deviceInfo.UsbPortName;

@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Jaltavel.RcfCodec;
+using Xunit;
+
+namespace BranoZa.Tests
+{
+    /// <summary>
+    /// The device setting dialog from the program's start (Tools > Device Settings), with the
+    /// printer stand-in on a loopback address of its own (127.0.0.N, the ports the code and its
+    /// .fmi name); driven with xdotool as StartTests drives the program. Each test has its own home.
+    /// </summary>
+    [Collection("X display")]
+    public class DeviceSettingTests : IDisposable
+    {
+        static readonly string Bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(DeviceSettingTests).Assembly.CodeBase).LocalPath), ".."));
+        readonly string home = Path.Combine(Path.GetTempPath(), "branoza-" + Guid.NewGuid().ToString("N"));
+        readonly List<Process> started = new List<Process>();
+        Process app;
+
+        string DeviceListFile => Path.Combine(home, ".config", "Welsalio BranoZa", "DeviceList.xmlc");
+
+        public DeviceSettingTests()
+        {
+            Directory.CreateDirectory(home);
+            Run("trayer", "--edge top --align left --widthtype pixel --width 200 --height 24 --transparent false");
+            Thread.Sleep(1500);
+        }
+
+        public void Dispose()
+        {
+            foreach (var process in started.Where(p => !p.HasExited))
+                process.Kill();
+            Directory.Delete(home, true);
+        }
+
+        Process Run(string file, string args, bool input = false)
+        {
+            var info = new ProcessStartInfo(file, args) { UseShellExecute = false, WorkingDirectory = Bin, RedirectStandardOutput = true, RedirectStandardInput = input };
+            info.EnvironmentVariables["HOME"] = home;
+            info.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(home, ".config");
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            var process = Process.Start(info);
+            started.Add(process);
+            return process;
+        }
+
+        /// <summary>Starts the printer stand-in on a free loopback address and gives that address.</summary>
+        internal static string StartPrinter(Func<string, string, bool, Process> run, out Process printer)
+        {
+            var random = new Random();
+            while (true)
+            {
+                string address = "127.0." + random.Next(1, 255) + "." + random.Next(2, 255);
+                printer = run("mono", "stubs/PrinterStandIn.exe --address " + address, true);
+                string line;
+                while ((line = printer.StandardOutput.ReadLine()) != null && line != "ready") { }
+                if (line == "ready")
+                    return address;
+            }
+        }
+
+        void StartApp()
+        {
+            app = Run("mono", "\"Welsalio BranoZa.exe\"");
+            Click(WaitForWindow("^Cancel$"), 10, 10);
+        }
+
+        static string Xdotool(string args) => Output("xdotool", args);
+
+        static string Output(string file, string args)
+        {
+            using (var process = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 }))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output.Trim();
+            }
+        }
+
+        /// <summary>The names and ids of the shown windows, in the order of the window tree.</summary>
+        static (string id, string name)[] Windows()
+        {
+            string[] shown = Xdotool("search --onlyvisible --name .").Split('\n');
+            return Regex.Matches(Output("xwininfo", "-root -tree"), "^\\s*0x([0-9a-f]+) \"([^\"]*)\"", RegexOptions.Multiline).Cast<Match>()
+                .Select(m => (Convert.ToInt64(m.Groups[1].Value, 16).ToString(), m.Groups[2].Value))
+                .Where(w => shown.Contains(w.Item1)).ToArray();
+        }
+
+        static string WaitForWindow(string namePattern, int timeoutMs = 30000)
+        {
+            var watch = Stopwatch.StartNew();
+            while (true)
+            {
+                string id = Windows().Where(w => Regex.IsMatch(w.name, namePattern)).Select(w => w.id).LastOrDefault();
+                if (id != null || watch.ElapsedMilliseconds > timeoutMs)
+                    return id;
+                Thread.Sleep(300);
+            }
+        }
+
+        static void Click(string window, int x, int y) => Xdotool("mousemove --window " + window + " " + x + " " + y + " click 1");
+
+        /// <summary>Tools > Device Settings in the main window.</summary>
+        static void OpenDeviceSettings()
+        {
+            string main = WaitForWindow("^Welsalio BranoZa$");
+            Thread.Sleep(1000);
+            Click(main, 139, 12);
+            Thread.Sleep(800);
+            Click(main, 199, 38);
+            Assert.NotNull(WaitForWindow("^Device Settings$"));
+            Thread.Sleep(1500);
+        }
+
+        /// <summary>The four fields of the IP address, left to right.</summary>
+        static string[] IpFields() => Windows().Where(w => Regex.IsMatch(w.name, "^\\d{1,3}$"))
+            .OrderBy(w => int.Parse(Regex.Match(Xdotool("getwindowgeometry " + w.id), "Position: (\\d+)").Groups[1].Value)).Select(w => w.id).ToArray();
+
+        static void EnterAddress(string address)
+        {
+            string[] fields = IpFields();
+            string[] parts = address.Split('.');
+            for (int i = 0; i < 4; i++)
+                Xdotool("mousemove --window " + fields[i] + " 10 10 click --repeat 2 1 key ctrl+a type " + parts[i]);
+        }
+
+        static void Press(string button) => Click(WaitForWindow("^" + button + "$"), 10, 10);
+
+        static string DeviceListXml(string file)
+        {
+            Rcf.Decode(file, out byte[] data, out string name);
+            return Encoding.UTF8.GetString(data);
+        }
+
+        [Fact]
+        public void AddedTcpIpDeviceIsVerifiedSavedAndBackAfterRestart()
+        {
+            string address = StartPrinter(Run, out Process printer);
+            StartApp();
+            OpenDeviceSettings();
+
+            EnterAddress(address);
+            Press("Check Connection");
+            // The stand-in's model, firmware and serial, matched to its .fmi (its status: ready).
+            Assert.NotNull(WaitForWindow("^SI000123$"));
+            string[] names = Windows().Select(w => w.name).ToArray();
+            Assert.Contains("SP-1", names);
+            Assert.Contains("1.20", names);
+            Assert.Contains("Ready to print", names);
+            Press("OK");
+
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(DeviceListFile), 30000));
+            string xml = DeviceListXml(DeviceListFile);
+            Assert.Contains("IpAddress=\"" + address + "\"", xml);
+            Assert.Contains("LongModelName=\"StandIn Printer SP-1\"", xml);
+            Assert.Contains("SerialNumber=\"SI000123\"", xml);
+
+            app.Kill();
+            app.WaitForExit();
+            StartApp();
+            OpenDeviceSettings();
+            // The saved device is listed again (its first row); checking it reaches the stand-in.
+            Click(WaitForWindow("^Device Settings$"), 40, 71);
+            Thread.Sleep(1000);
+            Press("Check Connection");
+            Assert.NotNull(WaitForWindow("^SI000123$"));
+        }
+
+        [Fact]
+        public void CheckWithoutAnswerShowsNotFoundAndCancelKeepsTheList()
+        {
+            StartApp();
+            OpenDeviceSettings();
+
+            EnterAddress("127.255.255.254");
+            Press("Check Connection");
+            // The not-found message box comes with an OK button of its own.
+            Assert.True(SpinWait.SpinUntil(() => Windows().Count(w => w.name == "OK") == 2, 30000), "the device was not found");
+            Xdotool("key Return");
+            Thread.Sleep(1000);
+            Press("Cancel");
+            Thread.Sleep(3000);
+
+            Assert.Null(WaitForWindow("^Device Settings$", 0));
+            Assert.False(File.Exists(DeviceListFile), "Cancel saves nothing");
+        }
+    }
+}
