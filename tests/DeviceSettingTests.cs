@@ -178,6 +178,9 @@ namespace BranoZa.Tests
         {
             StartApp();
             OpenDeviceSettings();
+            // The EndUser edition shows none of the other editions' parts.
+            string[] shown = Windows().Select(w => w.name).ToArray();
+            Assert.Empty(shown.Intersect(new[] { "Remote", "License", "Export...", "Refresh", "Upload History" }));
 
             EnterAddress("127.255.255.254");
             Press("Check Connection");

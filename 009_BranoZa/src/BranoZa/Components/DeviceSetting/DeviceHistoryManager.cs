@@ -102,7 +102,7 @@ namespace BranoZa.Components.DeviceSetting
                     return;
                 bool isNew = !File.Exists(MakeDeviceHistoryFilePath(info));
                 EventLogList events = Collector(info).CollectEvents(LastEventNumber(info));
-                if (events == null || events.Count == 0)
+                if (events == null || (events.Count == 0 && !isNew))
                     return;
                 Accumulate(info, history => AddEvents(history, events));
                 if (!isNew)
