@@ -131,6 +131,13 @@ namespace BranoZa.Tests
                 Xdotool("mousemove --window " + fields[i] + " 10 10 click --repeat 2 1 key ctrl+a type " + parts[i]);
         }
 
+        /// <summary>Selects a row of the device list (the first click only activates the dialog).</summary>
+        static void SelectRow(string dialog, int row)
+        {
+            for (int i = 0; i < 2; i++, Thread.Sleep(800))
+                Click(dialog, 40, 71 + 17 * row);
+        }
+
         static void Press(string button) => Click(WaitForWindow("^" + button + "$"), 10, 10);
 
         static string DeviceListXml(string file)
@@ -138,6 +145,20 @@ namespace BranoZa.Tests
             Rcf.Decode(file, out byte[] data, out string name);
             return Encoding.UTF8.GetString(data);
         }
+
+        /// <summary>A DeviceList.xml as the program writes it (the program turns it into DeviceList.xmlc).</summary>
+        void WriteDeviceList(params (string nickName, string address, string serial)[] devices)
+        {
+            string list = string.Concat(devices.Select(d =>
+                "<CombinedDeviceInfo NickName=\"" + d.nickName + "\" SeriesName=\"StandIn\" WorkingFolderName=\"SP-1 " + d.serial + "\" Guid=\"" + Guid.NewGuid() + "\">"
+                + "<ConnectionSetting VerifyingDeviceType=\"Ethernet\" PortType=\"Ethernet\" IpAddress=\"" + d.address + "\" PortName=\"\" RemoteAccess=\"False\" />"
+                + "<ModelInfo LongModelName=\"StandIn Printer SP-1\" MibModelName=\"SP-1\" SerialNumber=\"" + d.serial + "\" FirmwareVersion=\"1.20\" FmiVersion=\"1.00\"><Summary /></ModelInfo>"
+                + "</CombinedDeviceInfo>"));
+            Directory.CreateDirectory(Path.GetDirectoryName(DeviceListFile));
+            File.WriteAllText(Path.ChangeExtension(DeviceListFile, ".xml"), "<DeviceList Version=\"0.0.0.0\" Edition=\"EndUser\"><CombinedDeviceInfoList>" + list + "</CombinedDeviceInfoList></DeviceList>");
+        }
+
+        static string[] NickNames(string xml) => Regex.Matches(xml, "<CombinedDeviceInfo NickName=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
 
         [Fact]
         public void AddedTcpIpDeviceIsVerifiedSavedAndBackAfterRestart()
@@ -167,8 +188,7 @@ namespace BranoZa.Tests
             StartApp();
             OpenDeviceSettings();
             // The saved device is listed again (its first row); checking it reaches the stand-in.
-            Click(WaitForWindow("^Device Settings$"), 40, 71);
-            Thread.Sleep(1000);
+            SelectRow(WaitForWindow("^Device Settings$"), 0);
             Press("Check Connection");
             Assert.NotNull(WaitForWindow("^SI000123$"));
         }
@@ -193,6 +213,45 @@ namespace BranoZa.Tests
 
             Assert.Null(WaitForWindow("^Device Settings$", 0));
             Assert.False(File.Exists(DeviceListFile), "Cancel saves nothing");
+        }
+
+        [Fact]
+        public void DevicesAreReorderedRenamedAndDeletedOnOk()
+        {
+            WriteDeviceList(("Alpha", "127.255.255.251", "SI000001"), ("Beta", "127.255.255.252", "SI000002"), ("Gamma", "127.255.255.253", "SI000003"));
+            StartApp();
+            OpenDeviceSettings();
+            string dialog = WaitForWindow("^Device Settings$");
+
+            SelectRow(dialog, 1);                               // Beta goes up
+            Press("Up");
+            Thread.Sleep(1000);
+            SelectRow(dialog, 2);                               // Gamma is deleted
+            Press("Delete");
+            Thread.Sleep(1500);
+            Xdotool("key Return");
+            Thread.Sleep(1000);
+            SelectRow(dialog, 0);                               // Beta is renamed
+            Xdotool("mousemove --window " + dialog + " 276 239 click --repeat 3 1 key ctrl+a type Delta");
+            Press("OK");
+
+            // The devices that do not answer are asked for their status first, then the list is saved.
+            Assert.True(SpinWait.SpinUntil(() => NickNames(DeviceListXml(DeviceListFile)).SequenceEqual(new[] { "Delta", "Alpha" }), 60000));
+        }
+
+        [Fact]
+        public void PrinterEventsReachTheDeviceHistoryFromTheStart()
+        {
+            string address = StartPrinter(Run, out Process printer);
+            WriteDeviceList(("Press", address, "SI000123"));
+            app = Run("mono", "\"Welsalio BranoZa.exe\" -minimized");
+            string history = Path.Combine(home, ".config", "Welsalio BranoZa", "DeviceHistory", "SP-1 SI000123", "DeviceHistory.dhf");
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(history), 60000), "the history starts with the monitoring");
+
+            // A job start comes with a status change, which makes the program read the event log.
+            printer.StandardInput.WriteLine("event 1A");
+            printer.StandardInput.WriteLine("printing on");
+            Assert.True(SpinWait.SpinUntil(() => { try { return File.ReadAllText(history).Contains("EventId=\"001A\""); } catch (IOException) { return false; } }, 60000));
         }
     }
 }
