@@ -134,26 +134,35 @@ namespace BranoZa.Tests
         {
             CombinedDeviceInfo info = LoadDevice("Ethernet", StartPrinter());
             var manager = new DeviceHistoryManager { ApplicationDataPath = appData };
-            Printer("event 1A");
+            // A job start: data type, ink mode (CMYK), then name and media, 32 bytes each.
+            string jobStart = "event 1A 00" + "0000000F" + Text("Poster") + Text("Vinyl");
+            Printer(jobStart);
             manager.UpdateDeviceHistory(info);
             Assert.Empty(manager.GetPreMailEntryList(info));            // the device's past tells no mail
 
-            Printer("event 1A");
+            Printer(jobStart);
             Printer("event 1B");
             Printer("event 27");
-            Printer("event 15");
+            Printer("event 15 01");                                    // servo error
+            Printer("event 0A 02");                                    // cancelled: media end
+            Printer("event 0A 00");                                    // cancelled by the user
             manager.UpdateDeviceHistory(info);
             Assert.True(manager.VerifyEventLogAccumulatingCompleted(info));
             List<PreMailEntry> entries = manager.GetPreMailEntryList(info);
-            Assert.IsType<JobStartMailEntry>(entries[0]);
-            Assert.IsType<JobDoneMailEntry>(entries[1]);
+            Assert.Equal(4, entries.Count);
+            Assert.Equal("Poster", Assert.IsType<JobStartMailEntry>(entries[0]).JobName);
+            Assert.Equal("Poster", Assert.IsType<JobDoneMailEntry>(entries[1]).JobName);
             Assert.Equal(EventId.ServoError, Assert.IsType<EmergencyStopMailEntry>(entries[2]).EventId);
-            Assert.Equal(3, entries.Count);
+            Assert.Equal(Jaltavel.CancelStart_Reason.MediaEnd, Assert.IsType<EmergencyStopMailEntry>(entries[3]).CancelStart_Reason);
             Assert.All(entries, e => Assert.Equal("Press", e.NickName));
 
+            // The history keeps every event, without the job's name and media.
             string history = File.ReadAllText(Path.Combine(appData, "DeviceHistory", "SP-1 SI000123", "DeviceHistory.dhf"));
-            Assert.Equal(5, history.Split(new[] { "<EventLog " }, StringSplitOptions.None).Length - 1);
+            Assert.Equal(7, history.Split(new[] { "<EventLog " }, StringSplitOptions.None).Length - 1);
+            Assert.DoesNotContain("Poster", history);
         }
+
+        static string Text(string text) => string.Concat(text.PadRight(32, '\0').Select(c => ((int)c).ToString("X2")));
 
         [Fact]
         public void DeviceWithUnknownDescriptionVersionIsShownUnsupported()

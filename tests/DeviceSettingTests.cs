@@ -191,6 +191,18 @@ namespace BranoZa.Tests
             SelectRow(WaitForWindow("^Device Settings$"), 0);
             Press("Check Connection");
             Assert.NotNull(WaitForWindow("^SI000123$"));
+
+            // The same printer added again is refused on OK.
+            Press("Add");
+            Thread.Sleep(1000);
+            EnterAddress(address);
+            Press("Check Connection");
+            Thread.Sleep(3000);
+            Press("OK");
+            Assert.True(SpinWait.SpinUntil(() => Windows().Count(w => w.name == "OK") == 2, 30000), "the same device is refused");
+            Xdotool("key Return");
+            Thread.Sleep(1000);
+            Assert.NotNull(WaitForWindow("^Device Settings$", 0));
         }
 
         [Fact]
@@ -248,10 +260,10 @@ namespace BranoZa.Tests
             string history = Path.Combine(home, ".config", "Welsalio BranoZa", "DeviceHistory", "SP-1 SI000123", "DeviceHistory.dhf");
             Assert.True(SpinWait.SpinUntil(() => File.Exists(history), 60000), "the history starts with the monitoring");
 
-            // A job start comes with a status change, which makes the program read the event log.
-            printer.StandardInput.WriteLine("event 1A");
-            printer.StandardInput.WriteLine("printing on");
-            Assert.True(SpinWait.SpinUntil(() => { try { return File.ReadAllText(history).Contains("EventId=\"001A\""); } catch (IOException) { return false; } }, 60000));
+            // A servo error comes with the error status, whose change makes the program read the event log.
+            printer.StandardInput.WriteLine("event 15 01");
+            printer.StandardInput.WriteLine("error 7");
+            Assert.True(SpinWait.SpinUntil(() => { try { return File.ReadAllText(history).Contains("EventId=\"0015\""); } catch (IOException) { return false; } }, 60000));
         }
     }
 }

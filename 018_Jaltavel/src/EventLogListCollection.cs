@@ -12,6 +12,9 @@ namespace Jaltavel
         {
             MNTSQ = 0x0043,
             MACHN = 0x0044,
+            JOBST = 0x001A,
+            CNCST = 0x000A,
+            SRVER = 0x0015,
         }
     }
 }

@@ -33,6 +33,8 @@ namespace BranoZa.Components.DeviceSetting
         readonly Dictionary<CombinedDeviceInfo, List<PreMailEntry>> preMailEntries = new Dictionary<CombinedDeviceInfo, List<PreMailEntry>>();
         readonly Dictionary<CombinedDeviceInfo, DeviceHistoryCollector> collectors = new Dictionary<CombinedDeviceInfo, DeviceHistoryCollector>();
         readonly HashSet<Guid> managedByThisPC = new HashSet<Guid>();
+        // The job each device started last: a job's end names no job of its own.
+        readonly Dictionary<CombinedDeviceInfo, string> lastJobNames = new Dictionary<CombinedDeviceInfo, string>();
 
         public DeviceHistoryManager()
         {
@@ -270,13 +272,14 @@ namespace BranoZa.Components.DeviceSetting
             }
         }
 
-        static PreMailEntry ToPreMailEntry(CombinedDeviceInfo info, EventLog log)
+        PreMailEntry ToPreMailEntry(CombinedDeviceInfo info, EventLog log)
         {
             EventId id = EventIdHelper.ToEventId(log.Event.EventId);
+            string jobName;
             if (id == EventId.JobStart)
-                return new JobStartMailEntry(log.DateTime, info.NickName, JobName(log.Event));
+                return new JobStartMailEntry(log.DateTime, info.NickName, lastJobNames[info] = Parameter(log.Event, "Name"));
             if (id == EventId.JobDone)
-                return new JobDoneMailEntry(log.DateTime, info.NickName, JobName(log.Event));
+                return new JobDoneMailEntry(log.DateTime, info.NickName, lastJobNames.TryGetValue(info, out jobName) ? jobName : string.Empty);
             if (!EmergencyStopEvents.Contains(id))
                 return null;
             CancelStart_Reason reason;
@@ -284,11 +287,6 @@ namespace BranoZa.Components.DeviceSetting
             if (id == EventId.CancelStart && (!hasReason || reason == CancelStart_Reason.UserCancel))
                 return null;
             return new EmergencyStopMailEntry(log.DateTime, info.NickName, id, hasReason ? reason : (CancelStart_Reason?)null);
-        }
-
-        static string JobName(Jaltavel.Event e)
-        {
-            return Parameter(e, "Name");
         }
 
         /// <summary>
