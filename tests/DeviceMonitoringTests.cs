@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Windows.Forms;
 using System.Xml;
 using BranoZa.Components.Core;
 using BranoZa.Components.DeviceSetting;
@@ -31,10 +30,10 @@ namespace BranoZa.Tests
             ResourceService.InitializeService(Path.Combine(Bin, "Language"));
         }
 
-        /// <summary>Starts the printer stand-in, reporting the given description version; gives its address.</summary>
-        string StartPrinter(string fmiVersion = "1.00")
+        /// <summary>Starts the printer stand-in; gives its address.</summary>
+        string StartPrinter()
         {
-            return DeviceSettingTests.StartPrinter((file, args, input) => Run(file, args + " --fmi " + fmiVersion), out printer);
+            return DeviceSettingTests.StartPrinter((file, args, input) => Run(file, args), out printer);
         }
 
         public void Dispose()
@@ -163,19 +162,5 @@ namespace BranoZa.Tests
         }
 
         static string Text(string text) => string.Concat(text.PadRight(32, '\0').Select(c => ((int)c).ToString("X2")));
-
-        [Fact]
-        public void DeviceWithUnknownDescriptionVersionIsShownUnsupported()
-        {
-            CombinedDeviceInfo info = LoadDevice("Ethernet", StartPrinter("2.00"));
-            Assert.True(DeviceManagedOperation.UpdateDevicesStatus(info));
-            Assert.False(UnsupportedFmiMonitor.IsFirmwareVersibranoZaed(info));
-
-            var grid = new DataGridView();
-            grid.Columns.Add("Status", "Status");
-            grid.Rows.Add();
-            grid.Rows[0].SetDeviceStatusToCell(0, info);
-            Assert.Equal(ResourceService.GetString("UnsupportedFirmwareVersion_BaloonTip"), grid.Rows[0].Cells[0].Value);
-        }
     }
 }

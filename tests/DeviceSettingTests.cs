@@ -265,5 +265,14 @@ namespace BranoZa.Tests
             printer.StandardInput.WriteLine("error 7");
             Assert.True(SpinWait.SpinUntil(() => { try { return File.ReadAllText(history).Contains("EventId=\"0015\""); } catch (IOException) { return false; } }, 60000));
         }
+
+        [Fact]
+        public void DeviceWithUnknownDescriptionVersionRaisesTheBalloon()
+        {
+            string address = StartPrinter((file, args, input) => Run(file, args + " --fmi 2.00", input), out Process printer);
+            WriteDeviceList(("Press", address, "SI000123"));
+            app = Run("mono", "\"Welsalio BranoZa.exe\" -minimized");
+            Assert.NotNull(WaitForWindow("^Press.*not supported", 60000));
+        }
     }
 }
