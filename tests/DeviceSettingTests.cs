@@ -111,11 +111,15 @@ namespace BranoZa.Tests
         static void OpenDeviceSettings()
         {
             string main = WaitForWindow("^Welsalio BranoZa$");
-            Thread.Sleep(1000);
-            Click(main, 139, 12);
-            Thread.Sleep(800);
-            Click(main, 199, 38);
-            Assert.NotNull(WaitForWindow("^Device Settings$"));
+            for (int tries = 0; tries < 3 && WaitForWindow("^Device Settings$", 0) == null; tries++)
+            {
+                Thread.Sleep(1000);
+                Click(main, 139, 12);
+                Thread.Sleep(1500);
+                Click(main, 199, 38);
+                WaitForWindow("^Device Settings$", 15000);
+            }
+            Assert.NotNull(WaitForWindow("^Device Settings$", 0));
             Thread.Sleep(1500);
         }
 
@@ -192,13 +196,11 @@ namespace BranoZa.Tests
             Press("Check Connection");
             Assert.NotNull(WaitForWindow("^SI000123$"));
 
-            // The same printer added again is refused on OK.
+            // The same printer added again is refused when it is checked.
             Press("Add");
             Thread.Sleep(1000);
             EnterAddress(address);
             Press("Check Connection");
-            Thread.Sleep(3000);
-            Press("OK");
             Assert.True(SpinWait.SpinUntil(() => Windows().Count(w => w.name == "OK") == 2, 30000), "the same device is refused");
             Xdotool("key Return");
             Thread.Sleep(1000);
