@@ -135,18 +135,30 @@ namespace BranoZa.Tests
             var manager = new DeviceHistoryManager { ApplicationDataPath = appData };
             // A job start: data type, ink mode (CMYK), then name and media, 32 bytes each.
             string jobStart = "event 1A 00" + "0000000F" + Text("Poster") + Text("Vinyl");
-            Printer(jobStart);
-            manager.UpdateDeviceHistory(info);
-            Assert.Empty(manager.GetPreMailEntryList(info));            // the device's past tells no mail
+            uint readAtOnce = DeviceHistoryCollector.DefaultMaxLimitedCollectSize;
+            DeviceHistoryCollector.DefaultMaxLimitedCollectSize = 2;
+            try
+            {
+                // The device's past, read over two readings, tells no mail.
+                for (int i = 0; i < 3; i++)
+                    Printer(jobStart);
+                manager.UpdateDeviceHistory(info);
+                Assert.False(manager.VerifyEventLogAccumulatingCompleted(info));
+                manager.UpdateDeviceHistory(info);
+                Assert.True(manager.VerifyEventLogAccumulatingCompleted(info));
+                Assert.Empty(manager.GetPreMailEntryList(info));
 
-            Printer(jobStart);
-            Printer("event 1B");
-            Printer("event 27");
-            Printer("event 15 01");                                    // servo error
-            Printer("event 0A 02");                                    // cancelled: media end
-            Printer("event 0A 00");                                    // cancelled by the user
-            manager.UpdateDeviceHistory(info);
-            Assert.True(manager.VerifyEventLogAccumulatingCompleted(info));
+                Printer(jobStart);
+                Printer("event 1B");
+                Printer("event 27");
+                Printer("event 15 01");                                    // servo error
+                Printer("event 0A 02");                                    // cancelled: media end
+                Printer("event 0A 00");                                    // cancelled by the user
+                do
+                    manager.UpdateDeviceHistory(info);
+                while (!manager.VerifyEventLogAccumulatingCompleted(info));
+            }
+            finally { DeviceHistoryCollector.DefaultMaxLimitedCollectSize = readAtOnce; }
             List<PreMailEntry> entries = manager.GetPreMailEntryList(info);
             Assert.Equal(4, entries.Count);
             Assert.Equal("Poster", Assert.IsType<JobStartMailEntry>(entries[0]).JobName);
@@ -157,7 +169,7 @@ namespace BranoZa.Tests
 
             // The history keeps every event, without the job's name and media.
             string history = File.ReadAllText(Path.Combine(appData, "DeviceHistory", "SP-1 SI000123", "DeviceHistory.dhf"));
-            Assert.Equal(7, history.Split(new[] { "<EventLog " }, StringSplitOptions.None).Length - 1);
+            Assert.Equal(9, history.Split(new[] { "<EventLog " }, StringSplitOptions.None).Length - 1);
             Assert.DoesNotContain("Poster", history);
         }
 

@@ -35,6 +35,8 @@ namespace BranoZa.Components.DeviceSetting
         readonly HashSet<Guid> managedByThisPC = new HashSet<Guid>();
         // The job each device started last: a job's end names no job of its own.
         readonly Dictionary<CombinedDeviceInfo, string> lastJobNames = new Dictionary<CombinedDeviceInfo, string>();
+        // The device's latest event when its history began: what it logged until then is its past.
+        readonly Dictionary<CombinedDeviceInfo, uint> pastEventNumbers = new Dictionary<CombinedDeviceInfo, uint>();
 
         public DeviceHistoryManager()
         {
@@ -94,7 +96,7 @@ namespace BranoZa.Components.DeviceSetting
 
         /// <summary>
         /// Reads the events the device logged since the last reading into its history. The events
-        /// of a device without a history yet are its past: they are kept, but tell no mail.
+        /// it logged before its history began are its past: they are kept, but tell no mail.
         /// </summary>
         public void UpdateDeviceHistory(CombinedDeviceInfo info)
         {
@@ -107,14 +109,15 @@ namespace BranoZa.Components.DeviceSetting
                 if (events == null || (events.Count == 0 && !isNew))
                     return;
                 Accumulate(info, history => AddEvents(history, events));
-                if (!isNew)
+                lock (preMailEntries)
                 {
-                    lock (preMailEntries)
-                    {
-                        if (!preMailEntries.ContainsKey(info))
-                            preMailEntries[info] = new List<PreMailEntry>();
-                        preMailEntries[info].AddRange(events.Select(e => ToPreMailEntry(info, e)).Where(e => e != null));
-                    }
+                    if (isNew)
+                        pastEventNumbers[info] = Collector(info).DeviceEventNumber;
+                    uint past;
+                    pastEventNumbers.TryGetValue(info, out past);
+                    if (!preMailEntries.ContainsKey(info))
+                        preMailEntries[info] = new List<PreMailEntry>();
+                    preMailEntries[info].AddRange(events.Where(e => e.Number > past).Select(e => ToPreMailEntry(info, e)).Where(e => e != null));
                 }
             }
         }
@@ -150,11 +153,13 @@ namespace BranoZa.Components.DeviceSetting
         {
             bool settings = AccumulateDhySetting(info);
             bool status = AccumulateDhyStatus(info);
+            // Read until the device's latest event, while each reading gets further.
+            uint last;
             do
             {
+                last = LastEventNumber(info);
                 UpdateDeviceHistory(info);
-            } while (!VerifyEventLogAccumulatingCompleted(info) && Collector(info).DeviceEventNumber > 0 && LastEventNumber(info) > 0);
-            GetPreMailEntryList(info);
+            } while (!VerifyEventLogAccumulatingCompleted(info) && LastEventNumber(info) > last);
             return settings && status;
         }
 
