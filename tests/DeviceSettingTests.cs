@@ -186,6 +186,8 @@ namespace BranoZa.Tests
             Assert.Contains("IpAddress=\"" + address + "\"", xml);
             Assert.Contains("LongModelName=\"StandIn Printer SP-1\"", xml);
             Assert.Contains("SerialNumber=\"SI000123\"", xml);
+            // Monitoring of the new device starts: its history begins.
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(Path.Combine(home, ".config", "Welsalio BranoZa", "DeviceHistory", "SP-1 SI000123", "DeviceHistory.dhf")), 30000));
 
             app.Kill();
             app.WaitForExit();
