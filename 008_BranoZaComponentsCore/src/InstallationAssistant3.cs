@@ -130,9 +130,9 @@ namespace BranoZa.Components.Core
             }
             catch (WebException webEx)
             {
-                // Only a 404 falls back to local or full resource retrieval; any other HTTP error
-                // is rethrown.
-                if (((HttpWebResponse)webEx.Response).StatusCode == HttpStatusCode.NotFound)
+                // Only a 404 falls back to local or full resource retrieval; any other HTTP error,
+                // or no answer at all, is rethrown.
+                if ((webEx.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.NotFound)
                     return GetServerResourceFromServerIfNeedle();
                 else
                     throw;

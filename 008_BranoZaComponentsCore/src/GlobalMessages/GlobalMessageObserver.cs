@@ -186,14 +186,6 @@ namespace BranoZa.Components.Core.GlobalMessages
 
         protected virtual bool IsMessageDownloadRequied(string address, string localPath, out DateTime lastModifiedTime)
         {
-            if (File.Exists(localPath) == false)
-            {
-                lastModifiedTime = DateTime.MinValue;
-                return true;
-            }
-
-            var localFileTime = File.GetLastWriteTime(localPath);
-
             using (var webClient = new WebClient())
             {
                 webClient.Encoding = Encoding.UTF8;
@@ -203,7 +195,8 @@ namespace BranoZa.Components.Core.GlobalMessages
                 lastModifiedTime = DateTime.Parse(result);
             }
 
-            if (localFileTime != lastModifiedTime)
+            // The server's time is asked for first, so that a first download is stamped with it too.
+            if (File.Exists(localPath) == false || File.GetLastWriteTime(localPath) != lastModifiedTime)
             {
                 return true;
             }

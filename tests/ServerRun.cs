@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using Jaltavel.RcfCodec;
+using Xunit;
+
+namespace BranoZa.Tests
+{
+    /// <summary>
+    /// Starts the program as StartTests does (own home folder, trayer as the tray, xdotool), from a
+    /// copy of bin/ whose .config points the installation-ID publish server at the server stand-in,
+    /// which runs on a free port with its own data folder.
+    /// </summary>
+    public class ServerRun : IDisposable
+    {
+        static readonly string Bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(ServerRun).Assembly.CodeBase).LocalPath), ".."));
+        public readonly string Home = Path.Combine(Path.GetTempPath(), "branoza-" + Guid.NewGuid().ToString("N"));
+        public string AppData => Path.Combine(Home, ".config", "Welsalio BranoZa");
+        public string Data => Path.Combine(Home, "server");
+        public readonly int Port;
+        public string Url => "http://127.0.0.1:" + Port;
+        readonly List<Process> started = new List<Process>();
+        public Process App;
+        public string MainWindow;
+
+        [DllImport("libc")] static extern int symlink(string target, string link);
+
+        public ServerRun()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            // The exe and its .config are copied (Mono finds the .config beside the exe's real
+            // path); the rest is linked.
+            string app = Path.Combine(Home, "app");
+            foreach (string dir in new[] { Bin, Path.Combine(Bin, "Language"), Path.Combine(Bin, "Components") }.Where(Directory.Exists))
+            {
+                string to = Path.Combine(app, dir.Substring(Bin.Length).TrimStart('/'));
+                Directory.CreateDirectory(to);
+                foreach (string file in Directory.GetFiles(dir).Where(f => !f.Contains("Welsalio BranoZa.exe")))
+                    symlink(file, Path.Combine(to, Path.GetFileName(file)));
+            }
+            File.Copy(Path.Combine(Bin, "Welsalio BranoZa.exe"), Path.Combine(app, "Welsalio BranoZa.exe"));
+            File.WriteAllText(Path.Combine(app, "Welsalio BranoZa.exe.config"), File.ReadAllText(Path.Combine(Bin, "Welsalio BranoZa.exe.config")).Replace("http://127.0.0.1:8780", Url));
+            Directory.CreateDirectory(Data);
+            Run("trayer", "--edge top --align left --widthtype pixel --width 200 --height 24 --transparent false", Bin);
+            Thread.Sleep(1500);
+        }
+
+        public void Dispose()
+        {
+            foreach (var process in started.Where(p => !p.HasExited))
+                process.Kill();
+            Directory.Delete(Home, true);
+        }
+
+        Process Run(string file, string args, string folder, bool input = false)
+        {
+            var info = new ProcessStartInfo(file, args) { UseShellExecute = false, WorkingDirectory = folder, RedirectStandardOutput = true, RedirectStandardInput = input };
+            info.EnvironmentVariables["HOME"] = Home;
+            info.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(Home, ".config");
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            var process = Process.Start(info);
+            started.Add(process);
+            return process;
+        }
+
+        /// <summary>Starts the server stand-in on the port the program's .config names.</summary>
+        public void StartServer()
+        {
+            var server = Run("mono", "\"" + Path.Combine(Bin, "stubs", "ServerStandIn.exe") + "\" --port " + Port + " --data \"" + Data + "\"", Home, true);
+            while (server.StandardOutput.ReadLine() != "ready") { }
+            new Thread(() => { while (server.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>Starts the program and waits for its main window (the Silverlight dialog cancelled).</summary>
+        public void StartApp()
+        {
+            App = Run("mono", "\"Welsalio BranoZa.exe\"", Path.Combine(Home, "app"));
+            Click(Until(() => Windows("^Cancel$").FirstOrDefault()), 10, 10);
+            MainWindow = Until(() => Windows("^Welsalio BranoZa$").FirstOrDefault(w => Xdotool("getwindowgeometry " + w).Contains("Geometry: 9")));
+            Thread.Sleep(1500);
+        }
+
+        /// <summary>File menu, "Update Latest Information".</summary>
+        public void UpdateFromMenu()
+        {
+            Click(MainWindow, 30, 12);
+            Thread.Sleep(1000);
+            Click(MainWindow, 150, 37);
+        }
+
+        public void PressF5()
+        {
+            Click(MainWindow, 500, 300);
+            Xdotool("key F5");
+        }
+
+        public static string Xdotool(string args)
+        {
+            using (var process = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 }))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output.Trim();
+            }
+        }
+
+        public static string[] Windows(string namePattern) => Xdotool("search --onlyvisible --name \"" + namePattern + "\"").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+
+        public static void Click(string window, int x, int y) => Xdotool("mousemove --window " + window + " " + x + " " + y + " click 1");
+
+        /// <summary>Waits up to 30 s for a value that is not null (or not false), and returns it.</summary>
+        public static T Until<T>(Func<T> value, int timeoutMs = 30000)
+        {
+            var watch = Stopwatch.StartNew();
+            for (; ; Thread.Sleep(300))
+            {
+                T result = default(T);
+                try { result = value(); } catch (Exception) { }
+                if (!EqualityComparer<T>.Default.Equals(result, default(T)) || watch.ElapsedMilliseconds > timeoutMs)
+                {
+                    Assert.False(EqualityComparer<T>.Default.Equals(result, default(T)), "waited in vain");
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>The program's saved settings (plain XML).</summary>
+        public string Settings()
+        {
+            string file = Path.Combine(AppData, "Welsalio BranoZa.settingsc");
+            if (!File.Exists(file))
+                return "";
+            Rcf.Decode(file, out byte[] data, out string name);
+            return Encoding.UTF8.GetString(data);
+        }
+    }
+}
