@@ -29,6 +29,8 @@ namespace BranoZa.Tests
         readonly List<Process> started = new List<Process>();
         public Process App;
         public string MainWindow;
+        /// <summary>The requests the stand-in has had ("POST /path?query").</summary>
+        public readonly List<string> Requests = new List<string>();
 
         [DllImport("libc")] static extern int symlink(string target, string link);
 
@@ -78,7 +80,7 @@ namespace BranoZa.Tests
         {
             var server = Run("mono", "\"" + Path.Combine(Bin, "stubs", "ServerStandIn.exe") + "\" --port " + Port + " --data \"" + Data + "\"", Home, true);
             while (server.StandardOutput.ReadLine() != "ready") { }
-            new Thread(() => { while (server.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+            new Thread(() => { for (string line; (line = server.StandardOutput.ReadLine()) != null;) lock (Requests) Requests.Add(line); }) { IsBackground = true }.Start();
         }
 
         /// <summary>Starts the program and waits for its main window (the Silverlight dialog cancelled).</summary>
@@ -91,11 +93,33 @@ namespace BranoZa.Tests
         }
 
         /// <summary>File menu, "Update Latest Information".</summary>
-        public void UpdateFromMenu()
+        public void UpdateFromMenu() => Menu(30, 0);
+
+        /// <summary>Picks an item of the main menu whose title is at x (File 30, Tools 125).</summary>
+        public void Menu(int x, int item)
         {
-            Click(MainWindow, 30, 12);
+            Click(MainWindow, x, 12);
             Thread.Sleep(1000);
-            Click(MainWindow, 150, 37);
+            Click(MainWindow, x + 45, x == 30 ? 37 : 44 + 22 * item);
+        }
+
+        public int CountRequests(string path) { lock (Requests) return Requests.Count(r => r.Contains(path)); }
+
+        /// <summary>Clicks the shown window (a button, a link) with that name.</summary>
+        public static void Press(string name) => Click(Until(() => Windows("^" + name + "$").FirstOrDefault()), 5, 5);
+
+        /// <summary>Clicks into a text box at x, y of a window and types the text there, until the box (named by its text) shows it.</summary>
+        public static void Type(string window, int x, int y, string text)
+        {
+            for (int attempt = 0; attempt < 3; attempt++)
+            {
+                Click(window, x, y);
+                Xdotool("key ctrl+a BackSpace");
+                Xdotool("type --delay 20 \"" + text + "\"");
+                Thread.Sleep(300);
+                if (text == "" || Windows("^" + System.Text.RegularExpressions.Regex.Escape(text) + "$").Length > 0)
+                    return;
+            }
         }
 
         public void PressF5()
@@ -116,7 +140,14 @@ namespace BranoZa.Tests
 
         public static string[] Windows(string namePattern) => Xdotool("search --onlyvisible --name \"" + namePattern + "\"").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
-        public static void Click(string window, int x, int y) => Xdotool("mousemove --window " + window + " " + x + " " + y + " click 1");
+        /// <summary>Moves the pointer into the window, then clicks, then lets Mono move the focus (it takes what comes at once for the old place).</summary>
+        public static void Click(string window, int x, int y)
+        {
+            Xdotool("mousemove --window " + window + " " + x + " " + y);
+            Thread.Sleep(200);
+            Xdotool("click 1");
+            Thread.Sleep(300);
+        }
 
         /// <summary>Waits up to 30 s for a value that is not null (or not false), and returns it.</summary>
         public static T Until<T>(Func<T> value, int timeoutMs = 30000)

@@ -121,7 +121,8 @@ namespace ServerStandIn
             byte[] data = Encoding.UTF8.GetBytes(text);
             context.Response.ContentType = contentType;
             context.Response.ContentLength64 = data.Length;
-            context.Response.OutputStream.Write(data, 0, data.Length);
+            if (context.Request.HttpMethod != "HEAD")
+                context.Response.OutputStream.Write(data, 0, data.Length);
         }
 
         /// <summary>A data file's time, to the second, as HTTP and the clients compare it.</summary>

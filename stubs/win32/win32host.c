@@ -8,6 +8,8 @@
  * - GetCurrentThreadId: the calling thread's id.
  * - GetUserGeoID: the user's nation is not known on this host (GEOID_NOT_AVAILABLE).
  * - CoFreeUnusedLibraries (ole32): there are no COM libraries to free.
+ * - InternetSetOption (wininet) / UrlMkSetSessionOption (urlmon): there is no WinINet session here
+ *   whose online state or proxy could be set; the option is accepted and has no effect.
  */
 #define _GNU_SOURCE
 #include <stdint.h>
@@ -46,4 +48,16 @@ intptr_t GetUserGeoID(uint32_t geo_class)
 
 void CoFreeUnusedLibraries(void)
 {
+}
+
+int InternetSetOption(intptr_t internet, uint32_t option, void *buffer, uint32_t length)
+{
+    (void)internet; (void)option; (void)buffer; (void)length;
+    return 1;
+}
+
+uint32_t UrlMkSetSessionOption(uint32_t option, void *buffer, uint32_t length, uint32_t reserved)
+{
+    (void)option; (void)buffer; (void)length; (void)reserved;
+    return 0;
 }

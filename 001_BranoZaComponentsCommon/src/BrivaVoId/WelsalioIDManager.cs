@@ -95,7 +95,9 @@ namespace BranoZa.Components.Common.BrivaVoId
 					parameter.Password = password;
 					parameter.ProductVersion = Application.ProductVersion;
 
-					loginResult = accountService.Login(parameter);
+					// Host guard (Mono): a service call made on the UI thread may wait forever for its
+					// answer, so it runs on a pool thread while this one waits.
+					loginResult = System.Threading.Tasks.Task.Run(() => accountService.Login(parameter)).GetAwaiter().GetResult();
                 }
                 catch (Exception exception)
                 {
@@ -199,7 +201,8 @@ namespace BranoZa.Components.Common.BrivaVoId
 				UpdateStatus(OperationStatus.BusyServerToPC);
 
 				var client = this.CreateAccountServiceClient();
-				AccountServiceClientChangePasswordResultCode changeResult = client.ChangePassword(brivaVoId, oldPassword, newPassword, false);
+				// Host guard (Mono): off the UI thread, as in Login.
+				AccountServiceClientChangePasswordResultCode changeResult = System.Threading.Tasks.Task.Run(() => client.ChangePassword(brivaVoId, oldPassword, newPassword, false)).GetAwaiter().GetResult();
 
 				switch (changeResult)
 				{
