@@ -96,9 +96,10 @@ namespace BranoZa.Tests
             run.Menu(125, 0);
             Thread.Sleep(1500);
             Assert.Empty(ServerRun.Windows("^Welsalio ID Login$"));
-            // Logged out, the same item logs in again.
+            // Logged out, the same item logs in again, with the ID filled in (a text box is named by its text).
             run.Menu(125, 0);
             Assert.NotNull(ServerRun.Until(() => ServerRun.Windows("^Welsalio ID Login$").FirstOrDefault()));
+            Assert.NotEmpty(ServerRun.Windows("^user@example\\.com$"));
         }
 
         [Fact]
