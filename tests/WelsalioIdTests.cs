@@ -34,7 +34,7 @@ namespace BranoZa.Tests
         /// <summary>Tools, Log In…</summary>
         string OpenLogin()
         {
-            run.Menu(125, 0);
+            run.Menu(125, 1);
             string dialog = ServerRun.Until(() => ServerRun.Windows("^Welsalio ID Login$").FirstOrDefault());
             Thread.Sleep(500);
             return dialog;
@@ -67,7 +67,7 @@ namespace BranoZa.Tests
             ServerRun.Until(() => run.CountRequests(Service) > calls);
             // Change Password is enabled only while logged in.
             Thread.Sleep(1000);
-            run.Menu(125, 1);
+            run.Menu(125, 2);
             Assert.NotNull(ServerRun.Until(() => ServerRun.Windows("^Change Password$").FirstOrDefault()));
         }
 
@@ -93,11 +93,11 @@ namespace BranoZa.Tests
             LogIn(Password);
             LoggedIn();
 
-            run.Menu(125, 0);
+            run.Menu(125, 1);
             Thread.Sleep(1500);
             Assert.Empty(ServerRun.Windows("^Welsalio ID Login$"));
             // Logged out, the same item logs in again, with the ID filled in (a text box is named by its text).
-            run.Menu(125, 0);
+            run.Menu(125, 1);
             Assert.NotNull(ServerRun.Until(() => ServerRun.Windows("^Welsalio ID Login$").FirstOrDefault()));
             Assert.NotEmpty(ServerRun.Windows("^user@example\\.com$"));
         }
@@ -107,7 +107,7 @@ namespace BranoZa.Tests
         {
             LogIn(Password);
             LoggedIn();
-            run.Menu(125, 1);
+            run.Menu(125, 2);
             string dialog = ServerRun.Until(() => ServerRun.Windows("^Change Password$").FirstOrDefault());
             Thread.Sleep(500);
             ServerRun.Type(dialog, 250, 54, Password);
