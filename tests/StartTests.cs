@@ -17,7 +17,7 @@ namespace BranoZa.Tests
     /// (trayer) at the top left, and drives it with xdotool. Each test has its own home folder.
     /// </summary>
     [Collection("X display")]
-    public class StartTests : IDisposable
+    public partial class StartTests : IDisposable
     {
         static readonly string Bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(StartTests).Assembly.CodeBase).LocalPath), ".."));
         readonly string home = Path.Combine(Path.GetTempPath(), "branoza-" + Guid.NewGuid().ToString("N"));
@@ -179,7 +179,7 @@ namespace BranoZa.Tests
         public void StartsInTheSavedLanguage()
         {
             string plain = Path.Combine(home, "Welsalio BranoZa.settings");
-            File.WriteAllText(plain, "<BranoZa Edition=\"EndUser\"><Preference><LanguageSettings><Culture>ja</Culture></LanguageSettings></Preference></BranoZa>");
+            File.WriteAllText(plain, "<BranoZa Edition=\"EndUser\"><Preference><LanguageSettings><CultureInfo>ja</CultureInfo></LanguageSettings></Preference></BranoZa>");
             Directory.CreateDirectory(Path.GetDirectoryName(SettingsFile));
             using (Stream encoded = Rcf.Encode(plain))
             using (FileStream file = File.Create(SettingsFile))
