@@ -10,6 +10,7 @@
 //       GlobalMessage.xml (<GlobalMessage><Message><Title><en>…</en></Title><Content><en><TextLine>…
 //       </TextLine><Link Url="…">…</Link></en></Content></Message></GlobalMessage>) or its time;
 //       404 when there is none.
+//   /BranoZaServer/Public/…  files of the data folder's Public/ subtree (PublicFiles.cs).
 // A new data folder gets the ServerResource.xml beside this program, with DefaultServer set to
 // this stand-in's address.
 //
@@ -99,7 +100,7 @@ namespace ServerStandIn
             try
             {
                 Console.WriteLine("{0} {1}", context.Request.HttpMethod, context.Request.Url.PathAndQuery);
-                if (handlers.TryGetValue(context.Request.Url.AbsolutePath.ToLowerInvariant(), out Action<HttpListenerContext> handler))
+                if (handlers.TryGetValue(context.Request.Url.AbsolutePath.ToLowerInvariant(), out Action<HttpListenerContext> handler) || PublicFile(context.Request.Url.AbsolutePath, out handler))
                     lock (sync)
                         handler(context);
                 else
