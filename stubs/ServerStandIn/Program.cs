@@ -11,6 +11,7 @@
 //       </TextLine><Link Url="…">…</Link></en></Content></Message></GlobalMessage>) or its time;
 //       404 when there is none.
 //   /BranoZaServer/Public/…  files of the data folder's Public/ subtree (PublicFiles.cs).
+//   /BranoZaServer/DeviceManagement/…  remote information and device histories (DeviceManagement.cs).
 // A new data folder gets the ServerResource.xml beside this program, with DefaultServer set to
 // this stand-in's address.
 //
@@ -42,6 +43,9 @@ namespace ServerStandIn
             ["/branozaserver/customermanagement/clientregistration.aspx"] = ClientRegistration,
             ["/branozaserver/getserverresource.ashx"] = GetServerResource,
             ["/branozaserver/getglobalmessage.ashx"] = GetGlobalMessage,
+            ["/branozaserver/devicemanagement/queryremoteinfo.aspx"] = QueryRemoteInfo,
+            ["/branozaserver/devicemanagement/setremotemanagementinfo.aspx"] = SetRemoteManagementInfo,
+            ["/branozaserver/devicemanagement/uploaddevicehistory.aspx"] = UploadDeviceHistory,
         };
 
         private static string DataFile(string name) => Path.Combine(dataFolder, name);
