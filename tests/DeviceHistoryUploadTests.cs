@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Xml.Linq;
 using BranoZa.Common.RemoteService;
 using BranoZa.Common.ServerResources;
@@ -33,6 +32,10 @@ namespace BranoZa.Tests
             Directory.Delete(temp, true);
         }
 
+        /// <summary>As the editions' installation assistants (EndUserInstallationAssistant only names
+        /// its server); the program's own one stands in the exe, which this test does not load.</summary>
+        class Assistant : InstallationAssistant3 { }
+
         Process Run(string file, string args, bool input = true)
         {
             var process = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, WorkingDirectory = Bin, RedirectStandardOutput = true, RedirectStandardInput = input });
@@ -59,9 +62,8 @@ namespace BranoZa.Tests
             ResourceService.InitializeService(Path.Combine(Bin, "Language"));
             CombinedDeviceInfo info = DeviceMonitoringTests.LoadDevice("Ethernet", address);
             var list = new CombinedDeviceInfoList { info };
-            // The program's own installation assistant, with the ID the server issued.
-            var assistant = (InstallationAssistant)Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(Bin, "Welsalio BranoZa.exe")).GetType("BranoZa.EndUser.Installation.EndUserInstallationAssistant"));
-            assistant.InstallationId = "1";
+            // The installation the server issued ID 1 to.
+            var assistant = new Assistant { InstallationId = "1" };
             var remote = new RemoteInfoManager
             {
                 ServerResource = ServerResource.Load(Path.Combine(data, "ServerResource.xml")).Device,
