@@ -10,6 +10,8 @@
 //       GlobalMessage.xml (<GlobalMessage><Message><Title><en>…</en></Title><Content><en><TextLine>…
 //       </TextLine><Link Url="…">…</Link></en></Content></Message></GlobalMessage>) or its time;
 //       404 when there is none.
+//   /BranoZaServer/Public/…  files of the data folder's Public/ subtree (PublicFiles.cs).
+//   /BranoZaServer/DeviceManagement/…  remote information and device histories (DeviceManagement.cs).
 // A new data folder gets the ServerResource.xml beside this program, with DefaultServer set to
 // this stand-in's address.
 //
@@ -41,6 +43,9 @@ namespace ServerStandIn
             ["/branozaserver/customermanagement/clientregistration.aspx"] = ClientRegistration,
             ["/branozaserver/getserverresource.ashx"] = GetServerResource,
             ["/branozaserver/getglobalmessage.ashx"] = GetGlobalMessage,
+            ["/branozaserver/devicemanagement/queryremoteinfo.aspx"] = QueryRemoteInfo,
+            ["/branozaserver/devicemanagement/setremotemanagementinfo.aspx"] = SetRemoteManagementInfo,
+            ["/branozaserver/devicemanagement/uploaddevicehistory.aspx"] = UploadDeviceHistory,
         };
 
         private static string DataFile(string name) => Path.Combine(dataFolder, name);
@@ -99,7 +104,7 @@ namespace ServerStandIn
             try
             {
                 Console.WriteLine("{0} {1}", context.Request.HttpMethod, context.Request.Url.PathAndQuery);
-                if (handlers.TryGetValue(context.Request.Url.AbsolutePath.ToLowerInvariant(), out Action<HttpListenerContext> handler))
+                if (handlers.TryGetValue(context.Request.Url.AbsolutePath.ToLowerInvariant(), out Action<HttpListenerContext> handler) || PublicFile(context.Request.Url.AbsolutePath, out handler))
                     lock (sync)
                         handler(context);
                 else
