@@ -31,12 +31,6 @@ namespace ServerStandIn
             return File.Exists(file) ? XElement.Load(file) : new XElement("RemoteInfoResponseList");
         }
 
-        private static string ReadBody(HttpListenerContext context)
-        {
-            using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-                return reader.ReadToEnd();
-        }
-
         /// <summary>The kept entry of a device (MibName and SerialNumber), added when it is not there.</summary>
         private static XElement RemoteInfoOf(XElement list, string mibName, string serial)
         {
