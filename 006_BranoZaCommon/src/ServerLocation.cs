@@ -7,6 +7,7 @@ namespace BranoZa.Common
         /// General.
         /// </summary>
         NoServer,
+        Disconnected,
         General,
         Japan,
         America,

@@ -161,11 +161,6 @@ namespace BranoZa.Components.OperationStatus {
             AnimatedMonitorWindow window = null;
             bool isAnimate = false;
 
-            // 全部非表示
-            foreach (var anime in animations.Values) {
-                anime.Hide();
-            }
-
             // 開閉状態に合わせてウィンドウを選択
             switch (state) {
                 // Idle reuses the BOTH window with animation off, so it shows that window's
@@ -192,6 +187,14 @@ namespace BranoZa.Components.OperationStatus {
                     window = animations[Direction.ERROR];
                     isAnimate = false;
                     break;
+            }
+
+            // 全部非表示 (but the chosen window: Mono repaints the parent at once when a child is
+            // hidden, and this runs in the parent's paint, so hiding the shown one would recurse)
+            foreach (var anime in animations.Values) {
+                if (anime != window) {
+                    anime.Hide();
+                }
             }
 
             // ウィンドウの表示、状態の変更

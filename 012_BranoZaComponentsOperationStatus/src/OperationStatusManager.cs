@@ -1,6 +1,6 @@
 using BranoZa.Components.Core;
 using BranoZa.Components.Core.Status;
-using BranoZa.Components.DeviceSetting.Devices;
+using BranoZa.Common;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -13,6 +13,7 @@ using Timer = System.Timers.Timer;
 
 namespace BranoZa.Components.OperationStatus {
     using OperationStatus = BranoZa.Components.Core.Status.OperationStatus;
+    using GlobalMessages = BranoZa.Components.Core.Status.GlobalMessages;
 
     /// <summary>
     /// Turns status reports from many senders into one busy flag, progress percentage, message and

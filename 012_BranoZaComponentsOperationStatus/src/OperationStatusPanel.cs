@@ -287,12 +287,13 @@ namespace BranoZa.Components.OperationStatus
 		{
 			DataTransferringState connectionState;
 
-			// When idle, a Busy connection state is shown as an error on the server link.
-			// Otherwise it shows complete.
+			// When idle, a connection error (a caution, a notice or a failed server access) is
+			// shown as an error on the server link, whose tooltip tells it. Otherwise it shows
+			// complete.
 			if (statusPanelStatusManager.IsBusy == false)
 			{
 				if (statusPanelStatusManager.ConnectionState ==
-					ConnectionStatus.State.Busy)
+					ConnectionStatus.State.ConnectionError)
 				{
 					connectionState = DataTransferringState.Error;
 				}
@@ -379,6 +380,16 @@ namespace BranoZa.Components.OperationStatus
 			{
 				base.Invoke(updateMethod, e);
 			}
+		}
+
+		private void loginButton_Click(object sender, EventArgs e)
+		{
+			LoginComponent.Login();
+		}
+
+		private void logoutButton_Click(object sender, EventArgs e)
+		{
+			LoginComponent.Logout();
 		}
 
 		private void UpdateLoginEnabled()

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 
+using BranoZa.Common;
 using BranoZa.Components.Core;
 using BranoZa.Components.Core.Status;
 using BranoZa.Components.OperationStatus.Properties;

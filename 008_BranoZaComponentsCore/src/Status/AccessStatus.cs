@@ -23,6 +23,11 @@ namespace BranoZa.Components.Core.Status
 
         public LocalizableString DisplayName { get; private set; }
 
+        /// <summary>
+        /// The sender's name as the status panel lists it; null when the sender gave none.
+        /// </summary>
+        public string SenderName => this.DisplayName?.Text;
+
         public DataTransferringState State { get; set; }
 
         public override object Clone()
