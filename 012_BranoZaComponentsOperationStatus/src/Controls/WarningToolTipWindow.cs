@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
-using System.Windows.Forms;
 using System.Xml.Linq;
 using BranoZa.Components.CommonUI;
 using BranoZa.Components.Core.Status;
@@ -81,8 +80,8 @@ namespace BranoZa.Components.OperationStatus.Controls
                 lines.Add(OperationStatusMessage.ServerConnectionError);
                 lines.Add(this.serverErrorMessage);
             }
-            this.Title = Application.ProductName;
-            this.Caption = string.Join("\r\n", lines);
+            this.Title = lines.FirstOrDefault() ?? string.Empty;
+            this.Caption = string.Join("\r\n", lines.Skip(1));
         }
     }
 }

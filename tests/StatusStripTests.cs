@@ -1,0 +1,104 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace BranoZa.Tests
+{
+    /// <summary>
+    /// The main window's status strip (BranoZa.Components.OperationStatus, the bottom 58 pixels of
+    /// the main window) from the program's start against the server stand-in. Its pictures are
+    /// blank placeholders, so the tests read the message it draws (dark pixels in the progress
+    /// panel at 248) and the windows it shows (the warning tooltip of the server link at 56).
+    /// </summary>
+    [Collection("X display")]
+    public class StatusStripTests : IDisposable
+    {
+        readonly ServerRun run = new ServerRun();
+
+        public void Dispose() => run.Dispose();
+
+        int StripTop => int.Parse(Regex.Match(ServerRun.Xdotool("getwindowgeometry " + run.MainWindow), "Geometry: \\d+x(\\d+)").Groups[1].Value) - 58;
+
+        static string Output(string file, string args)
+        {
+            using (var process = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output.Trim();
+            }
+        }
+
+        /// <summary>Dark pixels of the progress message line (the panel's text, left of Stop).</summary>
+        int MessagePixels() => int.Parse(Output("bash", "-c \"import -window " + run.MainWindow + " png:- | convert png:- -crop 290x20+258+" + (StripTop + 18)
+            + " +repage -colorspace gray -threshold 50% -negate -format '%[fx:round(w*h*mean)]' info:\""));
+
+        /// <summary>Clicks Stop, the strip's only small square window (its place follows the font's scaling).</summary>
+        void ClickStop()
+        {
+            int top = int.Parse(Regex.Match(ServerRun.Xdotool("getwindowgeometry " + run.MainWindow), "Position: \\d+,(\\d+)").Groups[1].Value) + StripTop;
+            Match stop = Regex.Matches(Output("xwininfo", "-tree -id " + run.MainWindow), "(\\d+)x\\1\\+-?\\d+\\+-?\\d+\\s+\\+(\\d+)\\+(\\d+)").Cast<Match>()
+                .First(m => int.Parse(m.Groups[1].Value) < 30 && int.Parse(m.Groups[3].Value) >= top);
+            int half = int.Parse(stop.Groups[1].Value) / 2;
+            ServerRun.Xdotool("mousemove " + (int.Parse(stop.Groups[2].Value) + half) + " " + (int.Parse(stop.Groups[3].Value) + half) + " click 1");
+        }
+
+        [Fact]
+        public void UpdateShowsItsProgressAndStopCancelsIt()
+        {
+            // The served resource points the global messages at a server that takes connections and
+            // never answers, so the update stays busy.
+            var silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            File.WriteAllText(Path.Combine(run.Data, "ServerResource.xml"), "<ServerResource Version=\"1.5.0.4\" Edition=\"EndUser\" DefaultServer=\"http://127.0.0.1:"
+                + ((IPEndPoint)silent.LocalEndpoint).Port + "\" />");
+            run.StartServer();
+            run.StartApp();
+            Assert.Equal(0, MessagePixels());
+
+            run.PressF5();
+            ServerRun.Until(() => MessagePixels() > 0);
+            Assert.Contains("<InstallationId>1</InstallationId>", run.Settings());
+
+            ClickStop();
+            ServerRun.Until(() => MessagePixels() == 0, 5000);
+            // The cancelled update has ended, so the next one starts and shows again.
+            run.PressF5();
+            ServerRun.Until(() => MessagePixels() > 0);
+            silent.Stop();
+        }
+
+        [Fact]
+        public void GlobalMessageShowsInTheStripAfterAnUpdate()
+        {
+            File.WriteAllText(Path.Combine(run.Data, "GlobalMessage.xml"), "<GlobalMessage><Message><Title><en>Maintenance</en></Title><Content><en><TextLine>Sunday 2:00</TextLine></en></Content></Message></GlobalMessage>");
+            run.StartServer();
+            run.StartApp();
+
+            run.PressF5();
+            ServerRun.Until(() => File.Exists(Path.Combine(run.AppData, "GlobalMessage.xml")));
+            // The message turns the server link into its error picture, whose tooltip tells it.
+            ServerRun.Until(() =>
+            {
+                ServerRun.Xdotool("mousemove --window " + run.MainWindow + " 70 " + (StripTop + 25) + " mousemove_relative 2 2");
+                return ServerRun.Windows("^Sunday 2:00$").FirstOrDefault();
+            });
+            Assert.NotEmpty(ServerRun.Windows("^Maintenance$"));
+        }
+
+        [Fact]
+        public void LoginButtonOfTheStripOpensTheLoginDialog()
+        {
+            run.StartApp();
+
+            ServerRun.Click(ServerRun.Windows("^Log In$").Single(), 10, 10);
+            ServerRun.Until(() => ServerRun.Windows("^Welsalio ID Login$").FirstOrDefault());
+        }
+    }
+}
