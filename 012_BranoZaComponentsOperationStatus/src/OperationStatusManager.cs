@@ -483,13 +483,14 @@ namespace BranoZa.Components.OperationStatus {
         {
             if (status.Target == AccessStatus.TargetType.Server)
             {
-                // Fires on every server Error report, even when the server state is already Error.
+                this.ServerAccessState = this.UpdateAccessStatus(sender, status, this.serverAccessStatusList, this.serverAccessState);
+
+                // Fires on every server Error report, even when the server state is already Error,
+                // once the report is in the list that the handlers read.
                 if ((status.State == DataTransferringState.Error) && (this.ServerConnectionErrorOccurred != null))
                 {
                     this.ServerConnectionErrorOccurred(this, EventArgs.Empty);
                 }
-
-                this.ServerAccessState = this.UpdateAccessStatus(sender, status, this.serverAccessStatusList, this.serverAccessState);
             }
             else if (status.Target == AccessStatus.TargetType.Device)
             {
