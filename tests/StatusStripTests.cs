@@ -83,7 +83,17 @@ namespace BranoZa.Tests
 
             run.PressF5();
             ServerRun.Until(() => File.Exists(Path.Combine(run.AppData, "GlobalMessage.xml")));
-            // The message turns the server link into its error picture, whose tooltip tells it.
+            HoverShowsTheMessage();
+
+            // Kept for the next start, which shows it before any update.
+            run.App.Kill();
+            run.StartApp();
+            HoverShowsTheMessage();
+        }
+
+        /// <summary>The message turns the server link into its error picture, whose tooltip tells it.</summary>
+        void HoverShowsTheMessage()
+        {
             ServerRun.Until(() =>
             {
                 ServerRun.Xdotool("mousemove --window " + run.MainWindow + " 70 " + (StripTop + 25) + " mousemove_relative 2 2");
