@@ -103,12 +103,28 @@ namespace BranoZa.Tests
         }
 
         [Fact]
-        public void LoginButtonOfTheStripOpensTheLoginDialog()
+        public void LogInAndLogOutFromTheStrip()
         {
+            const string Id = "user@example.com", Password = "secret123";
+            File.WriteAllText(Path.Combine(run.Data, "Accounts.xml"), "<Accounts><Account Id=\"" + Id + "\" Password=\"" + Password + "\"/></Accounts>");
+            run.StartServer();
             run.StartApp();
+            // The account service's address comes with the server resource.
+            run.PressF5();
+            ServerRun.Until(() => File.Exists(Path.Combine(run.AppData, "ServerResource.xml")));
 
             ServerRun.Click(ServerRun.Windows("^Log In$").Single(), 10, 10);
-            ServerRun.Until(() => ServerRun.Windows("^Welsalio ID Login$").FirstOrDefault());
+            string dialog = ServerRun.Until(() => ServerRun.Windows("^Welsalio ID Login$").FirstOrDefault());
+            Thread.Sleep(500);
+            ServerRun.Type(dialog, 250, 30, Id);
+            ServerRun.Type(dialog, 250, 59, Password);
+            ServerRun.Press("Log In");
+            // The strip shows the ID, and Log Out in place of Log In.
+            ServerRun.Until(() => ServerRun.Windows("^" + Regex.Escape(Id) + "$").FirstOrDefault());
+
+            ServerRun.Press("Log Out");
+            ServerRun.Until(() => ServerRun.Windows("^Log In$").FirstOrDefault());
+            Assert.Empty(ServerRun.Windows("^" + Regex.Escape(Id) + "$"));
         }
     }
 }
