@@ -6,6 +6,10 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
+using BranoZa.Components.Core;
+using BranoZa.Components.Core.Status;
+using BranoZa.Components.Core.Status.GlobalMessages;
+using BranoZa.Components.OperationStatus;
 using Xunit;
 
 namespace BranoZa.Tests
@@ -125,6 +129,33 @@ namespace BranoZa.Tests
             ServerRun.Press("Log Out");
             ServerRun.Until(() => ServerRun.Windows("^Log In$").FirstOrDefault());
             Assert.Empty(ServerRun.Windows("^" + Regex.Escape(Id) + "$"));
+        }
+    }
+
+    /// <summary>
+    /// The strip's connection state, which its pictures show: without an installation ID (the
+    /// stand-in down at the first start) there is no server; a notice makes a connection error
+    /// (the link's error picture and tooltip); else online.
+    /// </summary>
+    public class ConnectionStateTests
+    {
+        class Assistant : InstallationAssistant3 { }
+
+        [Fact]
+        public void ConnectionStateFollowsTheInstallationIdAndTheNotices()
+        {
+            var manager = new OperationStatusManager(null) { InstallationAssistant = new Assistant() };
+            manager.UpdateConnectionStatus();
+            Assert.Equal(ConnectionStatus.State.NoServer, manager.ConnectionState);
+
+            manager.InstallationAssistant.InstallationId = "1";
+            var notice = new GlobalMessage();
+            notice.Messages.Add(new Message());
+            manager.SetNoticeMessage(notice);
+            Assert.Equal(ConnectionStatus.State.ConnectionError, manager.ConnectionState);
+
+            manager.SetNoticeMessage(new GlobalMessage());
+            Assert.Equal(ConnectionStatus.State.Online, manager.ConnectionState);
         }
     }
 }
