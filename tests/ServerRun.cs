@@ -95,18 +95,20 @@ namespace BranoZa.Tests
         /// <summary>File menu, "Update Latest Information".</summary>
         public void UpdateFromMenu() => Menu(30, 0);
 
-        /// <summary>Picks an item of the main menu whose title is at x (File 30, Tools 125).</summary>
+        /// <summary>Picks an item of the main menu whose title is at x (File 30, Tools 125; Tools' items are
+        /// counted from Log In…, below Device Settings and its separator).</summary>
         public void Menu(int x, int item)
         {
             Click(MainWindow, x, 12);
             Thread.Sleep(1000);
-            Click(MainWindow, x + 45, x == 30 ? 37 : 44 + 22 * item);
+            Click(MainWindow, x + 45, x == 30 ? 37 : 66 + 22 * item);
         }
 
         public int CountRequests(string path) { lock (Requests) return Requests.Count(r => r.Contains(path)); }
 
-        /// <summary>Clicks the shown window (a button, a link) with that name.</summary>
-        public static void Press(string name) => Click(Until(() => Windows("^" + name + "$").FirstOrDefault()), 5, 5);
+        /// <summary>Clicks the shown window (a button, a link) with that name, the newest where several
+        /// have it (a dialog's Log In over the status strip's).</summary>
+        public static void Press(string name) => Click(Until(() => Windows("^" + name + "$").OrderBy(long.Parse).LastOrDefault()), 5, 5);
 
         /// <summary>Clicks into a text box at x, y of a window and types the text there, until the box (named by its text) shows it.</summary>
         public static void Type(string window, int x, int y, string text)

@@ -1,6 +1,6 @@
 using BranoZa.Components.Core;
 using BranoZa.Components.Core.Status;
-using BranoZa.Components.DeviceSetting.Devices;
+using BranoZa.Common;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -13,6 +13,7 @@ using Timer = System.Timers.Timer;
 
 namespace BranoZa.Components.OperationStatus {
     using OperationStatus = BranoZa.Components.Core.Status.OperationStatus;
+    using GlobalMessages = BranoZa.Components.Core.Status.GlobalMessages;
 
     /// <summary>
     /// Turns status reports from many senders into one busy flag, progress percentage, message and
@@ -482,13 +483,14 @@ namespace BranoZa.Components.OperationStatus {
         {
             if (status.Target == AccessStatus.TargetType.Server)
             {
-                // Fires on every server Error report, even when the server state is already Error.
+                this.ServerAccessState = this.UpdateAccessStatus(sender, status, this.serverAccessStatusList, this.serverAccessState);
+
+                // Fires on every server Error report, even when the server state is already Error,
+                // once the report is in the list that the handlers read.
                 if ((status.State == DataTransferringState.Error) && (this.ServerConnectionErrorOccurred != null))
                 {
                     this.ServerConnectionErrorOccurred(this, EventArgs.Empty);
                 }
-
-                this.ServerAccessState = this.UpdateAccessStatus(sender, status, this.serverAccessStatusList, this.serverAccessState);
             }
             else if (status.Target == AccessStatus.TargetType.Device)
             {
