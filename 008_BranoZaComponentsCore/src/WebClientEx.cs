@@ -190,11 +190,10 @@ namespace BranoZa.Components.Core
             }
 
             // The local file gets the server's Last-Modified time, so the next CompareTime returns
-            // 0 instead of triggering another download. DateTime.Parse throws if that header is
-            // absent or unparsable, and that happens after the file has already been replaced.
-            if (ResponseHeaders != null)
+            // 0 instead of triggering another download. Without that header (absent or
+            // unparsable) the file keeps its local write time.
+            if (ResponseHeaders != null && DateTime.TryParse(this.ResponseHeaders[HttpResponseHeader.LastModified], out DateTime lastModified))
             {
-                DateTime lastModified = DateTime.Parse(this.ResponseHeaders[HttpResponseHeader.LastModified]);
                 File.SetLastWriteTime(localFilePath, lastModified);
             }
             return true;

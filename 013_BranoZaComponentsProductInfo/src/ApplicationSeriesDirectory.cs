@@ -72,6 +72,10 @@ namespace BranoZa.Components.ProductInfo
       get
       {
         // C:\Welsalio\Application
+        // Host guard: where there is no system folder (Mono on Linux) there is no system drive,
+        // and CreateSeriesDirectoryPathList skips the null path.
+        if (Environment.GetFolderPath(Environment.SpecialFolder.System).Length == 0)
+          return null;
         return Path.Combine(
           Path.Combine(
             Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System)),

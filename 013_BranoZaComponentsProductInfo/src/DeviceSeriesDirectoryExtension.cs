@@ -19,11 +19,11 @@ namespace BranoZa.Components.ProductInfo
     {
       var folderPath = devDir.FindSeriesDirectory(series.SeriesName);
       // When the series is not listed, the folder is placed under the device's system root folder
-      // by series name.
+      // by series name (the program's own Device folder where the host has no system drive).
       if (folderPath == string.Empty)
       {
         folderPath = System.IO.Path.Combine(
-          devDir.DeviceDirectoryPath_SystemRoot,
+          devDir.DeviceDirectoryPath_SystemRoot ?? devDir.DeviceDirectoryPath_Current,
           series.SeriesName);
       }
 

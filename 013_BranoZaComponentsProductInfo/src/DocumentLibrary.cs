@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using BranoZa.Components.Core;
@@ -218,6 +219,29 @@ namespace BranoZa.Components.ProductInfo
             return new Uri(baseUri, relativeResourceUrl);
         }
 
+        /// <summary>
+        /// 改訂を比べる。数字の並びは数として、ほかは大文字小文字を区別せずに比べるので、"10" は
+        /// "9" より、"R1-100212" は "R1-99" より新しい。
+        /// </summary>
+        public static int CompareRevision(string x, string y)
+        {
+            string[] xs = Regex.Split(x ?? string.Empty, "([0-9]+)"), ys = Regex.Split(y ?? string.Empty, "([0-9]+)");
+            for (int i = 0; i < Math.Min(xs.Length, ys.Length); i++)
+            {
+                // The split alternates text and digit runs, so odd parts are numbers; a longer run
+                // without leading zeros is the larger number.
+                string a = xs[i].TrimStart('0'), b = ys[i].TrimStart('0');
+                int compare = i % 2 == 1
+                    ? (a.Length != b.Length ? a.Length.CompareTo(b.Length) : string.CompareOrdinal(a, b))
+                    : string.Compare(xs[i], ys[i], true);
+                if (compare != 0)
+                {
+                    return compare;
+                }
+            }
+            return xs.Length.CompareTo(ys.Length);
+        }
+
         public List<Translation> GetUpdateTranslationList(DocumentLibrary newDocLib, DocumentLibrary oldDocLib)
         {
             tracer.TraceInformation("■GetUpdateTranslationList");
@@ -336,10 +360,8 @@ namespace BranoZa.Components.ProductInfo
 
             try
             {
-                // Revisions are compared as case-insensitive strings, not as numbers, so "10"
-                // sorts before "9" and "B" after "a"; only a result above zero counts as an
-                // update, and equal revisions do not.
-                int compare = string.Compare(newTrans.Revision, oldTrans.Revision, true);
+                // Only a result above zero counts as an update, and equal revisions do not.
+                int compare = CompareRevision(newTrans.Revision, oldTrans.Revision);
                 if (compare > 0)
                 {
                     return true;
@@ -967,10 +989,8 @@ namespace BranoZa.Components.ProductInfo
                 {
                     string oldRev = oldTranslation.Revision;
 
-                    // Same ordinal-by-culture string comparison as IsUpdateTranslation on the
-                    // library: "2" > "10" because the first characters decide, so multi-digit
-                    // revisions need equal width to compare in order.
-                    int compare = string.Compare(Revision, oldRev, true);
+                    // Same comparison as IsUpdateTranslation on the library.
+                    int compare = DocumentLibrary.CompareRevision(Revision, oldRev);
                     if (compare > 0)
                     {
                         return true;

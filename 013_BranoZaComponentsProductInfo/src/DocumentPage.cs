@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using BranoZa.Components.Core;
 using BranoZa.Components.CommonUI;
 using BranoZa.Components.DeviceSetting;
+using Label = System.Windows.Forms.Label;
 
 namespace BranoZa.Components.ProductInfo
 {

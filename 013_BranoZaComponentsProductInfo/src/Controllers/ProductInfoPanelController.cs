@@ -127,6 +127,9 @@ namespace BranoZa.Components.ProductInfo.Controllers
             this._tracer.TraceInformation( "  server: {0}", serverUrl );
             this._tracer.TraceInformation( "  local : {0}", localPath );
 
+            // A cancel of an earlier download ends only that one.
+            this._cancelDownloadDocumentEvent.Reset();
+
             // ドキュメントをダウンロードする BackgroundWorker を作成します。
             BackgroundWorker newDownloadWorker = new BackgroundWorker();
             newDownloadWorker.DoWork += ( s, e ) =>
@@ -218,9 +221,7 @@ namespace BranoZa.Components.ProductInfo.Controllers
 
         public void CancelDownloadDocumentAsync()
         {
-            // The cancel event is manual-reset and is never reset here, so once set, every later
-            // WaitAny in DownloadDocument returns index 1 at once without waiting for the
-            // download.
+            // The cancel event is manual-reset: it stays set until the next download starts.
             this._cancelDownloadDocumentEvent.Set();
         }
 
@@ -300,41 +301,49 @@ namespace BranoZa.Components.ProductInfo.Controllers
             Process process = null;
 
             // 既にそのファイルを開いているプロセスがあるか探す
-            using ( ManagementClass processClass = new ManagementClass( "Win32_Process" ) )
+            try
             {
-                // Matches any process whose command line contains the local path as a substring,
-                // so a longer path that starts with this one also matches; the first match wins
-                // and zero means none found.
-                uint pid = processClass.GetInstances().OfType<ManagementBaseObject>()
-                    .Where( o =>
-                        {
-                            string commandLine = o[ "CommandLine" ] as string;
-
-                            if ( commandLine == null )
-                            {
-                                return false;
-                            }
-                            return commandLine.Contains( localPath );
-                        }
-                    )
-                    .Select( o => (uint)o[ "ProcessId" ] )
-                    .FirstOrDefault();
-
-                // ProcessId zero is treated as no match, since FirstOrDefault returns 0 for an
-                // empty sequence.
-                if ( pid != 0 )
+                using ( ManagementClass processClass = new ManagementClass( "Win32_Process" ) )
                 {
-                    try
+                    // Matches any process whose command line contains the local path as a substring,
+                    // so a longer path that starts with this one also matches; the first match wins
+                    // and zero means none found.
+                    uint pid = processClass.GetInstances().OfType<ManagementBaseObject>()
+                        .Where( o =>
+                            {
+                                string commandLine = o[ "CommandLine" ] as string;
+
+                                if ( commandLine == null )
+                                {
+                                    return false;
+                                }
+                                return commandLine.Contains( localPath );
+                            }
+                        )
+                        .Select( o => (uint)o[ "ProcessId" ] )
+                        .FirstOrDefault();
+
+                    // ProcessId zero is treated as no match, since FirstOrDefault returns 0 for an
+                    // empty sequence.
+                    if ( pid != 0 )
                     {
-                        process = Process.GetProcessById( (Int32)pid );
-                    }
-                    catch ( Exception )
-                    {
-                        // A process found by WMI can exit before GetProcessById, which then
-                        // throws; the file is opened anew instead.
-                        ; // exit/delete 要求中に参照すると、例外が発生します。
+                        try
+                        {
+                            process = Process.GetProcessById( (Int32)pid );
+                        }
+                        catch ( Exception )
+                        {
+                            // A process found by WMI can exit before GetProcessById, which then
+                            // throws; the file is opened anew instead.
+                            ; // exit/delete 要求中に参照すると、例外が発生します。
+                        }
                     }
                 }
+            }
+            catch ( NotImplementedException )
+            {
+                // Host guard: WMI is not implemented under Mono, so no open window is found and
+                // the file is opened anew.
             }
 
             if ( process != null )
