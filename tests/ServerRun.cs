@@ -16,7 +16,8 @@ namespace BranoZa.Tests
     /// <summary>
     /// Starts the program as StartTests does (own home folder, trayer as the tray, xdotool), from a
     /// copy of bin/ whose .config points the installation-ID publish server at the server stand-in,
-    /// which runs on a free port with its own data folder.
+    /// which runs on a free port with its own data folder. Programs find the test's own tools
+    /// (such as a stand-in for the desktop's opener) in the home folder's bin/ first.
     /// </summary>
     public class ServerRun : IDisposable
     {
@@ -68,6 +69,7 @@ namespace BranoZa.Tests
             info.EnvironmentVariables["HOME"] = Home;
             info.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(Home, ".config");
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["PATH"] = Path.Combine(Home, "bin") + ":" + Environment.GetEnvironmentVariable("PATH");
             var process = Process.Start(info);
             started.Add(process);
             return process;
@@ -82,10 +84,10 @@ namespace BranoZa.Tests
         }
 
         /// <summary>Starts the program and waits for its main window (the Silverlight dialog cancelled).</summary>
-        public void StartApp()
+        public void StartApp(string cancel = "^Cancel$")
         {
             App = Run("mono", "\"Welsalio BranoZa.exe\"", Path.Combine(Home, "app"));
-            Click(Until(() => Windows("^Cancel$").FirstOrDefault()), 10, 10);
+            Click(Until(() => Windows(cancel).FirstOrDefault()), 10, 10);
             MainWindow = Until(() => Windows("^Welsalio BranoZa$").FirstOrDefault(w => Xdotool("getwindowgeometry " + w).Contains("Geometry: 9")));
             Thread.Sleep(1500);
         }

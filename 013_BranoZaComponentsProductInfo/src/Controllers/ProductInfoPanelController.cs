@@ -352,7 +352,7 @@ namespace BranoZa.Components.ProductInfo.Controllers
             }
             else
             {
-                Process.Start( localPath );
+                this.StartDocument( localPath );
             }
 
             // The link is marked visited whether an existing window was reused or a new one
@@ -378,7 +378,7 @@ namespace BranoZa.Components.ProductInfo.Controllers
                     }
                     else
                     {
-                        Process.Start( localPath );
+                        this.StartDocument( localPath );
                     }
 
                     e.Link.Visited = true;
@@ -393,6 +393,22 @@ namespace BranoZa.Components.ProductInfo.Controllers
                     }
                 }
             );
+        }
+
+        /// <summary>ファイルを関連付けられたアプリケーションで開きます。</summary>
+        private void StartDocument( string localPath )
+        {
+            try
+            {
+                Process.Start( localPath );
+            }
+            catch ( Win32Exception ) when ( Environment.OSVersion.Platform == PlatformID.Unix )
+            {
+                // Host guard: Mono 6 refuses to shell-execute a document ("Access denied",
+                // mono/mono#17204) instead of handing it to the desktop's opener, which is started
+                // here as it would have been.
+                Process.Start( "xdg-open", "\"" + localPath + "\"" );
+            }
         }
 
         private void SetAsVisited( LinkLabelLinkClickedEventArgs e )

@@ -176,6 +176,9 @@ namespace BranoZa.Components.ProductInfo.Views
 		{
 			this.documentLibrary = library;
 			this.ProductInfoPanelStatus.Apply(library, updates);
+			// Hidden while its pages go: Mono otherwise moves the focus onto the emptied tab control.
+			bool listShown = this.tabControl.Visible;
+			this.tabControl.Visible = false;
 			this.tabControl.TabPages.Clear();
 			this.pages.Clear();
 			foreach (DocumentLibrary.Tab tab in library.TabList)
@@ -195,6 +198,7 @@ namespace BranoZa.Components.ProductInfo.Views
 				this.pages.Add(page);
 				page.SavedOnly = this.savedOnlyCheckBox.Checked;
 			}
+			this.tabControl.Visible = listShown;
 			this.Localize();
 			this.HasNewFeatures = library.HasNewDocument;
 			this.SaveContentPanelSettings();
