@@ -10,6 +10,7 @@ using System.Threading;
 using System.Xml;
 using BranoZa.Components.Core;
 using BranoZa.Components.Core.Cryptography;
+using BranoZa.Components.Core.Status;
 using BranoZa.Components.ProductInfo.Controllers;
 using BranoZa.Components.ProductInfo.Views;
 using Jaltavel.RcfCodec;
@@ -199,24 +200,33 @@ namespace BranoZa.Tests
             Directory.Delete(folder, true);
         }
 
-        /// <summary>Answers each request with the document after the delay, with no Last-Modified.</summary>
-        void Serve(int delayMs)
+        HttpListenerContext Next()
+        {
+            try { return listener.GetContext(); }
+            catch (HttpListenerException) { return null; } // closed
+        }
+
+        /// <summary>Answers each request with the document (padded to the length) after the delay, with no Last-Modified.</summary>
+        void Serve(int delayMs, int length = 8)
         {
             new Thread(() =>
             {
-                try
+                for (HttpListenerContext context; (context = Next()) != null;)
                 {
-                    while (true)
+                    ThreadPool.QueueUserWorkItem(_ =>
                     {
-                        HttpListenerContext context = listener.GetContext();
-                        Thread.Sleep(delayMs);
-                        byte[] data = Encoding.ASCII.GetBytes("%PDF-1.4");
-                        context.Response.ContentLength64 = data.Length;
-                        context.Response.OutputStream.Write(data, 0, data.Length);
-                        context.Response.Close();
-                    }
+                        try
+                        {
+                            Thread.Sleep(delayMs);
+                            byte[] data = Encoding.ASCII.GetBytes("%PDF-1.4".PadRight(length));
+                            context.Response.ContentLength64 = data.Length;
+                            for (int sent = 0; sent < data.Length; sent += 8192, Thread.Sleep(10))
+                                context.Response.OutputStream.Write(data, sent, Math.Min(8192, data.Length - sent));
+                            context.Response.Close();
+                        }
+                        catch (Exception) { } // the client went away
+                    });
                 }
-                catch (Exception) { }
             }) { IsBackground = true }.Start();
         }
 
@@ -230,21 +240,45 @@ namespace BranoZa.Tests
             Assert.Equal("%PDF-1.4", File.ReadAllText(local));
         }
 
-        [Fact]
-        public void ACancelledDownloadLeavesTheNextOneToFinish()
+        /// <summary>Runs the thread's messages (the completions come through the panel's thread, as on the program's UI thread) until the condition holds.</summary>
+        static void Pump(Func<bool> until, int timeoutMs)
         {
-            Serve(1500);
-            string local = Path.Combine(folder, "doc.pdf");
-            var controller = new ProductInfoPanelController { View = new ProductInfoPanel() };
-            controller.Initialize();
-            controller.CancelDownloadDocumentAsync();
-
-            // The completion comes through the panel's thread, as on the program's UI thread.
-            bool done = false, downloaded = false;
-            controller.DownloadDocumentAsync(url, local, e => { done = true; downloaded = File.Exists(local); });
-            for (var watch = System.Diagnostics.Stopwatch.StartNew(); !done && watch.ElapsedMilliseconds < 20000; Thread.Sleep(50))
+            for (var watch = System.Diagnostics.Stopwatch.StartNew(); !until() && watch.ElapsedMilliseconds < timeoutMs; Thread.Sleep(50))
                 System.Windows.Forms.Application.DoEvents();
-            Assert.True(done && downloaded, "the download ran to its end");
+        }
+
+        [Fact]
+        public void StopEndsADownloadAndTheNextOneRunsReportingItsProgress()
+        {
+            Serve(3000, 256 * 1024);
+            string local = Path.Combine(folder, "doc.pdf");
+            var panel = new ProductInfoPanel();
+            var statuses = new List<OperationStatus>();
+            panel.ContentStatusChanged += (s, e) => { lock (statuses) statuses.Add((OperationStatus)e.ContentStatus); };
+            var controller = new ProductInfoPanelController { View = panel };
+            controller.Initialize();
+
+            // Stop (the panel hands it to its controller): the wait ends before the server answers,
+            // and the download leaves no file.
+            bool done = false;
+            controller.DownloadDocumentAsync(url, local, e => done = true);
+            Thread.Sleep(500);
+            controller.CancelDownloadDocumentAsync();
+            Pump(() => done, 2000);
+            Assert.True(done, "Stop ends the wait");
+            Pump(() => false, 3500);
+            Assert.False(File.Exists(local));
+
+            done = false;
+            controller.DownloadDocumentAsync(url, local, e => done = File.Exists(local));
+            Pump(() => done, 20000);
+            Assert.True(done, "the next download runs to its end");
+            lock (statuses)
+            {
+                Assert.Contains(statuses, status => status.IsBusy && status.State == DataTransferringState.ServerToPC && status.ProgressPercentage > 0);
+                Assert.False(statuses.Last().IsBusy);
+            }
+            Assert.Equal(-1, OperationStatus.BusyServerToPC.ProgressPercentage);
         }
     }
 }

@@ -209,13 +209,13 @@ namespace BranoZa.Components.ProductInfo.Controllers
                     break;
                 case 1:
                     this._tracer.TraceInformation( "download canceled" );
+                    // Stop ends the transfer too, so no late completion replaces the file.
+                    client.CancelAsync();
                     break;
             }
 
-            // The completion handler calls Set on compEvent; if a cancel wins the wait and the
-            // download later finishes, that Set runs on an event that has already been closed
-            // here.
-            compEvent.Close();
+            // The completion handler calls Set on compEvent even after a cancel, so the event is
+            // not closed here.
             client.Dispose();
         }
 
