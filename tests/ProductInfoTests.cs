@@ -206,8 +206,8 @@ namespace BranoZa.Tests
             catch (HttpListenerException) { return null; } // closed
         }
 
-        /// <summary>Answers each request with the document (padded to the length) after the delay, with no Last-Modified.</summary>
-        void Serve(int delayMs, int length = 8)
+        /// <summary>Answers each request with the document (padded to the length), the first one after the delay, with no Last-Modified.</summary>
+        void Serve(int firstDelayMs, int length = 8)
         {
             new Thread(() =>
             {
@@ -217,7 +217,7 @@ namespace BranoZa.Tests
                     {
                         try
                         {
-                            Thread.Sleep(delayMs);
+                            Thread.Sleep(Interlocked.Exchange(ref firstDelayMs, 0));
                             byte[] data = Encoding.ASCII.GetBytes("%PDF-1.4".PadRight(length));
                             context.Response.ContentLength64 = data.Length;
                             for (int sent = 0; sent < data.Length; sent += 8192, Thread.Sleep(10))
@@ -250,7 +250,7 @@ namespace BranoZa.Tests
         [Fact]
         public void StopEndsADownloadAndTheNextOneRunsReportingItsProgress()
         {
-            Serve(3000, 256 * 1024);
+            Serve(8000, 256 * 1024);
             string local = Path.Combine(folder, "doc.pdf");
             var panel = new ProductInfoPanel();
             var statuses = new List<OperationStatus>();
@@ -261,12 +261,13 @@ namespace BranoZa.Tests
             // Stop (the panel hands it to its controller): the wait ends before the server answers,
             // and the download leaves no file.
             bool done = false;
+            var watch = System.Diagnostics.Stopwatch.StartNew();
             controller.DownloadDocumentAsync(url, local, e => done = true);
             Thread.Sleep(500);
             controller.CancelDownloadDocumentAsync();
-            Pump(() => done, 2000);
-            Assert.True(done, "Stop ends the wait");
-            Pump(() => false, 3500);
+            Pump(() => done, 6000);
+            Assert.True(done && watch.ElapsedMilliseconds < 8000, "Stop ends the wait");
+            Pump(() => watch.ElapsedMilliseconds > 9500, 10000);
             Assert.False(File.Exists(local));
 
             done = false;
