@@ -175,6 +175,8 @@ namespace BranoZa.Tests
             ServerRun.Until(() => LinkRows().Length == 0);
             Assert.False(File.Exists(Kept("SP-1_Help_en.chm")) || File.Exists(Kept("SP-1_Help_en.chm.download")));
             Assert.Single(OpenedFiles());
+            ServerRun.Press("Back to the list");
+            ServerRun.Until(() => LinkRows().Length == 3);
         }
     }
 
