@@ -11,6 +11,7 @@ using System.Xml;
 using BranoZa.Components.Core;
 using BranoZa.Components.Core.Cryptography;
 using BranoZa.Components.Core.Status;
+using BranoZa.Components.ProductInfo;
 using BranoZa.Components.ProductInfo.Controllers;
 using BranoZa.Components.ProductInfo.Views;
 using Jaltavel.RcfCodec;
@@ -177,6 +178,30 @@ namespace BranoZa.Tests
             Assert.Single(OpenedFiles());
             ServerRun.Press("Back to the list");
             ServerRun.Until(() => LinkRows().Length == 3);
+        }
+    }
+
+    /// <summary>The library's "new" rule as the panel joins it to the program's language.</summary>
+    public class ProductInfoLibraryTests
+    {
+        [Fact]
+        public void ATabHasNewDocumentsOnlyInTheCurrentLanguage()
+        {
+            string bin = Path.Combine(Path.GetDirectoryName(new Uri(typeof(ProductInfoLibraryTests).Assembly.CodeBase).LocalPath), "..");
+            var library = new DocumentLibrary(Path.Combine(bin, "stubs", "Public", "ProductInfo", "DocumentLibrary", "DocumentLibrary.xml"));
+            new ProductInfoPanelStatus().Apply(library, new[] { library.FindTranslation("Manuals", "StandIn", "DocLib StandIn.png", "SP-1 User's Manual", "ja") });
+            string saved = ResourceService.CurrentLanguage;
+            try
+            {
+                ResourceService.LoadLanguageResources("en");
+                Assert.False(library.TabList[0].HasNewDocument);
+                ResourceService.LoadLanguageResources("ja");
+                Assert.True(library.TabList[0].HasNewDocument);
+            }
+            finally
+            {
+                ResourceService.LoadLanguageResources(saved);
+            }
         }
     }
 

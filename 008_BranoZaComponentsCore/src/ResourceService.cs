@@ -29,7 +29,8 @@ namespace BranoZa.Components.Core
         public static CultureInfo[] SupportedCultures { get; private set; } = new CultureInfo[0];
 
         /// <summary>
-        /// The loaded language as a <see cref="Language"/> name, e.g. "English".
+        /// The loaded language's culture name, e.g. "en": DocumentLibrary compares its translations'
+        /// cultures with it.
         /// </summary>
         public static string CurrentLanguage { get; private set; } = string.Empty;
 
@@ -56,9 +57,7 @@ namespace BranoZa.Components.Core
         public static void LoadLanguageResources(string cultureName)
         {
             currentResources = Open(cultureName) ?? defaultResources;
-            Language language;
-            CurrentLanguage = LanguageUtility.CultureInfoNameToLanguageList.TryGetValue(cultureName, out language)
-                ? language.ToString() : string.Empty;
+            CurrentLanguage = cultureName;
         }
 
         /// <summary>

@@ -165,6 +165,8 @@ namespace BranoZa.Components.ProductInfo.Views
 				this.pages[i].Localize();
 				this.tabControl.TabPages[i].Text = this.pages[i].Title;
 			}
+			// Only unread documents in the current language count.
+			this.HasNewFeatures = this.documentLibrary.HasNewDocument;
 			base.Localize();
 		}
 
@@ -200,7 +202,6 @@ namespace BranoZa.Components.ProductInfo.Views
 			}
 			this.tabControl.Visible = listShown;
 			this.Localize();
-			this.HasNewFeatures = library.HasNewDocument;
 			this.SaveContentPanelSettings();
 		}
 
