@@ -1,10 +1,14 @@
 using System;
 using System.IO;
 using System.Net.Mail;
+using System.Reflection;
 
 using Jaltavel.Device;
 using BranoZa.Common;
 using BranoZa.Components.Core;
+using BranoZa.Components.DeviceSetting;
+using BranoZa.Components.DeviceSetting.Event;
+using BranoZa.Components.EventMail.Properties;
 
 namespace BranoZa.Components.EventMail
 {
@@ -36,6 +40,56 @@ namespace BranoZa.Components.EventMail
             this.ContentPanelStatus = new EventMailPanelStatus();
         }
 
+        public override void Initialize(Assembly assembly, BranoZaContext owner, AbstractCombinedDeviceInfoComponent abstractDeviceInfoComponent)
+        {
+            base.Initialize(assembly, owner, abstractDeviceInfoComponent);
+            CombinedDeviceInfoList list = ((CombinedDeviceInfoComponent)abstractDeviceInfoComponent).CombinedDeviceInfoList;
+            var panelSettings = (EventMailPanelSettings)this.ContentPanelSettings;
+
+            // Each device's queued mails and watch state, read before the mail manager takes up
+            // the queued mails.
+            this.eventMailInfoList = new EventMailInfoList(this.DeviceHistoryFolderPath);
+            this.eventMailInfoList.CombinedDeviceInfoList = list;
+            this.eventMailInfoList.LoadAll();
+
+            var eventMailManager = new EventMailManager();
+            eventMailManager.DeviceHistoryFolderPath = this.DeviceHistoryFolderPath;
+            eventMailManager.CombinedDeviceInfoList = list;
+            eventMailManager.Setup(this.setting, this.eventMailInfoList, panelSettings.NotificationSettings);
+
+            this.mailManager = new MailManager();
+            this.mailManager.Initialize(this.setting, this.eventMailInfoList, panelSettings.NotificationSettings);
+            this.mailManager.CombinedDeviceInfoList = list;
+            this.mailManager.SendMailQueueChanged += (sender, e) => this.panel.RefreshView();
+
+            this.settingPanel = new MailSettingsPanel();
+            this.panel = new EventMailPanel(eventMailManager);
+            this.panel.Image = Resources.ContentMenu_EventMail;
+            this.panel.MailManager = this.mailManager;
+            this.panel.EventMailInfoList = this.eventMailInfoList;
+            this.panel.PanelSettings = panelSettings;
+            this.panel.PanelStatus = (EventMailPanelStatus)this.ContentPanelStatus;
+            this.panel.MailSettings = this.setting;
+            this.panel.CombinedDeviceInfoList = list;
+            this.panel.WarningBoxToolTipClicked += this.panel_WarningBoxToolTipClicked;
+            owner.Components.Find<PreferenceComponent>().PreferenceSettingChanged += (sender, e) => this.panel.RefreshView();
+
+            // Job start, job end and emergency stop come from the device history; low ink from
+            // each status reading of the device.
+            var deviceSetting = owner.Components.Find<DeviceSetting.DeviceSetting>();
+            deviceSetting.PreMailEntryPublished += this.mailManager.PreMailEntryPublished;
+            deviceSetting.SaveInitialDeviceStatus = this.SaveInitialDeviceStatus;
+            var mainForm = owner.MainForm as DeviceInfoApplicationForm;
+            if (mainForm != null)
+            {
+                mainForm.StatusWatcher.StatusChanged += this.StatusWatcher_StatusChanged;
+            }
+
+            this.ApplyStatusPanelComponentHandler(this.panel);
+            this.mailManager.Localize();
+            this.mailManager.Start();
+        }
+
         public override void Terminate()
         {
             // The mail manager is stopped before saving so the saved list reflects its final
@@ -45,8 +99,6 @@ namespace BranoZa.Components.EventMail
             {
                 this.mailManager.Stop();
             }
-            // eventMailInfoList is never assigned in the code here, so this call needs it set
-            // beforehand or it throws.
             this.eventMailInfoList.SaveAll();
         }
 
@@ -67,6 +119,7 @@ namespace BranoZa.Components.EventMail
         {
             base.Localize();
             this.settingPanel.Localize();
+            this.mailManager.Localize();
         }
         #endregion
 
@@ -99,6 +152,17 @@ namespace BranoZa.Components.EventMail
         private void panel_WarningBoxToolTipClicked(object sender, EventArgs e)
         {
             this.owner.Components.Find<PreferenceComponent>().ShowDialog(typeof(MailSettingsPanel));
+        }
+
+        private void StatusWatcher_StatusChanged(object sender, DeviceStatusWatcherEventArgs e)
+        {
+            EventMailManager eventMailManager = this.panel.EventMailManager;
+            eventMailManager.UpdateDeviceStatus(e.CombinedDeviceInfo);
+            var entries = eventMailManager.GetPreMailEntryList(e.CombinedDeviceInfo);
+            if (entries.Count > 0)
+            {
+                this.mailManager.PreMailEntryPublished(this, new PreMailEntryPublishedEventArgs(e.CombinedDeviceInfo, entries.ToArray()));
+            }
         }
 
         private void SaveInitialDeviceStatus(BranoZa.Components.DeviceSetting.CombinedDeviceInfo info)

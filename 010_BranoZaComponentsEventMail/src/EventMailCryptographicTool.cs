@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using BranoZa.Components.Core.Cryptography;
 
 namespace BranoZa.Components.EventMail
 {
@@ -7,6 +8,7 @@ namespace BranoZa.Components.EventMail
 	{
 		public EventMailCryptographicTool( string ivString )
 		{
+			Initialize();
 			Key = CreateKey();
 			IV = CreateIV( ivString );
 		}

@@ -1,6 +1,8 @@
 using BranoZa.Components.DeviceSetting;
 using BranoZa.Components.DeviceSetting.Event;
 using BranoZa.InkColors;
+using Jaltavel;
+using Jaltavel.Device;
 using System.Linq;
 
 namespace BranoZa.Components.EventMail
@@ -63,6 +65,25 @@ namespace BranoZa.Components.EventMail
                 return (arr.Length > 0 && arr[0] == 0xFFFF);
             }
             return false;
+        }
+        /// <summary>
+        /// Sets the key object up for the device's current firmware version: the key tables and
+        /// endianness of the service port of the given type, over the device's last status. False
+        /// when the device, its firmware description or that service port is missing.
+        /// </summary>
+        internal static bool SetupCurrentVersion(this KeyObject keyObject, CombinedDeviceInfo combinedDeviceInfo, ServiceType serviceType)
+        {
+            var deviceInfo = combinedDeviceInfo.DeviceInfo;
+            if (deviceInfo == null || deviceInfo.DeviceStatus == null || combinedDeviceInfo.FirmwareInfo == null) return false;
+            if (string.IsNullOrEmpty(deviceInfo.FmiVersion)) return false;
+            var fvInfo = combinedDeviceInfo.FirmwareInfo.FirmwareVersionInfoList[deviceInfo.FmiVersion];
+            if (fvInfo == null) return false;
+            var spInfo = fvInfo.ServicePortInfoList.Find(serviceType);
+            if (spInfo == null) return false;
+            keyObject.EndianType = spInfo.PresentationControlInfo.EndianType;
+            keyObject.KeyTables = spInfo.KeyTableList;
+            keyObject.RawData = deviceInfo.DeviceStatus.RawData;
+            return true;
         }
     }
 }

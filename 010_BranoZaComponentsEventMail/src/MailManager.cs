@@ -139,13 +139,13 @@ namespace BranoZa.Components.EventMail {
 			eventIdNameList[EventId.SystemError] = ResourceService.GetString("EventName_SystemError");
 			eventIdNameList[EventId.FatalError] = ResourceService.GetString("EventName_FatalError");
 
-			cancelStartReasonNameList[CancelStart_Reason.USER_CANCEL] = ResourceService.GetString("EventName_CancelStart_UserCancel");
-			cancelStartReasonNameList[CancelStart_Reason.PINCH_LEVER_UP] = ResourceService.GetString("EventName_CancelStart_PinchLeverUp");
-			cancelStartReasonNameList[CancelStart_Reason.MEDIA_END] = ResourceService.GetString("EventName_CancelStart_MediaEnd");
-			cancelStartReasonNameList[CancelStart_Reason.DATA_ERROE] = ResourceService.GetString("EventName_CancelStart_DataError");
-			cancelStartReasonNameList[CancelStart_Reason.CRASH_AVOIDANCE] = ResourceService.GetString("EventName_CancelStart_CrashAvoidance");
-			cancelStartReasonNameList[CancelStart_Reason.SUB_POWER_OFF] = ResourceService.GetString("EventName_CancelStart_SubPowerOff");
-			cancelStartReasonNameList[CancelStart_Reason.CONNECTION_ERROR] = ResourceService.GetString("EventName_CancelStart_ConnectionError");
+			cancelStartReasonNameList[CancelStart_Reason.UserCancel] = ResourceService.GetString("EventName_CancelStart_UserCancel");
+			cancelStartReasonNameList[CancelStart_Reason.PinchLeverUp] = ResourceService.GetString("EventName_CancelStart_PinchLeverUp");
+			cancelStartReasonNameList[CancelStart_Reason.MediaEnd] = ResourceService.GetString("EventName_CancelStart_MediaEnd");
+			cancelStartReasonNameList[CancelStart_Reason.DataError] = ResourceService.GetString("EventName_CancelStart_DataError");
+			cancelStartReasonNameList[CancelStart_Reason.CrashAvoidance] = ResourceService.GetString("EventName_CancelStart_CrashAvoidance");
+			cancelStartReasonNameList[CancelStart_Reason.SubPowerOff] = ResourceService.GetString("EventName_CancelStart_SubPowerOff");
+			cancelStartReasonNameList[CancelStart_Reason.ConnectionError] = ResourceService.GetString("EventName_CancelStart_ConnectionError");
 		}
 
 		#region プロパティ

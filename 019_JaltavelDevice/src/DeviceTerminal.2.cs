@@ -19,6 +19,13 @@ namespace Jaltavel.Device {
         RMM0,
         RAO0,
         CL60,
+        // The device kinds that event mail tells apart.
+        Rip,
+        Raster,
+        Summit,
+        Gocco,
+        Mera,
+        Stella,
     }
 
     public enum ServiceType : byte {
@@ -44,6 +51,9 @@ namespace Jaltavel.Device {
         /// </summary>
         EventLogNumber = 0x20,
         EventLog = 0x21,
+        // The status reading that event mail takes ink levels from, and the present status.
+        InkStatus = 0x30,
+        Present = 0x31,
     }
 
     public enum ConnectionType {

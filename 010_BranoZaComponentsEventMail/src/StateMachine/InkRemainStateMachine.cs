@@ -1,5 +1,5 @@
 using BranoZa.Components.DeviceSetting;
-using BranoZa.Components.DeviceSetting.ActiveDeviceStatus;
+using static BranoZa.Components.DeviceSetting.ActiveDeviceStatus;
 using BranoZa.Components.DeviceSetting.Event;
 using BranoZa.InkColors;
 using Jaltavel;

@@ -6,6 +6,10 @@ namespace BranoZa.InkColors
     public enum InkColor : int
     {
         /// <summary>
+        /// A color that event mail cannot name.
+        /// </summary>
+        Unknown         = -1,
+        /// <summary>
         /// Code 0 is reserved and is not used as a color.
         /// </summary>
         Reserved        = 0x00, // 予約済み（未使用）

@@ -330,6 +330,20 @@ namespace BranoZa.Components.DeviceSetting
             /// ヒーター設定温度に達した
             /// </summary>
             HeaterReady = 19,
+            // The states of other device kinds that event mail's operating state machine tells
+            // apart; the status reading here does not produce them.
+            Idle = 20,
+            SceneClear = 21,
+            SceneChanging = 22,
+            AutoOpData = 23,
+            AutoOpPause = 24,
+            AutoOpNozzleCheck = 25,
+            PrinterInitializing = 26,
+            ErrorStop = 27,
+            IllegalOpError = 28,
+            InterlockStop = 29,
+            SceneConvertingError = 30,
+            SceneConvertingStop = 31,
         }
 
     }
