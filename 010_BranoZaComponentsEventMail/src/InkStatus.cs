@@ -73,7 +73,7 @@ namespace BranoZa.Components.EventMail
 			}
 
 			if( this.inkIndex != null ) {
-				inkCount = headPositionIndexList.Length;
+				inkCount = this.headPositionIndexList.Length;
 			}
 
 			// byte[n]型で保持する情報は、setAttributeの時点では、byte[n]の様に保持されてる。

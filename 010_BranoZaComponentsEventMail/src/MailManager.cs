@@ -474,8 +474,9 @@ namespace BranoZa.Components.EventMail {
 		/// </summary>
 		/// <param name="waitingMail">送信待ちメール</param>
 		private void RemoveWaitingMail(WaitingMail waitingMail) {
-			// This runs without the list lock, unlike the other changes to the list.
-			this.waitingMailList.Remove(waitingMail);
+			lock (waitingMailList) {
+				this.waitingMailList.Remove(waitingMail);
+			}
 			var mailInfo = this.eventMailInfoList[waitingMail.CombinedDeviceInfo];
 			mailInfo.RemoveMail(waitingMail.MailEntry);
 			OnSendMailQueueChanged(waitingMail.CombinedDeviceInfo, mailInfo);

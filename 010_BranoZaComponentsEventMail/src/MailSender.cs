@@ -85,7 +85,7 @@ namespace BranoZa.Components.EventMail
                     result = false;
                 }
             }
-            else if (sendCount == statusArray.Length) //宛先複数指定時に送信エラーを検知するためにステータス配列格納数を判定させます。
+            else if (sendCount == statusArray.Length || statusArray[0] == SmtpStatusCode.GeneralFailure) //宛先複数指定時に送信エラーを検知するためにステータス配列格納数を判定させます。一般の送信失敗も失敗です。
             {
                 result = false;
             }

@@ -94,7 +94,6 @@ namespace BranoZa.Components.EventMail
             this.label_JobFinishTitle.Text = ResourceService.GetString("EventMailPanel_JobFinishTitle");
             this.label_JobStartBody.Text = ResourceService.GetString("EventMailPanel_JobStartBody");
             this.label_JobStartTitle.Text = ResourceService.GetString("EventMailPanel_JobStartTitle");
-            this.label_LowRemainingInkTitle.Text = ResourceService.GetString("EventMailPanel_JobStartTitle");
             this.label_LowRemainingInkBody.Text = ResourceService.GetString("EventMailPanel_LowRemainingInkBody");
             this.label_Caution.Text = ResourceService.GetString("EventMailPanel_Caution");
             this.checkBox_JobFinish.Text = ResourceService.GetString("EventMailPanel_JobFinishIconText");
