@@ -374,9 +374,16 @@ namespace BranoZa.Components.EventMail
             smtpClient.Timeout = timeout_ms;
             // One connection, a zero lease and a 10 ms idle time make the connection close soon
             // after the send, so the next server or send opens a fresh one.
-            smtpClient.ServicePoint.ConnectionLimit = 1;
-            smtpClient.ServicePoint.ConnectionLeaseTimeout = 0;
-            smtpClient.ServicePoint.MaxIdleTime = 10;
+            try
+            {
+                smtpClient.ServicePoint.ConnectionLimit = 1;
+                smtpClient.ServicePoint.ConnectionLeaseTimeout = 0;
+                smtpClient.ServicePoint.MaxIdleTime = 10;
+            }
+            catch (NotImplementedException)
+            {
+                // Mono's SmtpClient has no ServicePoint; it opens a connection per send anyway.
+            }
             smtpClient.EnableSsl = mailSetting.UseSSL;
             // Credentials are assigned only when authentication is on; otherwise SmtpClient sends
             // without them.
@@ -418,9 +425,16 @@ namespace BranoZa.Components.EventMail
             smtpClient.Host = this.Setting.SmtpServer;
             smtpClient.Port = this.Setting.SmtpPort;
             smtpClient.Timeout = this.Timeout_ms;
-            smtpClient.ServicePoint.ConnectionLimit = 1;
-            smtpClient.ServicePoint.ConnectionLeaseTimeout = 0;
-            smtpClient.ServicePoint.MaxIdleTime = 10;
+            try
+            {
+                smtpClient.ServicePoint.ConnectionLimit = 1;
+                smtpClient.ServicePoint.ConnectionLeaseTimeout = 0;
+                smtpClient.ServicePoint.MaxIdleTime = 10;
+            }
+            catch (NotImplementedException)
+            {
+                // Mono's SmtpClient has no ServicePoint; it opens a connection per send anyway.
+            }
             smtpClient.EnableSsl = this.Setting.UseSSL;
             if (this.Setting.UseCertification)
             {

@@ -1,0 +1,143 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Xml;
+using BranoZa.Components.DeviceSetting;
+using BranoZa.Components.DeviceSetting.Event;
+using BranoZa.Components.EventMail;
+using BranoZa.InkColors;
+using Jaltavel;
+using Xunit;
+
+namespace BranoZa.Tests
+{
+    /// <summary>The SMTP stand-in (stubs/SmtpStandIn) on a free port, keeping each mail in a folder.</summary>
+    sealed class SmtpRun : IDisposable
+    {
+        static readonly string Bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(SmtpRun).Assembly.CodeBase).LocalPath), ".."));
+        public readonly string MailDir = Path.Combine(Path.GetTempPath(), "branoza-mail-" + Guid.NewGuid().ToString("N"));
+        public readonly int Port;
+        Process process;
+
+        public SmtpRun()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Start();
+        }
+
+        public void Start()
+        {
+            process = Process.Start(new ProcessStartInfo("mono", "stubs/SmtpStandIn/SmtpStandIn.exe --port " + Port + " --mail-dir " + MailDir)
+            { UseShellExecute = false, WorkingDirectory = Bin, RedirectStandardOutput = true, RedirectStandardInput = true });
+            while (process.StandardOutput.ReadLine() != "ready") { }
+        }
+
+        public void Stop()
+        {
+            process.Kill();
+            process.WaitForExit();
+        }
+
+        /// <summary>The mails received so far, waiting up to the timeout for at least count of them.</summary>
+        public string[] Mails(int count, int timeoutMs = 30000)
+        {
+            var watch = Stopwatch.StartNew();
+            string[] files;
+            while ((files = Directory.Exists(MailDir) ? Directory.GetFiles(MailDir, "*.txt") : new string[0]).Length < count && watch.ElapsedMilliseconds < timeoutMs)
+                Thread.Sleep(300);
+            return files.OrderBy(f => int.Parse(Path.GetFileNameWithoutExtension(f))).Select(File.ReadAllText).ToArray();
+        }
+
+        public void Dispose()
+        {
+            if (!process.HasExited) Stop();
+            if (Directory.Exists(MailDir)) Directory.Delete(MailDir, true);
+        }
+    }
+
+    /// <summary>
+    /// Mails of a watched device, through the mail manager as EventMailComponent joins it: the mail
+    /// settings, the devices' event mail information and the notification settings it is given, and
+    /// the entries that DeviceSetting.PreMailEntryPublished hands it.
+    /// </summary>
+    public class MailManagerTests : IDisposable
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "branoza-history-" + Guid.NewGuid().ToString("N"));
+        readonly SmtpRun smtp = new SmtpRun();
+
+        public void Dispose()
+        {
+            smtp.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        static NotificationSetting Setting(string name, string addresses)
+        {
+            var document = new XmlDocument();
+            document.LoadXml("<NotificationSetting><SettingName>" + name + "</SettingName><DestinationAddress>" + addresses + "</DestinationAddress><LowInkPercent>30</LowInkPercent>"
+                + string.Concat(new[] { "Job started #Job", "Job finished #Job", "Low ink #Color", "Stopped: #Event" }.Select(title =>
+                    "<EventMailContents><IsValid>True</IsValid><Title>[#Device] " + title + "</Title><Body>#Device #Date #Time " + title + "</Body></EventMailContents>"))
+                + "<IsColor>True</IsColor></NotificationSetting>");
+            var setting = new NotificationSetting();
+            setting.Load(document.DocumentElement);
+            return setting;
+        }
+
+        [Fact]
+        public void WatchedDeviceMailsEachEventToBothAddressesAndMailsWaitWhileServerIsDown()
+        {
+            var settings = new MailSettings { UseBrivaVoServer = false, SenderMailAddress = "branoza@test.example", SmtpServer = "127.0.0.1", SmtpPort = smtp.Port, UseCertification = true, AccountName = "user", Password = "secret" };
+            var device = new CombinedDeviceInfo("Printer A") { WorkingFolderName = "SP-1_SI000123", RemoteManagementInfo = new RemoteManagementInfo { ComputerName = "PC" } };
+            var devices = new CombinedDeviceInfoList { device };
+            Directory.CreateDirectory(Path.Combine(folder, device.WorkingFolderName));
+            var infos = new EventMailInfoList(folder) { CombinedDeviceInfoList = devices };
+            infos[device].AppliedSettingName = "Office";
+            infos[device].WatchStatus = WatchStatus.Watching;
+            var manager = new MailManager();
+            manager.Initialize(settings, infos, new[] { Setting("Office", "a@test.example;b@test.example") }.ToList());
+            manager.CombinedDeviceInfoList = devices;
+            manager.Start();
+            var time = new DateTime(2026, 3, 4, 5, 6, 0);
+            Action<PreMailEntry> publish = entry => manager.PreMailEntryPublished(this, new PreMailEntryPublishedEventArgs(device, new[] { entry }));
+
+            publish(new JobStartMailEntry(time, "Printer A", "poster.prn"));
+            publish(new JobDoneMailEntry(time, "Printer A", "poster.prn"));
+            publish(new EmergencyStopMailEntry(time, "Printer A", EventId.CancelStart, CancelStart_Reason.MediaEnd));
+            publish(new InkRemainMailEntry(time, "Printer A", new[] { InkColor.Cyan, InkColor.Black }));
+            string[] mails = smtp.Mails(4);
+            Assert.Equal(4, mails.Length);
+            Assert.All(mails, mail => Assert.Matches("To: .*a@test.example.*b@test.example", mail));
+            Assert.All(mails, mail => Assert.Contains("Printer A " + time.ToShortDateString() + " " + time.ToShortTimeString(), mail));
+            Assert.Contains("[Printer A] Job started poster.prn", mails[0]);
+            Assert.Contains("[Printer A] Job finished poster.prn", mails[1]);
+            Assert.Contains("[Printer A] Stopped: MediaEnd", mails[2]);
+            Assert.Contains("[Printer A] Low ink Cyan, Black", mails[3]);
+
+            // Not watched: nothing is queued.
+            infos[device].WatchStatus = WatchStatus.Stop;
+            publish(new JobStartMailEntry(time, "Printer A", "stopped.prn"));
+            Assert.Equal(0, manager.WaitingMailCount);
+
+            // The server is down: the mail for both addresses stays queued, and is kept with the
+            // device's event mail information; it goes out once the server is back.
+            infos[device].WatchStatus = WatchStatus.Watching;
+            smtp.Stop();
+            publish(new JobStartMailEntry(time, "Printer A", "queued.prn"));
+            Thread.Sleep(6000);
+            Assert.Equal(1, manager.WaitingMailCount);
+            infos.SaveAll();
+            Assert.Contains("[Printer A] Job started queued.prn", File.ReadAllText(Path.Combine(folder, device.WorkingFolderName, "EventMailInfo.xml")));
+            smtp.Start();
+            Assert.Contains("[Printer A] Job started queued.prn", smtp.Mails(5).Last());
+            Assert.Equal(0, manager.WaitingMailCount);
+            manager.Stop();
+        }
+    }
+}
