@@ -5,7 +5,9 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Text;
 using System.Xml;
+using Jaltavel.RcfCodec;
 using BranoZa.Components.DeviceSetting;
 using BranoZa.Components.DeviceSetting.Event;
 using BranoZa.Components.EventMail;
@@ -138,6 +140,120 @@ namespace BranoZa.Tests
             Assert.Contains("[Printer A] Job started queued.prn", smtp.Mails(5).Last());
             Assert.Equal(0, manager.WaitingMailCount);
             manager.Stop();
+        }
+    }
+}
+
+namespace BranoZa.Tests
+{
+    /// <summary>Event mail's screens from the program's start, driven as the other start tests are.</summary>
+    public partial class StartTests
+    {
+        static void Type(string text) => Xdotool("key ctrl+a type --delay 40 '" + text + "'");
+
+        /// <summary>The window of that name whose geometry is not the given one (a button of the same name).</summary>
+        static string Dialog(string namePattern, string notGeometry) =>
+            Enumerable.Range(0, 60).Select(i => { Thread.Sleep(i == 0 ? 0 : 300); return WaitForWindows(namePattern).FirstOrDefault(w => !Xdotool("getwindowgeometry " + w).Contains(notGeometry)); })
+            .FirstOrDefault(w => w != null);
+
+        [Fact]
+        public void MailPreferencesSaveACustomServerWhoseConnectionChecks()
+        {
+            using (var smtp = new SmtpRun())
+            {
+                StartApp();
+                CancelSilverlightDialog();
+                string main = MainWindow();
+                Thread.Sleep(2000);
+                Click(main, 75, 12);
+                Thread.Sleep(800);
+                Click(main, 100, 38);
+                string preferences = WaitForWindows("^Preferences$").First();
+                Thread.Sleep(1500);
+                Click(preferences, 138, 10);
+                Thread.Sleep(1000);
+                Click(preferences, 21, 62);
+                Thread.Sleep(500);
+                Click(preferences, 326, 92);
+                Type("branoza@test.example");
+                Xdotool("key Tab");
+                Type("127.0.0.1");
+                Xdotool("key Tab");
+                Type(smtp.Port.ToString());
+                Xdotool("key Tab Tab space Tab");
+                Type("user");
+                Xdotool("key Tab");
+                Type("secret");
+                Click(preferences, 299, 284);
+                Thread.Sleep(3000);
+                Assert.Empty(WaitForWindows("^Preferences$", true, 0));
+
+                Rcf.Decode(SettingsFile, out byte[] data, out string name);
+                var document = new XmlDocument();
+                document.Load(new MemoryStream(data));
+                XmlNode node = document.SelectSingleNode("//Preference/MailSettings");
+                Assert.DoesNotContain("secret", node.OuterXml);
+                var settings = new MailSettings();
+                settings.Load(node);
+                Assert.False(settings.UseBrivaVoServer);
+                Assert.Equal(new object[] { "branoza@test.example", "127.0.0.1", smtp.Port, true, "user", "secret" },
+                    new object[] { settings.SenderMailAddress, settings.SmtpServer, settings.SmtpPort, settings.UseCertification, settings.AccountName, settings.Password });
+
+                // The page's connection check (greeting, EHLO, AUTH, MAIL FROM, QUIT) with what it saved.
+                Assert.Equal(SmtpInspector.ResultCode.OK, SmtpInspector.InspectMailSettings(settings));
+                smtp.Stop();
+                Assert.Equal(SmtpInspector.ResultCode.CannotConnectSmtpServer, SmtpInspector.InspectMailSettings(settings));
+                ExitFromTray();
+            }
+        }
+
+        [Fact]
+        public void NotificationSettingsKeepAProfileWithTwoAddressesAndRefuseAnInvalidAddress()
+        {
+            StartApp();
+            CancelSilverlightDialog();
+            string main = MainWindow();
+            Thread.Sleep(2000);
+            Click(main, 655, 45);
+            string dialog = Dialog("^Manage Notification Settings$", "180x24");
+            Thread.Sleep(1500);
+            Click(dialog, 204, 171);
+            Thread.Sleep(1000);
+            Click(dialog, 592, 34);
+            Type("Office");
+            Click(dialog, 592, 90);
+            Type("not-an-address");
+            Click(dialog, 654, 391);
+            Type("30");
+            Click(dialog, 250, 283);
+            Type("[#Device] #Job started #Date #Time");
+            Click(dialog, 654, 584);
+
+            string message = Dialog("^Welsalio BranoZa$", "Geometry: 9");
+            Xdotool("windowfocus " + message);
+            Xdotool("key ctrl+c");
+            Thread.Sleep(500);
+            Assert.Contains("Office: No mail address is entered.", System.Windows.Forms.Clipboard.GetText());
+            Xdotool("key Return");
+            Thread.Sleep(1000);
+            Click(dialog, 592, 90);
+            Type("a@test.example;b@test.example");
+            Click(dialog, 654, 584);
+            Thread.Sleep(2000);
+            Assert.DoesNotContain(dialog, WaitForWindows("^Manage Notification Settings$", true, 0));
+            ExitFromTray();
+
+            string file = Directory.GetFiles(Path.Combine(home, ".config", "Welsalio BranoZa"), "*EventMail*").Single();
+            Rcf.Decode(file, out byte[] data, out string name);
+            var document = new XmlDocument();
+            document.Load(new MemoryStream(data));
+            var setting = new NotificationSetting();
+            setting.Load(document.SelectSingleNode("//EventMailPanelSettings/NotificationSetting"));
+            Assert.Equal(new object[] { "Office", "a@test.example;b@test.example", 30 }, new object[] { setting.SettingName, setting.DestinationAddress, setting.LowInkPercent });
+            Assert.All(Enum.GetValues(typeof(EventMailType)).Cast<EventMailType>(), type => Assert.True(setting.GetEventMailContent(type).IsValid));
+            Assert.Equal("[#Device] #Job started #Date #Time", setting.GetEventMailContent(EventMailType.JobStart).Title);
+            Assert.Contains("#Event", setting.GetEventMailContent(EventMailType.EmergencyStop).Body);
+            Assert.Contains("#Color", setting.GetEventMailContent(EventMailType.LowRemainingInk).Body);
         }
     }
 }
