@@ -80,13 +80,16 @@ namespace BranoZa.Tests
             Directory.Delete(folder, true);
         }
 
+        internal static string SettingXml(string name, string addresses) =>
+            "<NotificationSetting><SettingName>" + name + "</SettingName><DestinationAddress>" + addresses + "</DestinationAddress><LowInkPercent>30</LowInkPercent>"
+                + string.Concat(new[] { "Job started #Job", "Job finished #Job", "Low ink #Color", "Stopped: #Event" }.Select(title =>
+                    "<EventMailContents><IsValid>True</IsValid><Title>[#Device] " + title + "</Title><Body>#Device #Date #Time " + title + "</Body></EventMailContents>"))
+                + "<IsColor>True</IsColor></NotificationSetting>";
+
         static NotificationSetting Setting(string name, string addresses)
         {
             var document = new XmlDocument();
-            document.LoadXml("<NotificationSetting><SettingName>" + name + "</SettingName><DestinationAddress>" + addresses + "</DestinationAddress><LowInkPercent>30</LowInkPercent>"
-                + string.Concat(new[] { "Job started #Job", "Job finished #Job", "Low ink #Color", "Stopped: #Event" }.Select(title =>
-                    "<EventMailContents><IsValid>True</IsValid><Title>[#Device] " + title + "</Title><Body>#Device #Date #Time " + title + "</Body></EventMailContents>"))
-                + "<IsColor>True</IsColor></NotificationSetting>");
+            document.LoadXml(SettingXml(name, addresses));
             var setting = new NotificationSetting();
             setting.Load(document.DocumentElement);
             return setting;
@@ -204,6 +207,75 @@ namespace BranoZa.Tests
                 smtp.Stop();
                 Assert.Equal(SmtpInspector.ResultCode.CannotConnectSmtpServer, SmtpInspector.InspectMailSettings(settings));
                 ExitFromTray();
+            }
+        }
+
+        [Fact]
+        public void WatchedPrinterMailsItsJobsAndEmergencyStopUntilTheWatchStops()
+        {
+            var processes = new System.Collections.Generic.List<Process>();
+            Func<string, string, bool, Process> run = (file, args, input) =>
+            {
+                var info = new ProcessStartInfo(file, args) { UseShellExecute = false, WorkingDirectory = Bin, RedirectStandardOutput = true, RedirectStandardInput = input };
+                info.EnvironmentVariables["HOME"] = home;
+                processes.Add(Process.Start(info));
+                return processes.Last();
+            };
+            using (var smtp = new SmtpRun())
+            try
+            {
+                // A managed printer, the custom mail server and a notification profile, as the
+                // program keeps them.
+                string address = DeviceSettingTests.StartPrinter(run, out Process printer);
+                string data = Path.Combine(home, ".config", "Welsalio BranoZa");
+                Directory.CreateDirectory(data);
+                File.WriteAllText(Path.Combine(data, "DeviceList.xml"), "<DeviceList Version=\"0.0.0.0\" Edition=\"EndUser\"><CombinedDeviceInfoList>"
+                    + "<CombinedDeviceInfo NickName=\"Press\" SeriesName=\"StandIn\" WorkingFolderName=\"SP-1 SI000123\" Guid=\"" + Guid.NewGuid() + "\">"
+                    + "<ConnectionSetting VerifyingDeviceType=\"Ethernet\" PortType=\"Ethernet\" IpAddress=\"" + address + "\" PortName=\"\" RemoteAccess=\"False\" />"
+                    + "<ModelInfo LongModelName=\"StandIn Printer SP-1\" MibModelName=\"SP-1\" SerialNumber=\"SI000123\" FirmwareVersion=\"1.20\" FmiVersion=\"1.00\"><Summary /></ModelInfo>"
+                    + "<RemoteManagementInfo ComputerName=\"PC\" /></CombinedDeviceInfo></CombinedDeviceInfoList></DeviceList>");
+                string plain = Path.Combine(home, "settings.xml");
+                File.WriteAllText(plain, "<BranoZa Edition=\"EndUser\"><Preference><MailSettings><UseBrivaVoServer>False</UseBrivaVoServer><SenderMailAddress>branoza@test.example</SenderMailAddress>"
+                    + "<SmtpServer>127.0.0.1</SmtpServer><SmtpPort>" + smtp.Port + "</SmtpPort></MailSettings></Preference></BranoZa>");
+                using (Stream encoded = Rcf.Encode(plain))
+                using (Stream file = File.Create(SettingsFile))
+                    encoded.CopyTo(file);
+                File.WriteAllText(Path.Combine(data, "Component.EventMail.settings"), "<EventMailComponent Version=\"1.0.0.0\" Edition=\"EndUser\"><EventMailPanelSettings>"
+                    + MailManagerTests.SettingXml("Office", "a@test.example;b@test.example") + "</EventMailPanelSettings></EventMailComponent>");
+
+                StartApp();
+                CancelSilverlightDialog();
+                string main = MainWindow();
+                string history = Path.Combine(data, "DeviceHistory", "SP-1 SI000123", "DeviceHistory.dhf");
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(history), 60000), "the monitoring reads the printer");
+                Click(main, 402, 47);                                   // Start Watching, with Office
+                Thread.Sleep(1000);
+                Action<string> printerSays = line => printer.StandardInput.WriteLine(line);
+
+                printerSays("event 1A");
+                printerSays("printing on");
+                Assert.Contains("Subject: [Press] Job started", smtp.Mails(1, 60000).Last());
+                printerSays("event 1B");
+                printerSays("printing off");
+                Assert.Contains("Subject: [Press] Job finished", smtp.Mails(2, 60000).Last());
+                printerSays("event 15");
+                printerSays("error 5");
+                string[] mails = smtp.Mails(3, 60000);
+                Assert.Matches("Subject: \\[Press\\] Stopped: \\S+", mails.Last());
+                Assert.All(mails, mail => Assert.Matches("To: .*a@test.example.*b@test.example", mail));
+
+                Click(main, 510, 47);                                   // Stop Watching
+                Thread.Sleep(1000);
+                printerSays("error 0");
+                printerSays("event 1A");
+                printerSays("printing on");
+                Assert.Equal(3, smtp.Mails(4, 15000).Length);
+                ExitFromTray();
+            }
+            finally
+            {
+                foreach (var process in processes.Where(p => !p.HasExited))
+                    process.Kill();
             }
         }
 
