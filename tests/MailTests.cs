@@ -211,12 +211,12 @@ namespace BranoZa.Tests
         }
 
         [Fact]
-        public void WatchedPrinterMailsItsJobsAndEmergencyStopUntilTheWatchStops()
+        public void WatchedPrinterMailsItsJobsEmergencyStopAndLowInkUntilTheWatchStops()
         {
             var processes = new System.Collections.Generic.List<Process>();
             Func<string, string, bool, Process> run = (file, args, input) =>
             {
-                var info = new ProcessStartInfo(file, args) { UseShellExecute = false, WorkingDirectory = Bin, RedirectStandardOutput = true, RedirectStandardInput = input };
+                var info = new ProcessStartInfo(file, args + (input ? " --model SP-2" : "")) { UseShellExecute = false, WorkingDirectory = Bin, RedirectStandardOutput = true, RedirectStandardInput = input };
                 info.EnvironmentVariables["HOME"] = home;
                 processes.Add(Process.Start(info));
                 return processes.Last();
@@ -224,15 +224,15 @@ namespace BranoZa.Tests
             using (var smtp = new SmtpRun())
             try
             {
-                // A managed printer, the custom mail server and a notification profile, as the
+                // A managed ink printer (the stand-in as model SP-2), the custom mail server and a notification profile, as the
                 // program keeps them.
                 string address = DeviceSettingTests.StartPrinter(run, out Process printer);
                 string data = Path.Combine(home, ".config", "Welsalio BranoZa");
                 Directory.CreateDirectory(data);
                 File.WriteAllText(Path.Combine(data, "DeviceList.xml"), "<DeviceList Version=\"0.0.0.0\" Edition=\"EndUser\"><CombinedDeviceInfoList>"
-                    + "<CombinedDeviceInfo NickName=\"Press\" SeriesName=\"StandIn\" WorkingFolderName=\"SP-1 SI000123\" Guid=\"" + Guid.NewGuid() + "\">"
+                    + "<CombinedDeviceInfo NickName=\"Press\" SeriesName=\"StandInInk\" WorkingFolderName=\"SP-2 SI000123\" Guid=\"" + Guid.NewGuid() + "\">"
                     + "<ConnectionSetting VerifyingDeviceType=\"Ethernet\" PortType=\"Ethernet\" IpAddress=\"" + address + "\" PortName=\"\" RemoteAccess=\"False\" />"
-                    + "<ModelInfo LongModelName=\"StandIn Printer SP-1\" MibModelName=\"SP-1\" SerialNumber=\"SI000123\" FirmwareVersion=\"1.20\" FmiVersion=\"1.00\"><Summary /></ModelInfo>"
+                    + "<ModelInfo LongModelName=\"StandIn Ink Printer SP-2\" MibModelName=\"SP-2\" SerialNumber=\"SI000123\" FirmwareVersion=\"1.20\" FmiVersion=\"1.00\"><Summary /></ModelInfo>"
                     + "<RemoteManagementInfo ComputerName=\"PC\" /></CombinedDeviceInfo></CombinedDeviceInfoList></DeviceList>");
                 string plain = Path.Combine(home, "settings.xml");
                 File.WriteAllText(plain, "<BranoZa Edition=\"EndUser\"><Preference><MailSettings><UseBrivaVoServer>False</UseBrivaVoServer><SenderMailAddress>branoza@test.example</SenderMailAddress>"
@@ -246,7 +246,7 @@ namespace BranoZa.Tests
                 StartApp();
                 CancelSilverlightDialog();
                 string main = MainWindow();
-                string history = Path.Combine(data, "DeviceHistory", "SP-1 SI000123", "DeviceHistory.dhf");
+                string history = Path.Combine(data, "DeviceHistory", "SP-2 SI000123", "DeviceHistory.dhf");
                 Assert.True(SpinWait.SpinUntil(() => File.Exists(history), 60000), "the monitoring reads the printer");
                 Click(main, 402, 47);                                   // Start Watching, with Office
                 Thread.Sleep(1000);
@@ -260,8 +260,10 @@ namespace BranoZa.Tests
                 Assert.Contains("Subject: [Press] Job finished", smtp.Mails(2, 60000).Last());
                 printerSays("event 15");
                 printerSays("error 5");
-                string[] mails = smtp.Mails(3, 60000);
-                Assert.Matches("Subject: \\[Press\\] Stopped: \\S+", mails.Last());
+                Assert.Matches("Subject: \\[Press\\] Stopped: \\S+", smtp.Mails(3, 60000).Last());
+                printerSays("ink C 10");                                // below the profile's 30 %
+                string[] mails = smtp.Mails(4, 60000);
+                Assert.Contains("Subject: [Press] Low ink Cyan", mails.Last());
                 Assert.All(mails, mail => Assert.Matches("To: .*a@test.example.*b@test.example", mail));
 
                 Click(main, 510, 47);                                   // Stop Watching
@@ -269,7 +271,8 @@ namespace BranoZa.Tests
                 printerSays("error 0");
                 printerSays("event 1A");
                 printerSays("printing on");
-                Assert.Equal(3, smtp.Mails(4, 15000).Length);
+                printerSays("ink M 5");
+                Assert.Equal(4, smtp.Mails(5, 15000).Length);
                 ExitFromTray();
             }
             finally

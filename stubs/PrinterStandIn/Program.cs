@@ -123,7 +123,10 @@ namespace PrinterStandIn
             {
                 // Bit 0 is the most significant bit, as Jaltavel's parsers count bits: printing, error, ready.
                 byte flags = (byte)((printing ? 0x80 : 0) | (errorCode != 0 ? 0x40 : 0) | (!printing && errorCode == 0 ? 0x20 : 0));
-                return string.Format("STATUS:{0:X2}{1:X2};INK:{2};", flags, errorCode, string.Concat(ink.Select(b => b.ToString("X2"))));
+                // Then the ink status the .fmi's InkStatus port reads: status version 0, the ink codes
+                // (C M Y K), each slot holding ink, a capacity of 100 and the level as 16-bit values.
+                string inkStatus = "00" + "01020300" + "01010101" + string.Concat(ink.Select(b => "0064")) + string.Concat(ink.Select(b => b.ToString("X4")));
+                return string.Format("STATUS:{0:X2}{1:X2}{3};INK:{2};", flags, errorCode, string.Concat(ink.Select(b => b.ToString("X2"))), inkStatus);
             }
         }
 
