@@ -2,7 +2,8 @@
 // summary text "MDL:..;VER:..;SN:..;FMI:..;STATUS:<hex>;INK:<hex>;" and serves the TCP service
 // port (one-byte commands: 0x02 summary, 0x10 system status, 0x20 last event number, 0x21 + first
 // + last event number, 4 bytes each, most significant first, for the event log; each answered by one frame: channel, length (2 bytes),
-// data, checksum). PrinterStandIn.fmi describes it. Its state is changed by lines on stdin.
+// data, checksum). PrinterStandIn.fmi describes it; PrinterStandInInk.fmi describes it run as model
+// SP-2, an ink printer whose STATUS also tells its ink. Its state is changed by lines on stdin.
 //
 //   mono PrinterStandIn.exe [--snmp-port N] [--tcp-port N] [--model M] [--serial S] [--version V]
 //                           [--fmi V] [--address A]   (the description version, default 1.00; a loopback
