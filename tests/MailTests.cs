@@ -126,6 +126,7 @@ namespace BranoZa.Tests
             Assert.Contains("[Printer A] Low ink Cyan, Black", mails[3]);
 
             // Not watched: nothing is queued.
+            Assert.True(SpinWait.SpinUntil(() => manager.WaitingMailCount == 0, 10000));
             infos[device].WatchStatus = WatchStatus.Stop;
             publish(new JobStartMailEntry(time, "Printer A", "stopped.prn"));
             Assert.Equal(0, manager.WaitingMailCount);
@@ -248,8 +249,11 @@ namespace BranoZa.Tests
                 string main = MainWindow();
                 string history = Path.Combine(data, "DeviceHistory", "SP-2 SI000123", "DeviceHistory.dhf");
                 Assert.True(SpinWait.SpinUntil(() => File.Exists(history), 60000), "the monitoring reads the printer");
-                Click(main, 402, 47);                                   // Start Watching, with Office
-                Thread.Sleep(1000);
+                string mailInfo = Path.Combine(Path.GetDirectoryName(history), "EventMailInfo.xml");
+                Func<string, bool> watch = status => SpinWait.SpinUntil(() => { try { return File.ReadAllText(mailInfo).Contains(">" + status + "<"); } catch (IOException) { return false; } }, 4000);
+                for (int i = 0; i < 3 && !watch("Watching"); i++)
+                    Click(main, 402, 47);                               // Start Watching, with Office (the first click may only activate the window)
+                Assert.True(watch("Watching"));
                 Action<string> printerSays = line => printer.StandardInput.WriteLine(line);
 
                 printerSays("event 1A");
@@ -266,8 +270,9 @@ namespace BranoZa.Tests
                 Assert.Contains("Subject: [Press] Low ink Cyan", mails.Last());
                 Assert.All(mails, mail => Assert.Matches("To: .*a@test.example.*b@test.example", mail));
 
-                Click(main, 510, 47);                                   // Stop Watching
-                Thread.Sleep(1000);
+                for (int i = 0; i < 3 && !watch("Stop"); i++)
+                    Click(main, 510, 47);                               // Stop Watching
+                Assert.True(watch("Stop"));
                 printerSays("error 0");
                 printerSays("event 1A");
                 printerSays("printing on");
