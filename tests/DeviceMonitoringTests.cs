@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Windows.Forms;
 using System.Xml;
 using BranoZa.Components.Core;
 using BranoZa.Components.DeviceSetting;
@@ -31,10 +30,10 @@ namespace BranoZa.Tests
             ResourceService.InitializeService(Path.Combine(Bin, "Language"));
         }
 
-        /// <summary>Starts the printer stand-in, reporting the given description version; gives its address.</summary>
-        string StartPrinter(string fmiVersion = "1.00")
+        /// <summary>Starts the printer stand-in; gives its address.</summary>
+        string StartPrinter()
         {
-            return DeviceSettingTests.StartPrinter((file, args, input) => Run(file, args + " --fmi " + fmiVersion), out printer);
+            return DeviceSettingTests.StartPrinter((file, args, input) => Run(file, args), out printer);
         }
 
         public void Dispose()
@@ -134,39 +133,46 @@ namespace BranoZa.Tests
         {
             CombinedDeviceInfo info = LoadDevice("Ethernet", StartPrinter());
             var manager = new DeviceHistoryManager { ApplicationDataPath = appData };
-            Printer("event 1A");
-            manager.UpdateDeviceHistory(info);
-            Assert.Empty(manager.GetPreMailEntryList(info));            // the device's past tells no mail
+            // A job start: data type, ink mode (CMYK), then name and media, 32 bytes each.
+            string jobStart = "event 1A 00" + "0000000F" + Text("Poster") + Text("Vinyl");
+            uint readAtOnce = DeviceHistoryCollector.DefaultMaxLimitedCollectSize;
+            DeviceHistoryCollector.DefaultMaxLimitedCollectSize = 2;
+            try
+            {
+                // The device's past, read over two readings, tells no mail.
+                for (int i = 0; i < 3; i++)
+                    Printer(jobStart);
+                manager.UpdateDeviceHistory(info);
+                Assert.False(manager.VerifyEventLogAccumulatingCompleted(info));
+                manager.UpdateDeviceHistory(info);
+                Assert.True(manager.VerifyEventLogAccumulatingCompleted(info));
+                Assert.Empty(manager.GetPreMailEntryList(info));
 
-            Printer("event 1A");
-            Printer("event 1B");
-            Printer("event 27");
-            Printer("event 15");
-            manager.UpdateDeviceHistory(info);
-            Assert.True(manager.VerifyEventLogAccumulatingCompleted(info));
+                Printer(jobStart);
+                Printer("event 1B");
+                Printer("event 27");
+                Printer("event 15 01");                                    // servo error
+                Printer("event 0A 02");                                    // cancelled: media end
+                Printer("event 0A 00");                                    // cancelled by the user
+                do
+                    manager.UpdateDeviceHistory(info);
+                while (!manager.VerifyEventLogAccumulatingCompleted(info));
+            }
+            finally { DeviceHistoryCollector.DefaultMaxLimitedCollectSize = readAtOnce; }
             List<PreMailEntry> entries = manager.GetPreMailEntryList(info);
-            Assert.IsType<JobStartMailEntry>(entries[0]);
-            Assert.IsType<JobDoneMailEntry>(entries[1]);
+            Assert.Equal(4, entries.Count);
+            Assert.Equal("Poster", Assert.IsType<JobStartMailEntry>(entries[0]).JobName);
+            Assert.Equal("Poster", Assert.IsType<JobDoneMailEntry>(entries[1]).JobName);
             Assert.Equal(EventId.ServoError, Assert.IsType<EmergencyStopMailEntry>(entries[2]).EventId);
-            Assert.Equal(3, entries.Count);
+            Assert.Equal(Jaltavel.CancelStart_Reason.MediaEnd, Assert.IsType<EmergencyStopMailEntry>(entries[3]).CancelStart_Reason);
             Assert.All(entries, e => Assert.Equal("Press", e.NickName));
 
+            // The history keeps every event, without the job's name and media.
             string history = File.ReadAllText(Path.Combine(appData, "DeviceHistory", "SP-1 SI000123", "DeviceHistory.dhf"));
-            Assert.Equal(5, history.Split(new[] { "<EventLog " }, StringSplitOptions.None).Length - 1);
+            Assert.Equal(9, history.Split(new[] { "<EventLog " }, StringSplitOptions.None).Length - 1);
+            Assert.DoesNotContain("Poster", history);
         }
 
-        [Fact]
-        public void DeviceWithUnknownDescriptionVersionIsShownUnsupported()
-        {
-            CombinedDeviceInfo info = LoadDevice("Ethernet", StartPrinter("2.00"));
-            Assert.True(DeviceManagedOperation.UpdateDevicesStatus(info));
-            Assert.False(UnsupportedFmiMonitor.IsFirmwareVersibranoZaed(info));
-
-            var grid = new DataGridView();
-            grid.Columns.Add("Status", "Status");
-            grid.Rows.Add();
-            grid.Rows[0].SetDeviceStatusToCell(0, info);
-            Assert.Equal(ResourceService.GetString("UnsupportedFirmwareVersion_BaloonTip"), grid.Rows[0].Cells[0].Value);
-        }
+        static string Text(string text) => string.Concat(text.PadRight(32, '\0').Select(c => ((int)c).ToString("X2")));
     }
 }

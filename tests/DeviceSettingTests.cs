@@ -111,11 +111,15 @@ namespace BranoZa.Tests
         static void OpenDeviceSettings()
         {
             string main = WaitForWindow("^Welsalio BranoZa$");
-            Thread.Sleep(1000);
-            Click(main, 139, 12);
-            Thread.Sleep(800);
-            Click(main, 199, 38);
-            Assert.NotNull(WaitForWindow("^Device Settings$"));
+            for (int tries = 0; tries < 3 && WaitForWindow("^Device Settings$", 0) == null; tries++)
+            {
+                Thread.Sleep(1000);
+                Click(main, 139, 12);
+                Thread.Sleep(1500);
+                Click(main, 199, 38);
+                WaitForWindow("^Device Settings$", 15000);
+            }
+            Assert.NotNull(WaitForWindow("^Device Settings$", 0));
             Thread.Sleep(1500);
         }
 
@@ -182,6 +186,8 @@ namespace BranoZa.Tests
             Assert.Contains("IpAddress=\"" + address + "\"", xml);
             Assert.Contains("LongModelName=\"StandIn Printer SP-1\"", xml);
             Assert.Contains("SerialNumber=\"SI000123\"", xml);
+            // Monitoring of the new device starts: its history begins.
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(Path.Combine(home, ".config", "Welsalio BranoZa", "DeviceHistory", "SP-1 SI000123", "DeviceHistory.dhf")), 30000));
 
             app.Kill();
             app.WaitForExit();
@@ -191,6 +197,16 @@ namespace BranoZa.Tests
             SelectRow(WaitForWindow("^Device Settings$"), 0);
             Press("Check Connection");
             Assert.NotNull(WaitForWindow("^SI000123$"));
+
+            // The same printer added again is refused when it is checked.
+            Press("Add");
+            Thread.Sleep(1000);
+            EnterAddress(address);
+            Press("Check Connection");
+            Assert.True(SpinWait.SpinUntil(() => Windows().Count(w => w.name == "OK") == 2, 30000), "the same device is refused");
+            Xdotool("key Return");
+            Thread.Sleep(1000);
+            Assert.NotNull(WaitForWindow("^Device Settings$", 0));
         }
 
         [Fact]
@@ -248,10 +264,19 @@ namespace BranoZa.Tests
             string history = Path.Combine(home, ".config", "Welsalio BranoZa", "DeviceHistory", "SP-1 SI000123", "DeviceHistory.dhf");
             Assert.True(SpinWait.SpinUntil(() => File.Exists(history), 60000), "the history starts with the monitoring");
 
-            // A job start comes with a status change, which makes the program read the event log.
-            printer.StandardInput.WriteLine("event 1A");
-            printer.StandardInput.WriteLine("printing on");
-            Assert.True(SpinWait.SpinUntil(() => { try { return File.ReadAllText(history).Contains("EventId=\"001A\""); } catch (IOException) { return false; } }, 60000));
+            // A servo error comes with the error status, whose change makes the program read the event log.
+            printer.StandardInput.WriteLine("event 15 01");
+            printer.StandardInput.WriteLine("error 7");
+            Assert.True(SpinWait.SpinUntil(() => { try { return File.ReadAllText(history).Contains("EventId=\"0015\""); } catch (IOException) { return false; } }, 60000));
+        }
+
+        [Fact]
+        public void DeviceWithUnknownDescriptionVersionRaisesTheBalloon()
+        {
+            string address = StartPrinter((file, args, input) => Run(file, args + " --fmi 2.00", input), out Process printer);
+            WriteDeviceList(("Press", address, "SI000123"));
+            app = Run("mono", "\"Welsalio BranoZa.exe\" -minimized");
+            Assert.NotNull(WaitForWindow("^Press.*not supported", 60000));
         }
     }
 }
