@@ -142,7 +142,7 @@ namespace BranoZa.Tests
             Assert.Contains("[Printer A] Job started queued.prn", File.ReadAllText(Path.Combine(folder, device.WorkingFolderName, "EventMailInfo.xml")));
             smtp.Start();
             Assert.Contains("[Printer A] Job started queued.prn", smtp.Mails(5).Last());
-            Assert.Equal(0, manager.WaitingMailCount);
+            Assert.True(SpinWait.SpinUntil(() => manager.WaitingMailCount == 0, 10000));
             manager.Stop();
         }
     }
@@ -256,13 +256,15 @@ namespace BranoZa.Tests
                 Assert.True(watch("Watching"));
                 Action<string> printerSays = line => printer.StandardInput.WriteLine(line);
 
-                printerSays("event 1A");
+                // A job start: data type, ink mode, then name and media, 32 bytes of text each.
+                Func<string, string> text = value => string.Concat(Encoding.ASCII.GetBytes(value.PadRight(32, '\0')).Select(b => b.ToString("X2")));
+                printerSays("event 1A 00" + "0000000F" + text("Poster") + text("Vinyl"));
                 printerSays("printing on");
-                Assert.Contains("Subject: [Press] Job started", smtp.Mails(1, 60000).Last());
+                Assert.Contains("Subject: [Press] Job started Poster", smtp.Mails(1, 60000).Last());
                 printerSays("event 1B");
                 printerSays("printing off");
-                Assert.Contains("Subject: [Press] Job finished", smtp.Mails(2, 60000).Last());
-                printerSays("event 15");
+                Assert.Contains("Subject: [Press] Job finished Poster", smtp.Mails(2, 60000).Last());
+                printerSays("event 15 01");                             // servo error
                 printerSays("error 5");
                 Assert.Matches("Subject: \\[Press\\] Stopped: \\S+", smtp.Mails(3, 60000).Last());
                 printerSays("ink C 10");                                // below the profile's 30 %
@@ -274,7 +276,7 @@ namespace BranoZa.Tests
                     Click(main, 510, 47);                               // Stop Watching
                 Assert.True(watch("Stop"));
                 printerSays("error 0");
-                printerSays("event 1A");
+                printerSays("event 1A 00" + "0000000F" + text("Banner") + text("Vinyl"));
                 printerSays("printing on");
                 printerSays("ink M 5");
                 Assert.Equal(4, smtp.Mails(5, 15000).Length);
