@@ -2,7 +2,8 @@
 // summary text "MDL:..;VER:..;SN:..;FMI:..;STATUS:<hex>;INK:<hex>;" and serves the TCP service
 // port (one-byte commands: 0x02 summary, 0x10 system status, 0x20 last event number, 0x21 + first
 // + last event number, 4 bytes each, most significant first, for the event log; each answered by one frame: channel, length (2 bytes),
-// data, checksum). PrinterStandIn.fmi describes it. Its state is changed by lines on stdin.
+// data, checksum). PrinterStandIn.fmi describes it; PrinterStandInInk.fmi describes it run as model
+// SP-2, an ink printer whose STATUS also tells its ink. Its state is changed by lines on stdin.
 //
 //   mono PrinterStandIn.exe [--snmp-port N] [--tcp-port N] [--model M] [--serial S] [--version V]
 //                           [--fmi V] [--address A]   (the description version, default 1.00; a loopback
@@ -123,7 +124,10 @@ namespace PrinterStandIn
             {
                 // Bit 0 is the most significant bit, as Jaltavel's parsers count bits: printing, error, ready.
                 byte flags = (byte)((printing ? 0x80 : 0) | (errorCode != 0 ? 0x40 : 0) | (!printing && errorCode == 0 ? 0x20 : 0));
-                return string.Format("STATUS:{0:X2}{1:X2};INK:{2};", flags, errorCode, string.Concat(ink.Select(b => b.ToString("X2"))));
+                // Then the ink status the .fmi's InkStatus port reads: status version 0, the ink codes
+                // (C M Y K), each slot holding ink, a capacity of 100 and the level as 16-bit values.
+                string inkStatus = "00" + "01020300" + "01010101" + string.Concat(ink.Select(b => "0064")) + string.Concat(ink.Select(b => b.ToString("X4")));
+                return string.Format("STATUS:{0:X2}{1:X2}{3};INK:{2};", flags, errorCode, string.Concat(ink.Select(b => b.ToString("X2"))), inkStatus);
             }
         }
 
