@@ -286,6 +286,7 @@ namespace BranoZa.Components.Update
                 this.DownloadUpdaterFile(true, out cancelled);
                 if (cancelled)
                 {
+                    InvokeUpdateIsEndEvent(EndType.None);
                     return;
                 }
 
@@ -298,6 +299,7 @@ namespace BranoZa.Components.Update
                     this.DeviceResourceUpdater.DownloadUpdaterFile(true, out cancelled);
                     if (cancelled)
                     {
+                        InvokeUpdateIsEndEvent(EndType.None);
                         return;
                     }
                 }
@@ -378,8 +380,9 @@ namespace BranoZa.Components.Update
                 {
                     Trace.WriteLine("ResourceUpdater() デバイス情報リソースアップデータの実行中に例外が発生しました。");
                     Trace.WriteLine(e.Message);
+                    InvokeUpdateIsEndEvent(EndType.FailToExecuteUpdater);
+                    return;
                 }
-                return;
             }
 
             InvokeUpdateIsEndEvent(EndType.Completed);

@@ -75,6 +75,7 @@ namespace BranoZa.Components.Update
 
             // Runs at every initialisation to remove files the updater may have left behind.
             this.DeleteGarbageFiles();
+            this.panel.PanelController.DeleteFileAllAtStartUp();
         }
 
 
@@ -91,6 +92,20 @@ namespace BranoZa.Components.Update
         protected virtual UpdatePanelController CreatePanelController()
         {
             return new UpdatePanelController(this.panel);
+        }
+
+        /// <summary>
+        /// Creates the panel's controller and hands it what it reads from the program: the
+        /// edition, the device folders, saving the settings and exiting.
+        /// </summary>
+        protected virtual UpdatePanelController SetupPanelController(BranoZaContext owner, CombinedDeviceInfoComponent devinfo)
+        {
+            UpdatePanelController controller = this.CreatePanelController();
+            controller.Edition = owner.Edition;
+            controller.DeviceSeriesDirectory = devinfo.DeviceSeriesDirectory;
+            controller.SaveContentPanelSettings = this.SaveContentPanelSettings;
+            controller.ApplicationExit = Application.Exit;
+            return controller;
         }
 
         #region BranoZa アップデーターのゴミ削除(暫定対応)

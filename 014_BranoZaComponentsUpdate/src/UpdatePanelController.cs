@@ -195,7 +195,7 @@ namespace BranoZa.Components.Update
                 if (dev != null)
                 {
                     visible = dev.IsUpdatable;
-                    if (this.Edition == BranoZaEdition.BranoZa)
+                    if (this.Edition == BranoZaEdition.EndUser)
                     {
                         // BranoZaで且つファームUpdatableなデバイスが存在時は、
                         // デバイスアップデートを隠す。
@@ -322,8 +322,12 @@ namespace BranoZa.Components.Update
 
             if (resource.Type == UpdateResource.ResourceType.Device)
             {   // デバイスアップデートの場合
+                // A self update has already put the restart on the line.
+                if (!needAppExit)
+                {
+                    args += string.Format("-silent -bootFileName \"{0}\"", Application.ExecutablePath);
+                }
                 needAppExit = true;
-                args += string.Format("-silent -bootFileName \"{0}\"", Application.ExecutablePath);
 
                 string lang = this.UpdatePanel.LanguageSettings.CultureInfo.TwoLetterISOLanguageName;
                 // The updater receives the UI language as a two-letter code such as "ja" or "en".
@@ -337,7 +341,7 @@ namespace BranoZa.Components.Update
                 CombinedDeviceInfo info = (CombinedDeviceInfo)row.Tag;
                 switch (info.DeviceInfo.VerifyingDeviceType)
                 {
-                    case VerifyingDeviceType.Ip:
+                    case VerifyingDeviceType.Ethernet:
                         args += string.Format(" -i {0}", info.DeviceInfo.IpAddress.ToString());
                         break;
                     case VerifyingDeviceType.Usb:
@@ -357,7 +361,7 @@ namespace BranoZa.Components.Update
         {
             bool ret = false;
 
-            if (this.Edition == BranoZaEdition.BranoZa)
+            if (this.Edition == BranoZaEdition.EndUser)
             {
                 ret = (resourceName == "Welsalio BranoZa");
             }
