@@ -17,6 +17,24 @@ namespace BranoZa_Updater
         [STAThread]
         static void Main(string[] args)
         {
+            // Run from the folder the update panel downloads it to, the updater has none of the
+            // assemblies that read its resources beside it: they are loaded from its own copies.
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+            {
+                string name = new System.Reflection.AssemblyName(e.Name).Name;
+                // Loaded once: a second copy's types would not be the first one's.
+                foreach (System.Reflection.Assembly loaded in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    if (loaded.GetName().Name == name) return loaded;
+                }
+                using (Stream stream = typeof(UpdaterMainForm).Assembly.GetManifestResourceStream(name + ".dll"))
+                {
+                    if (stream == null) return null;
+                    var data = new byte[stream.Length];
+                    stream.Read(data, 0, data.Length);
+                    return System.Reflection.Assembly.Load(data);
+                }
+            };
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 

@@ -29,6 +29,7 @@ namespace BranoZa.Components.Update
         private readonly UpdateResourceList updateResourceList = new UpdateResourceList();
         private readonly UpdateResourceHelper updateResourceHelper = new UpdateResourceHelper();
         private readonly HashSet<DataGridViewRow> newerRows = new HashSet<DataGridViewRow>();
+        private static readonly System.Drawing.Image NoMark = new System.Drawing.Bitmap(1, 1);
 
         public UpdatePanel()
         {
@@ -43,10 +44,12 @@ namespace BranoZa.Components.Update
                 SelectionMode = DataGridViewSelectionMode.FullRowSelect,
                 BackgroundColor = System.Drawing.SystemColors.Window,
             };
+            // The grid paints no selection background (a focus frame instead), so selected text stays dark.
+            this.deviceView.DefaultCellStyle.SelectionForeColor = System.Drawing.SystemColors.ControlText;
             this.deviceView.Columns.Add("Name", "");
             this.deviceView.Columns.Add("CurrentVersion", "");
             this.deviceView.Columns.Add("LatestVersion", "");
-            this.deviceView.Columns.Add(new DataGridViewImageColumn { Name = "UpdateMark", HeaderText = "", DefaultCellStyle = { NullValue = null } });
+            this.deviceView.Columns.Add(new DataGridViewImageColumn { Name = "UpdateMark", HeaderText = "" });
             this.deviceView.SelectionChanged += this.deviceView_SelectionChanged;
 
             this.releaseNoteTextBox = new TextBox { Dock = DockStyle.Bottom, Height = 120, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
@@ -173,7 +176,17 @@ namespace BranoZa.Components.Update
         public void OnUpdateLatestInformation()
         {
             UpdateResource.CurrentCulture = this.LanguageSettings.CultureInfo;
-            this.PanelController.DownloadUpdateResourceInfoAndLoad(this.updateResourceList);
+            Directory.CreateDirectory(Path.GetDirectoryName(this.UpdateResourceInfoXmlFilePath));
+            try
+            {
+                this.PanelController.DownloadUpdateResourceInfoAndLoad(this.updateResourceList);
+            }
+            catch (Exception ex)
+            {
+                // The server is not reached: the list stays as it was.
+                System.Diagnostics.Trace.WriteLine("UpdatePanel: " + ex.Message);
+                return;
+            }
             Uri folder = new Uri(this.ServerResource.ResourceUpdater.UpdaterModuleFolder + "/");
             foreach (DataGridViewRow row in this.DataGridViewRowTags.Keys.ToArray())
             {
@@ -255,7 +268,7 @@ namespace BranoZa.Components.Update
         {
             bool newer = IsNewer(current, latest);
             int index = this.deviceView.Rows.Add(name, UpdateResourceHelper.ToDisplayVersionString(current),
-                UpdateResourceHelper.ToDisplayVersionString(latest), newer ? Resources.UpdateMark : null);
+                UpdateResourceHelper.ToDisplayVersionString(latest), newer ? Resources.UpdateMark : NoMark);
             DataGridViewRow row = this.deviceView.Rows[index];
             row.Tag = tag;
             this.DataGridViewRowTags[row] = tag;
@@ -316,7 +329,8 @@ namespace BranoZa.Components.Update
                 CreateResourceDownloader = this.PanelController.CreateResourceDownloader,
                 UpdateResource = resource,
                 AttachedObject = row.Tag,
-                SynchronizeObject = this,
+                // An update that exits this program does not wait for the updater to end.
+                SynchronizeObject = needAppExit ? null : this,
             };
             updater.DownloadProgressChanged += (s, ev) => this.PanelController.NotifyUpdaterDownloadingStatus(updater, ev.ProgressPercentage);
             updater.DownloadFileCompleted += (s, ev) => this.PanelController.NotifyDownloadingStatus(updater);
