@@ -87,7 +87,6 @@ namespace BranoZa.Tests
             panel.LanguageSettings = new LanguageSettings { CultureInfo = new CultureInfo("en") };
             panel.SetMenuOperationEnableHandler = menuStates.Add;
             panel.ContentStatusChanged += (s, e) => { lock (statuses) statuses.Add((OperationStatus)e.ContentStatus); };
-            panel.CreateControl();
             return panel;
         }
 

@@ -64,6 +64,9 @@ namespace BranoZa.Components.Update
             this.DataGridViewRowTags = new Dictionary<DataGridViewRow, object>();
             this.updateResourceList.Loaded += this.updateResourceList_Loaded;
             this.Localize();
+            // The list comes in on another thread and is shown through Invoke, also while the
+            // panel has never been shown (a hidden control gets no handle of its own).
+            this.CreateControl();
         }
 
         #region Properties the component sets
