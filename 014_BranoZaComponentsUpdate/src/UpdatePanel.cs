@@ -250,6 +250,8 @@ namespace BranoZa.Components.Update
                     this.AddRow(info.NickName, info.LastValidDeviceInfo.FirmwareVersion, resource.LatestVersion, info);
                 }
             }
+            // Nothing to list and no device: the link that registers one, on the first line.
+            this.noResourceMessageLinkLabel.Bounds = new System.Drawing.Rectangle(0, this.deviceView.ColumnHeadersHeight, this.deviceView.Width, this.deviceView.RowTemplate.Height);
             this.noResourceMessageLinkLabel.Visible = devices.Count == 0 && this.deviceView.Rows.Count == 0;
             this.ShowSelection();
         }
