@@ -16,7 +16,8 @@ namespace BranoZa.Tests
     /// <summary>
     /// Starts the program as StartTests does (own home folder, trayer as the tray, xdotool), from a
     /// copy of bin/ whose .config points the installation-ID publish server at the server stand-in,
-    /// which runs on a free port with its own data folder.
+    /// which runs on a free port with its own data folder. Programs find the test's own tools
+    /// (such as a stand-in for the desktop's opener) in the home folder's bin/ first.
     /// </summary>
     public class ServerRun : IDisposable
     {
@@ -29,6 +30,8 @@ namespace BranoZa.Tests
         readonly List<Process> started = new List<Process>();
         public Process App;
         public string MainWindow;
+        /// <summary>The requests the stand-in has had ("POST /path?query").</summary>
+        public readonly List<string> Requests = new List<string>();
 
         [DllImport("libc")] static extern int symlink(string target, string link);
 
@@ -68,6 +71,7 @@ namespace BranoZa.Tests
             info.EnvironmentVariables["HOME"] = Home;
             info.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(Home, ".config");
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["PATH"] = Path.Combine(Home, "bin") + ":" + Environment.GetEnvironmentVariable("PATH");
             var process = Process.Start(info);
             started.Add(process);
             return process;
@@ -78,24 +82,48 @@ namespace BranoZa.Tests
         {
             var server = Run("mono", "\"" + Path.Combine(Bin, "stubs", "ServerStandIn.exe") + "\" --port " + Port + " --data \"" + Data + "\"", Home, true);
             while (server.StandardOutput.ReadLine() != "ready") { }
-            new Thread(() => { while (server.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+            new Thread(() => { for (string line; (line = server.StandardOutput.ReadLine()) != null;) lock (Requests) Requests.Add(line); }) { IsBackground = true }.Start();
         }
 
         /// <summary>Starts the program and waits for its main window (the Silverlight dialog cancelled).</summary>
-        public void StartApp()
+        public void StartApp(string cancel = "^Cancel$")
         {
             App = Run("mono", "\"Welsalio BranoZa.exe\"", Path.Combine(Home, "app"));
-            Click(Until(() => Windows("^Cancel$").FirstOrDefault()), 10, 10);
+            Click(Until(() => Windows(cancel).FirstOrDefault()), 10, 10);
             MainWindow = Until(() => Windows("^Welsalio BranoZa$").FirstOrDefault(w => Xdotool("getwindowgeometry " + w).Contains("Geometry: 9")));
             Thread.Sleep(1500);
         }
 
         /// <summary>File menu, "Update Latest Information".</summary>
-        public void UpdateFromMenu()
+        public void UpdateFromMenu() => Menu(30, 0);
+
+        /// <summary>Picks an item of the main menu whose title is at x (File 30, Tools 125; Tools' items are
+        /// counted from Log In…, below Device Settings and its separator).</summary>
+        public void Menu(int x, int item)
         {
-            Click(MainWindow, 30, 12);
+            Click(MainWindow, x, 12);
             Thread.Sleep(1000);
-            Click(MainWindow, 150, 37);
+            Click(MainWindow, x + 45, x == 30 ? 37 : 66 + 22 * item);
+        }
+
+        public int CountRequests(string path) { lock (Requests) return Requests.Count(r => r.Contains(path)); }
+
+        /// <summary>Clicks the shown window (a button, a link) with that name, the newest where several
+        /// have it (a dialog's Log In over the status strip's).</summary>
+        public static void Press(string name) => Click(Until(() => Windows("^" + name + "$").OrderBy(long.Parse).LastOrDefault()), 5, 5);
+
+        /// <summary>Clicks into a text box at x, y of a window and types the text there, until the box (named by its text) shows it.</summary>
+        public static void Type(string window, int x, int y, string text)
+        {
+            for (int attempt = 0; attempt < 3; attempt++)
+            {
+                Click(window, x, y);
+                Xdotool("key ctrl+a BackSpace");
+                Xdotool("type --delay 20 \"" + text + "\"");
+                Thread.Sleep(300);
+                if (text == "" || Windows("^" + System.Text.RegularExpressions.Regex.Escape(text) + "$").Length > 0)
+                    return;
+            }
         }
 
         public void PressF5()
@@ -116,7 +144,14 @@ namespace BranoZa.Tests
 
         public static string[] Windows(string namePattern) => Xdotool("search --onlyvisible --name \"" + namePattern + "\"").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 
-        public static void Click(string window, int x, int y) => Xdotool("mousemove --window " + window + " " + x + " " + y + " click 1");
+        /// <summary>Moves the pointer into the window, then clicks, then lets Mono move the focus (it takes what comes at once for the old place).</summary>
+        public static void Click(string window, int x, int y)
+        {
+            Xdotool("mousemove --window " + window + " " + x + " " + y);
+            Thread.Sleep(200);
+            Xdotool("click 1");
+            Thread.Sleep(300);
+        }
 
         /// <summary>Waits up to 30 s for a value that is not null (or not false), and returns it.</summary>
         public static T Until<T>(Func<T> value, int timeoutMs = 30000)

@@ -33,6 +33,10 @@ namespace BranoZa.Components.DeviceSetting
         readonly Dictionary<CombinedDeviceInfo, List<PreMailEntry>> preMailEntries = new Dictionary<CombinedDeviceInfo, List<PreMailEntry>>();
         readonly Dictionary<CombinedDeviceInfo, DeviceHistoryCollector> collectors = new Dictionary<CombinedDeviceInfo, DeviceHistoryCollector>();
         readonly HashSet<Guid> managedByThisPC = new HashSet<Guid>();
+        // The job each device started last: a job's end names no job of its own.
+        readonly Dictionary<CombinedDeviceInfo, string> lastJobNames = new Dictionary<CombinedDeviceInfo, string>();
+        // The device's latest event when its history began: what it logged until then is its past.
+        readonly Dictionary<CombinedDeviceInfo, uint> pastEventNumbers = new Dictionary<CombinedDeviceInfo, uint>();
 
         public DeviceHistoryManager()
         {
@@ -92,7 +96,7 @@ namespace BranoZa.Components.DeviceSetting
 
         /// <summary>
         /// Reads the events the device logged since the last reading into its history. The events
-        /// of a device without a history yet are its past: they are kept, but tell no mail.
+        /// it logged before its history began are its past: they are kept, but tell no mail.
         /// </summary>
         public void UpdateDeviceHistory(CombinedDeviceInfo info)
         {
@@ -102,17 +106,18 @@ namespace BranoZa.Components.DeviceSetting
                     return;
                 bool isNew = !File.Exists(MakeDeviceHistoryFilePath(info));
                 EventLogList events = Collector(info).CollectEvents(LastEventNumber(info));
-                if (events == null || events.Count == 0)
+                if (events == null || (events.Count == 0 && !isNew))
                     return;
                 Accumulate(info, history => AddEvents(history, events));
-                if (!isNew)
+                lock (preMailEntries)
                 {
-                    lock (preMailEntries)
-                    {
-                        if (!preMailEntries.ContainsKey(info))
-                            preMailEntries[info] = new List<PreMailEntry>();
-                        preMailEntries[info].AddRange(events.Select(e => ToPreMailEntry(info, e)).Where(e => e != null));
-                    }
+                    if (isNew)
+                        pastEventNumbers[info] = Collector(info).DeviceEventNumber;
+                    uint past;
+                    pastEventNumbers.TryGetValue(info, out past);
+                    if (!preMailEntries.ContainsKey(info))
+                        preMailEntries[info] = new List<PreMailEntry>();
+                    preMailEntries[info].AddRange(events.Where(e => e.Number > past).Select(e => ToPreMailEntry(info, e)).Where(e => e != null));
                 }
             }
         }
@@ -148,11 +153,13 @@ namespace BranoZa.Components.DeviceSetting
         {
             bool settings = AccumulateDhySetting(info);
             bool status = AccumulateDhyStatus(info);
+            // Read until the device's latest event, while each reading gets further.
+            uint last;
             do
             {
+                last = LastEventNumber(info);
                 UpdateDeviceHistory(info);
-            } while (!VerifyEventLogAccumulatingCompleted(info) && Collector(info).DeviceEventNumber > 0 && LastEventNumber(info) > 0);
-            GetPreMailEntryList(info);
+            } while (!VerifyEventLogAccumulatingCompleted(info) && LastEventNumber(info) > last);
             return settings && status;
         }
 
@@ -270,13 +277,14 @@ namespace BranoZa.Components.DeviceSetting
             }
         }
 
-        static PreMailEntry ToPreMailEntry(CombinedDeviceInfo info, EventLog log)
+        PreMailEntry ToPreMailEntry(CombinedDeviceInfo info, EventLog log)
         {
             EventId id = EventIdHelper.ToEventId(log.Event.EventId);
+            string jobName;
             if (id == EventId.JobStart)
-                return new JobStartMailEntry(log.DateTime, info.NickName, JobName(log.Event));
+                return new JobStartMailEntry(log.DateTime, info.NickName, lastJobNames[info] = Parameter(log.Event, "Name"));
             if (id == EventId.JobDone)
-                return new JobDoneMailEntry(log.DateTime, info.NickName, JobName(log.Event));
+                return new JobDoneMailEntry(log.DateTime, info.NickName, lastJobNames.TryGetValue(info, out jobName) ? jobName : string.Empty);
             if (!EmergencyStopEvents.Contains(id))
                 return null;
             CancelStart_Reason reason;
@@ -284,11 +292,6 @@ namespace BranoZa.Components.DeviceSetting
             if (id == EventId.CancelStart && (!hasReason || reason == CancelStart_Reason.UserCancel))
                 return null;
             return new EmergencyStopMailEntry(log.DateTime, info.NickName, id, hasReason ? reason : (CancelStart_Reason?)null);
-        }
-
-        static string JobName(Jaltavel.Event e)
-        {
-            return Parameter(e, "Name");
         }
 
         /// <summary>
