@@ -153,6 +153,17 @@ namespace BranoZa.Tests
     /// <summary>Event mail's screens from the program's start, driven as the other start tests are.</summary>
     public partial class StartTests
     {
+        /// <summary>Shows the Event Mail panel by its button in the panel list (wherever its order puts it).</summary>
+        static void ShowEventMailPanel(string main)
+        {
+            for (int slot = 0; WaitForWindows("^Event Mail$", true, 0).Length == 0; slot++)
+            {
+                Assert.True(slot < 8, "no event mail panel");
+                Click(main, 80, 56 + 40 * slot);
+                Thread.Sleep(1000);
+            }
+        }
+
         static void Type(string text) => Xdotool("key ctrl+a type --delay 40 '" + text + "'");
 
         /// <summary>The window of that name whose geometry is not the given one (a button of the same name).</summary>
@@ -247,6 +258,7 @@ namespace BranoZa.Tests
                 StartApp();
                 CancelSilverlightDialog();
                 string main = MainWindow();
+                ShowEventMailPanel(main);
                 string history = Path.Combine(data, "DeviceHistory", "SP-2 SI000123", "DeviceHistory.dhf");
                 Assert.True(SpinWait.SpinUntil(() => File.Exists(history), 60000), "the monitoring reads the printer");
                 string mailInfo = Path.Combine(Path.GetDirectoryName(history), "EventMailInfo.xml");
@@ -296,6 +308,7 @@ namespace BranoZa.Tests
             CancelSilverlightDialog();
             string main = MainWindow();
             Thread.Sleep(2000);
+            ShowEventMailPanel(main);
             Click(main, 655, 45);
             string dialog = Dialog("^Manage Notification Settings$", "180x24");
             Thread.Sleep(1500);
