@@ -131,6 +131,8 @@ namespace BranoZa.Tests
         {
             Process hub;
             string url = Start("DeviceHubStandIn.exe", "--port 0", out hub)["url"];
+            // The hub connection is one per process (HubConnectionDevice): one that another test left is dropped first.
+            new RemoteNotifyer(url, "", "", "", null).Dispose();
             var summary = fmi.ServicePortInfoList.Find(ServiceType.Summary);
             Printer("ink Y 9");
             var publisher = new RemoteNotifyer(url, "SP-1", "SI000123", "host", () => StatusNotifyer.GetStatus(connection, summary, 3000).RawDataString);

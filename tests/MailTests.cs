@@ -158,8 +158,8 @@ namespace BranoZa.Tests
         {
             for (int slot = 0; WaitForWindows("^Event Mail$", true, 0).Length == 0; slot++)
             {
-                Assert.True(slot < 8, "no event mail panel");
-                Click(main, 80, 56 + 40 * slot);
+                Assert.True(slot < 16, "no event mail panel");
+                Click(main, 80, 56 + 40 * (slot % 8));                // each slot twice: a click can be lost
                 Thread.Sleep(1000);
             }
         }

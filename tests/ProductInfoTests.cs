@@ -54,8 +54,7 @@ namespace BranoZa.Tests
         {
             run.StartServer();
             run.StartApp(cancel);
-            run.PressF5();
-            ServerRun.Until(() => LinkRows().Length > 0);
+            run.PressF5(() => LinkRows().Length > 0);
         }
 
         /// <summary>The main window's pixels.</summary>

@@ -30,10 +30,9 @@ namespace BranoZa.Tests
             run.StartServer();
             run.StartApp();
 
-            run.PressF5();
             // The server is asked about the device (and keeps the firmware it is told).
             string kept = Path.Combine(run.Data, "RemoteInfo.xml");
-            ServerRun.Until(() => File.ReadAllText(kept).Contains("CurrentFirmwareVersion=\"1.20\""));
+            run.PressF5(() => File.ReadAllText(kept).Contains("CurrentFirmwareVersion=\"1.20\""));
             Thread.Sleep(2000);
 
             // On exit the device list keeps what the server answered.

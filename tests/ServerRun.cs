@@ -126,10 +126,22 @@ namespace BranoZa.Tests
             }
         }
 
-        public void PressF5()
+        /// <summary>Presses F5 until the update brings what it must (a key can come before the window
+        /// takes it; the last wait fails as Until does).</summary>
+        public void PressF5(Func<bool> done)
         {
-            Click(MainWindow, 500, 300);
-            Xdotool("key F5");
+            for (int i = 0; ; i++)
+            {
+                Click(MainWindow, 500, 300);
+                Xdotool("key F5");
+                if (i == 2)
+                {
+                    Until(done);
+                    return;
+                }
+                if (SpinWait.SpinUntil(() => { try { return done(); } catch (Exception) { return false; } }, 20000))
+                    return;
+            }
         }
 
         public static string Xdotool(string args)

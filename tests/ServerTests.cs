@@ -40,15 +40,13 @@ namespace BranoZa.Tests
             run.StartServer();
             run.StartApp();
 
-            run.PressF5();
-            ServerRun.Until(() => File.Exists(Kept("GlobalMessage.xml")) && File.ReadAllText(Kept("GlobalMessage.xml")).Contains("first"));
+            run.PressF5(() => File.Exists(Kept("GlobalMessage.xml")) && File.ReadAllText(Kept("GlobalMessage.xml")).Contains("first"));
             // Kept with the server's time, so the next update asks before it downloads again.
             Assert.Equal(File.GetLastWriteTimeUtc(served).ToString("s"), File.GetLastWriteTimeUtc(Kept("GlobalMessage.xml")).ToString("s"));
 
             File.WriteAllText(served, File.ReadAllText(served).Replace("first", "second"));
             File.SetLastWriteTimeUtc(served, DateTime.UtcNow.AddMinutes(1));
-            run.PressF5();
-            ServerRun.Until(() => File.ReadAllText(Kept("GlobalMessage.xml")).Contains("second"));
+            run.PressF5(() => File.ReadAllText(Kept("GlobalMessage.xml")).Contains("second"));
         }
 
         [Fact]
@@ -62,8 +60,7 @@ namespace BranoZa.Tests
             Assert.DoesNotContain("<InstallationId>1<", run.Settings());
 
             run.StartServer();
-            run.PressF5();
-            ServerRun.Until(() => run.Settings().Contains("<InstallationId>1</InstallationId>"));
+            run.PressF5(() => run.Settings().Contains("<InstallationId>1</InstallationId>"));
             Assert.True(File.Exists(Kept("ServerResource.xml")));
         }
     }

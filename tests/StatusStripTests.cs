@@ -66,15 +66,13 @@ namespace BranoZa.Tests
             run.StartApp();
             Assert.Equal(0, MessagePixels());
 
-            run.PressF5();
-            ServerRun.Until(() => MessagePixels() > 0);
+            run.PressF5(() => MessagePixels() > 0);
             Assert.Contains("<InstallationId>1</InstallationId>", run.Settings());
 
             ClickStop();
             ServerRun.Until(() => MessagePixels() == 0, 5000);
             // The cancelled update has ended, so the next one starts and shows again.
-            run.PressF5();
-            ServerRun.Until(() => MessagePixels() > 0);
+            run.PressF5(() => MessagePixels() > 0);
             silent.Stop();
         }
 
@@ -85,8 +83,7 @@ namespace BranoZa.Tests
             run.StartServer();
             run.StartApp();
 
-            run.PressF5();
-            ServerRun.Until(() => File.Exists(Path.Combine(run.AppData, "GlobalMessage.xml")));
+            run.PressF5(() => File.Exists(Path.Combine(run.AppData, "GlobalMessage.xml")));
             HoverShowsTheMessage();
 
             // Kept for the next start, which shows it before any update.
@@ -114,8 +111,7 @@ namespace BranoZa.Tests
             run.StartServer();
             run.StartApp();
             // The account service's address comes with the server resource.
-            run.PressF5();
-            ServerRun.Until(() => File.Exists(Path.Combine(run.AppData, "ServerResource.xml")));
+            run.PressF5(() => File.Exists(Path.Combine(run.AppData, "ServerResource.xml")));
 
             ServerRun.Click(ServerRun.Windows("^Log In$").Single(), 10, 10);
             string dialog = ServerRun.Until(() => ServerRun.Windows("^Welsalio ID Login$").FirstOrDefault());

@@ -276,15 +276,14 @@ namespace BranoZa.Tests
         {
             run.StartServer();
             run.StartApp();
-            run.PressF5();
             // The list is in, with the release note of its first row, the program (selected).
-            ServerRun.Until(() => File.Exists(Path.Combine(Path.GetDirectoryName(Downloaded), "ReleaseNote_en.txt")));
+            run.PressF5(() => File.Exists(Path.Combine(Path.GetDirectoryName(Downloaded), "ReleaseNote_en.txt")));
             Thread.Sleep(1000);
             // The update panel's button in the stack panel (wherever its order puts it).
             for (int slot = 0; ServerRun.Windows("^Run Update$").Length == 0; slot++)
             {
-                Assert.True(slot < 8, "no update panel");
-                ServerRun.Click(run.MainWindow, 80, 56 + 40 * slot);
+                Assert.True(slot < 16, "no update panel");
+                ServerRun.Click(run.MainWindow, 80, 56 + 40 * (slot % 8));   // each slot twice: a click can be lost
                 Thread.Sleep(1000);
             }
             ServerRun.Click(ServerRun.Windows("^Run Update$").First(), 10, 10);

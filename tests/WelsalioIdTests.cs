@@ -23,8 +23,7 @@ namespace BranoZa.Tests
             run.StartServer();
             run.StartApp();
             // The account service's address comes with the server resource.
-            run.PressF5();
-            ServerRun.Until(() => File.Exists(Path.Combine(run.AppData, "ServerResource.xml")));
+            run.PressF5(() => File.Exists(Path.Combine(run.AppData, "ServerResource.xml")));
         }
 
         public void Dispose() => run.Dispose();
