@@ -141,5 +141,34 @@ namespace BranoZa.Tests
             // The answer is shown over the dialog, which stays until it is confirmed.
             ServerRun.Until(() => ServerRun.Windows("^OK$").FirstOrDefault());
         }
+
+        [Fact]
+        public void CreateAccountOpensTheRegistrationPageUntilAnotherPanelIsChosen()
+        {
+            run.Menu(125, 2);
+            // The registration panel checks the stand-in's page before it navigates there.
+            ServerRun.Until(() => run.CountRequests("RegistrationForm.aspx") > 0);
+            Thread.Sleep(1000);
+            // Choosing another panel ends the registration: asked again, the panel checks the page anew.
+            ServerRun.Click(run.MainWindow, 80, 56);
+            Thread.Sleep(1000);
+            run.Menu(125, 2);
+            ServerRun.Until(() => run.CountRequests("RegistrationForm.aspx") > 1);
+        }
+    }
+
+    /// <summary>The registration page's script calls, made as the page makes them (no browser engine renders it here).</summary>
+    public class WelsalioIdRegistrationPageTests
+    {
+        [Fact]
+        public void RegisterSuccessClosesThePanelWithTheNewId()
+        {
+            var panel = new BranoZa.Components.Common.BrivaVoId.WelsalioIDRegistrationPanel();
+            BranoZa.Components.Core.LoginIdRegistrationPanel.ClosedEventArgs closed = null;
+            panel.Closed += (sender, e) => closed = e;
+            panel.RegisterSuccess("new@example.com");
+            Assert.Equal(BranoZa.Components.Core.LoginIdRegistrationPanel.Result.Success, closed.Result);
+            Assert.Equal("new@example.com", closed.RegisteredId);
+        }
     }
 }

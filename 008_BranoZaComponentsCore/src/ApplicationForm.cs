@@ -18,6 +18,7 @@ namespace BranoZa.Components.Core
         private readonly StackPanel stackPanel = new StackPanel { Dock = DockStyle.Left };
         private readonly Panel contentHost = new Panel { Dock = DockStyle.Fill };
         private bool bootMinimizedPending;
+        private bool settingCurrentPanel;
 
         public ApplicationForm()
         {
@@ -67,6 +68,10 @@ namespace BranoZa.Components.Core
 
         public ContentPanel CurrentPanel => stackPanel.CurrentPanel;
 
+        /// <summary>
+        /// Raised when the user moves to another panel, not when AddPanel or RemovePanel makes a
+        /// panel current.
+        /// </summary>
         public event EventHandler CurrentPanelChanged;
 
         #endregion
@@ -89,7 +94,7 @@ namespace BranoZa.Components.Core
         {
             AddToContentHost(panel);
             ToolStripItem button = stackPanel.AddPanel(panel);
-            stackPanel.CurrentPanel = panel;
+            SetCurrentPanel(panel);
             return button;
         }
 
@@ -102,8 +107,15 @@ namespace BranoZa.Components.Core
             contentHost.Controls.Remove(panel);
             if (wasCurrent)
             {
-                stackPanel.CurrentPanel = stackPanel.Panels.FirstOrDefault();
+                SetCurrentPanel(stackPanel.Panels.FirstOrDefault());
             }
+        }
+
+        private void SetCurrentPanel(ContentPanel panel)
+        {
+            settingCurrentPanel = true;
+            stackPanel.CurrentPanel = panel;
+            settingCurrentPanel = false;
         }
 
         /// <summary>
@@ -187,7 +199,10 @@ namespace BranoZa.Components.Core
                 control.Visible = control == stackPanel.CurrentPanel;
             }
             stackPanel.CurrentPanel?.OnShown(EventArgs.Empty);
-            CurrentPanelChanged?.Invoke(this, EventArgs.Empty);
+            if (!settingCurrentPanel)
+            {
+                CurrentPanelChanged?.Invoke(this, EventArgs.Empty);
+            }
         }
 
         #endregion
