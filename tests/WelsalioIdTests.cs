@@ -145,12 +145,15 @@ namespace BranoZa.Tests
         public void CreateAccountOpensTheRegistrationPageUntilAnotherPanelIsChosen()
         {
             run.Menu(125, 2);
-            // The registration panel checks the stand-in's page before it navigates there.
+            // The registration panel checks the stand-in's page before it navigates there, and stands
+            // in place of the first panel (Product Info, with its check box).
             ServerRun.Until(() => run.CountRequests("RegistrationForm.aspx") > 0);
-            Thread.Sleep(1000);
+            Thread.Sleep(1500);
+            Assert.Empty(ServerRun.Windows("^Registered devices only$"));
             // Choosing another panel ends the registration: asked again, the panel checks the page anew.
-            ServerRun.Click(run.MainWindow, 80, 56);
-            Thread.Sleep(1000);
+            for (int i = 0; i < 3 && ServerRun.Windows("^Registered devices only$").Length == 0; i++, Thread.Sleep(1500))
+                ServerRun.Click(run.MainWindow, 80, 56);
+            Assert.NotEmpty(ServerRun.Windows("^Registered devices only$"));
             run.Menu(125, 2);
             ServerRun.Until(() => run.CountRequests("RegistrationForm.aspx") > 1);
         }
