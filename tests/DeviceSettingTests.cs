@@ -72,7 +72,7 @@ namespace BranoZa.Tests
             Click(WaitForWindow("^Cancel$"), 10, 10);
         }
 
-        static string Xdotool(string args) => Output("xdotool", args);
+        static string Xdotool(string args) => ServerRun.Xdotool(args);
 
         static string Output(string file, string args)
         {

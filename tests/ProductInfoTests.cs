@@ -118,9 +118,14 @@ namespace BranoZa.Tests
             Assert.Contains("SP-1 User's Manual/ja", NewDocuments());
             Assert.DoesNotContain("SP-1 Help/ja", NewDocuments());
 
+            // A click can be lost here: each is made again where nothing came of it.
             ServerRun.Click(run.MainWindow, 181, 39); // 登録機器のみ
+            if (!SpinWait.SpinUntil(() => LinkRows().Length == 2, 15000))
+                ServerRun.Click(run.MainWindow, 181, 39);
             ServerRun.Until(() => LinkRows().Length == 2);
             ClickLink(0);
+            if (!SpinWait.SpinUntil(() => OpenedFiles().Length > 0, 15000))
+                ClickLink(0);
             Assert.Equal(Kept("SP-1_Manual_ja.pdf"), ServerRun.Until(() => OpenedFiles().FirstOrDefault()));
             ServerRun.Until(() => !NewDocuments().Contains("SP-1 User's Manual/ja"));
         }

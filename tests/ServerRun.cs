@@ -144,14 +144,19 @@ namespace BranoZa.Tests
             }
         }
 
+        /// <summary>Runs xdotool; a search that a window going away cut short (xdotool ends at the X
+        /// error) is made again.</summary>
         public static string Xdotool(string args)
         {
-            using (var process = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 }))
-            {
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return output.Trim();
-            }
+            for (int attempt = 0; ; attempt++)
+                using (var process = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, StandardOutputEncoding = Encoding.UTF8 }))
+                {
+                    var error = process.StandardError.ReadToEndAsync();
+                    string output = process.StandardOutput.ReadToEnd();
+                    process.WaitForExit();
+                    if (attempt == 4 || !args.StartsWith("search") || !error.Result.Contains("X Error"))
+                        return output.Trim();
+                }
         }
 
         public static string[] Windows(string namePattern) => Xdotool("search --onlyvisible --name \"" + namePattern + "\"").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);

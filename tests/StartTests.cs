@@ -61,7 +61,7 @@ namespace BranoZa.Tests
             Thread.Sleep(3000);
         }
 
-        static string Xdotool(string args) => Output("xdotool", args);
+        static string Xdotool(string args) => ServerRun.Xdotool(args);
 
         static string Output(string file, string args)
         {
