@@ -74,15 +74,7 @@ namespace BranoZa.Tests
 
         static string Xdotool(string args) => ServerRun.Xdotool(args);
 
-        static string Output(string file, string args)
-        {
-            using (var process = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 }))
-            {
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return output.Trim();
-            }
-        }
+        static string Output(string file, string args) => ServerRun.Output(file, args);
 
         /// <summary>The names and ids of the shown windows, in the order of the window tree.</summary>
         static (string id, string name)[] Windows()
@@ -105,7 +97,7 @@ namespace BranoZa.Tests
             }
         }
 
-        static void Click(string window, int x, int y) => Xdotool("mousemove --window " + window + " " + x + " " + y + " click 1");
+        static void Click(string window, int x, int y) => ServerRun.Click(window, x, y);
 
         /// <summary>Tools > Device Settings in the main window.</summary>
         static void OpenDeviceSettings()

@@ -105,7 +105,7 @@ namespace BranoZa.Tests
             return window;
         }
 
-        static void Click(string window) => Xdotool("mousemove --window " + window + " 10 10 click 1");
+        static void Click(string window) => ServerRun.Click(window, 10, 10);
 
         /// <summary>The text of the message box with an OK button (caption, message and buttons).</summary>
         static string MessageText()

@@ -139,25 +139,28 @@ namespace BranoZa.Tests
                     Until(done);
                     return;
                 }
-                if (SpinWait.SpinUntil(() => { try { return done(); } catch (Exception) { return false; } }, 20000))
+                if (SpinWait.SpinUntil(() => { try { return done(); } catch (Exception) { return false; } }, 30000))
                     return;
             }
         }
 
-        /// <summary>Runs xdotool; a search that a window going away cut short (xdotool ends at the X
-        /// error) is made again.</summary>
-        public static string Xdotool(string args)
+        /// <summary>Runs a program for its output. A window query (an xdotool search, xwininfo) that a
+        /// closing window cut short (they end at the X error) is made again.</summary>
+        public static string Output(string file, string args)
         {
+            bool query = file == "xwininfo" || args.StartsWith("search");
             for (int attempt = 0; ; attempt++)
-                using (var process = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, StandardOutputEncoding = Encoding.UTF8 }))
+                using (var process = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, StandardOutputEncoding = Encoding.UTF8 }))
                 {
                     var error = process.StandardError.ReadToEndAsync();
                     string output = process.StandardOutput.ReadToEnd();
                     process.WaitForExit();
-                    if (attempt == 4 || !args.StartsWith("search") || !error.Result.Contains("X Error"))
+                    if (attempt == 4 || !query || !error.Result.Contains("X Error"))
                         return output.Trim();
                 }
         }
+
+        public static string Xdotool(string args) => Output("xdotool", args);
 
         public static string[] Windows(string namePattern) => Xdotool("search --onlyvisible --name \"" + namePattern + "\"").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 

@@ -63,15 +63,7 @@ namespace BranoZa.Tests
 
         static string Xdotool(string args) => ServerRun.Xdotool(args);
 
-        static string Output(string file, string args)
-        {
-            using (var process = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 }))
-            {
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return output.Trim();
-            }
-        }
+        static string Output(string file, string args) => ServerRun.Output(file, args);
 
         /// <summary>The (visible) windows whose name matches the pattern, waiting up to 20 s for one.</summary>
         static string[] WaitForWindows(string namePattern, bool visible = true, int timeoutMs = 20000)
@@ -91,9 +83,19 @@ namespace BranoZa.Tests
             } while (true);
         }
 
-        static string MainWindow(int timeoutMs = 20000) => WaitForWindows("^Welsalio BranoZa$", true, timeoutMs).FirstOrDefault(w => Xdotool("getwindowgeometry " + w).Contains("Geometry: 9"));
+        /// <summary>The main window, waiting up to the timeout for it (it has its name before its size).</summary>
+        static string MainWindow(int timeoutMs = 20000)
+        {
+            var watch = Stopwatch.StartNew();
+            for (; ; Thread.Sleep(300))
+            {
+                string main = WaitForWindows("^Welsalio BranoZa$", true, 0).FirstOrDefault(w => Xdotool("getwindowgeometry " + w).Contains("Geometry: 9"));
+                if (main != null || watch.ElapsedMilliseconds > timeoutMs)
+                    return main;
+            }
+        }
 
-        static void Click(string window, int x, int y) => Xdotool("mousemove --window " + window + " " + x + " " + y + " click 1");
+        static void Click(string window, int x, int y) => ServerRun.Click(window, x, y);
 
         /// <summary>Right-clicks the tray icon and picks Open (first item) or Exit (last item).</summary>
         static void TrayMenu(bool exit)

@@ -29,15 +29,7 @@ namespace BranoZa.Tests
 
         int StripTop => int.Parse(Regex.Match(ServerRun.Xdotool("getwindowgeometry " + run.MainWindow), "Geometry: \\d+x(\\d+)").Groups[1].Value) - 58;
 
-        static string Output(string file, string args)
-        {
-            using (var process = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return output.Trim();
-            }
-        }
+        static string Output(string file, string args) => ServerRun.Output(file, args);
 
         /// <summary>Dark pixels of the progress message line (the panel's text, left of Stop).</summary>
         int MessagePixels() => int.Parse(Output("bash", "-c \"import -window " + run.MainWindow + " png:- | convert png:- -crop 290x20+258+" + (StripTop + 18)

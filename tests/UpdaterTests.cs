@@ -58,15 +58,7 @@ namespace BranoZa.Tests
             .Where(id => { try { return File.ReadAllText("/proc/" + id + "/cmdline").Contains(InstalledExe); } catch (IOException) { return false; } })
             .Select(id => Process.GetProcessById(int.Parse(id))).ToArray();
 
-        static string Output(string file, string args)
-        {
-            using (var process = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 }))
-            {
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return output.Trim();
-            }
-        }
+        static string Output(string file, string args) => ServerRun.Output(file, args);
 
         /// <summary>The shown windows whose name (read as UTF-8) matches, waiting up to 30 s for one.</summary>
         static string[] Windows(string namePattern, int timeoutMs = 30000)
@@ -84,7 +76,7 @@ namespace BranoZa.Tests
             } while (true);
         }
 
-        static void Click(string window, int x, int y) => Output("xdotool", "mousemove --window " + window + " " + x + " " + y + " click 1");
+        static void Click(string window, int x, int y) => ServerRun.Click(window, x, y);
 
         void AssertUpdaterEnds()
         {
