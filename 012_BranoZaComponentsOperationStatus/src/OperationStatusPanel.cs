@@ -643,14 +643,24 @@ namespace BranoZa.Components.OperationStatus
 		}
 		#endregion
 
+		// The manager raises these on its timers' threads; Mono's GDI+ is not safe there, so the
+		// repaint is asked for on the panel's thread.
 		private void statusPanelStatusManager_ConnectionStateChanged(object sender, EventArgs e)
 		{
-			this.Invalidate();
+			this.InvalidateOnPanelThread();
 		}
 
 		private void statusPanelStatusManager_CurrentStatusChanged(object sender, EventArgs e)
 		{
-			this.Invalidate();
+			this.InvalidateOnPanelThread();
+		}
+
+		private void InvalidateOnPanelThread()
+		{
+			if (this.InvokeRequired && this.IsHandleCreated)
+				this.BeginInvoke(new Action(this.Invalidate));
+			else
+				this.Invalidate();
 		}
 
 		/// <summary>
