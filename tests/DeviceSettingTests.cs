@@ -173,8 +173,9 @@ namespace BranoZa.Tests
             Assert.Contains("Ready to print", names);
             Press("OK");
 
-            Assert.True(SpinWait.SpinUntil(() => File.Exists(DeviceListFile), 30000));
-            string xml = DeviceListXml(DeviceListFile);
+            // Read once the program has written the whole file.
+            string xml = null;
+            Assert.True(SpinWait.SpinUntil(() => { try { xml = DeviceListXml(DeviceListFile); return true; } catch (Exception) { return false; } }, 30000));
             Assert.Contains("IpAddress=\"" + address + "\"", xml);
             Assert.Contains("LongModelName=\"StandIn Printer SP-1\"", xml);
             Assert.Contains("SerialNumber=\"SI000123\"", xml);
@@ -244,7 +245,8 @@ namespace BranoZa.Tests
             Press("OK");
 
             // The devices that do not answer are asked for their status first, then the list is saved.
-            Assert.True(SpinWait.SpinUntil(() => NickNames(DeviceListXml(DeviceListFile)).SequenceEqual(new[] { "Delta", "Alpha" }), 60000));
+            // (The file can be read while the program writes it.)
+            Assert.True(SpinWait.SpinUntil(() => { try { return NickNames(DeviceListXml(DeviceListFile)).SequenceEqual(new[] { "Delta", "Alpha" }); } catch (Jaltavel.RcfCodec.RcfException) { return false; } }, 60000));
         }
 
         [Fact]
