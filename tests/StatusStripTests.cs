@@ -31,9 +31,10 @@ namespace BranoZa.Tests
 
         static string Output(string file, string args) => ServerRun.Output(file, args);
 
-        /// <summary>Dark pixels of the progress message line (the panel's text, left of Stop).</summary>
-        int MessagePixels() => int.Parse(Output("bash", "-c \"import -window " + run.MainWindow + " png:- | convert png:- -crop 290x20+258+" + (StripTop + 18)
-            + " +repage -colorspace gray -threshold 50% -negate -format '%[fx:round(w*h*mean)]' info:\""));
+        /// <summary>Dark pixels of the progress message line (the panel's text, left of Stop); a capture
+        /// that gives no number (the window not ready to be captured) is taken again.</summary>
+        int MessagePixels() => int.Parse(ServerRun.Until(() => Regex.Match(Output("bash", "-c \"import -window " + run.MainWindow + " png:- | convert png:- -crop 290x20+258+" + (StripTop + 18)
+            + " +repage -colorspace gray -threshold 50% -negate -format '%[fx:round(w*h*mean)]' info:\""), "^\\d+$") is Match m && m.Success ? m.Value : null));
 
         /// <summary>Clicks Stop, the strip's only small square window (its place follows the font's scaling).</summary>
         void ClickStop()

@@ -271,14 +271,10 @@ namespace BranoZa.Tests
             run.Dispose();
         }
 
-        [Fact]
-        public void UpdateAsksToExitRunsTheUpdaterAndTheRestartedProgramDeletesTheDownload()
+        /// <summary>Opens the update panel, clicks Run Update (the selected first row, the program) and
+        /// gives the OK of the question (OK / Cancel) that comes before the download.</summary>
+        string RunUpdateAsks()
         {
-            run.StartServer();
-            run.StartApp();
-            // The list is in, with the release note of its first row, the program (selected).
-            run.PressF5(() => File.Exists(Path.Combine(Path.GetDirectoryName(Downloaded), "ReleaseNote_en.txt")));
-            Thread.Sleep(1000);
             // The update panel's button in the stack panel (wherever its order puts it).
             for (int slot = 0; ServerRun.Windows("^Run Update$").Length == 0; slot++)
             {
@@ -287,10 +283,30 @@ namespace BranoZa.Tests
                 Thread.Sleep(1000);
             }
             ServerRun.Click(ServerRun.Windows("^Run Update$").First(), 10, 10);
-
-            // The question (OK / Cancel) comes before the download.
             string ok = ServerRun.Until(() => ServerRun.Windows("^OK$").FirstOrDefault());
             Assert.NotEmpty(ServerRun.Windows("^Cancel$"));
+            return ok;
+        }
+
+        [Fact]
+        public void KeptListIsListedAtStartWithoutTheServer()
+        {
+            // The list an earlier run downloaded; no server runs.
+            Directory.CreateDirectory(Path.Combine(run.AppData, "ResourceUpdater"));
+            File.Copy(Path.Combine(Bin, "stubs", "Public", "ResourceUpdater", "UpdateResourceInfo.xml"), Path.Combine(run.AppData, "ResourceUpdater", "UpdateResourceInfo.xml"));
+            run.StartApp();
+            RunUpdateAsks();
+        }
+
+        [Fact]
+        public void UpdateAsksToExitRunsTheUpdaterAndTheRestartedProgramDeletesTheDownload()
+        {
+            run.StartServer();
+            run.StartApp();
+            // The list is in, with the release note of its first row, the program (selected).
+            run.PressF5(() => File.Exists(Path.Combine(Path.GetDirectoryName(Downloaded), "ReleaseNote_en.txt")));
+            Thread.Sleep(1000);
+            string ok = RunUpdateAsks();
             Assert.False(File.Exists(Downloaded));
             ServerRun.Click(ok, 10, 10);
 

@@ -59,6 +59,7 @@ namespace BranoZa.Components.Update
                 this.panel.LanguageSettings = (LanguageSettings)preference.Setting;
             }
             #endregion 言語設定
+            this.panel.LoadKeptUpdateResourceInfo();
 
             this.ApplyStatusPanelComponentHandler(this.panel);
 

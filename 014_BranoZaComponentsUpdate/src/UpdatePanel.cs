@@ -168,6 +168,13 @@ namespace BranoZa.Components.Update
             this.BeginInvoke(new Action(this.ShowUpdateResourceList));
         }
 
+        /// <summary>Lists the update list kept from the last download, when there is one.</summary>
+        public void LoadKeptUpdateResourceInfo()
+        {
+            UpdateResource.CurrentCulture = this.LanguageSettings.CultureInfo;
+            this.PanelController.LoadUpdateResourceInfoXml(this.updateResourceList);
+        }
+
         #region UpdateLatestInfoManager.IInvokable
 
         public UpdateLatestInfoManager.PermitType PermitType
