@@ -20,7 +20,7 @@ namespace BranoZa.Tests
     /// <summary>The SMTP stand-in (stubs/SmtpStandIn) on a free port, keeping each mail in a folder.</summary>
     sealed class SmtpRun : IDisposable
     {
-        static readonly string Bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(SmtpRun).Assembly.CodeBase).LocalPath), ".."));
+        internal static readonly string Bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(SmtpRun).Assembly.CodeBase).LocalPath), ".."));
         public readonly string MailDir = Path.Combine(Path.GetTempPath(), "branoza-mail-" + Guid.NewGuid().ToString("N"));
         public readonly int Port;
         Process process;
@@ -154,7 +154,7 @@ namespace BranoZa.Tests
     public partial class StartTests
     {
         /// <summary>Shows the Event Mail panel by its button in the panel list (wherever its order puts it).</summary>
-        static void ShowEventMailPanel(string main)
+        internal static void ShowEventMailPanel(string main)
         {
             for (int slot = 0; WaitForWindows("^Event Mail$", true, 0).Length == 0; slot++)
             {
@@ -223,85 +223,6 @@ namespace BranoZa.Tests
         }
 
         [Fact]
-        public void WatchedPrinterMailsItsJobsEmergencyStopAndLowInkUntilTheWatchStops()
-        {
-            var processes = new System.Collections.Generic.List<Process>();
-            Func<string, string, bool, Process> run = (file, args, input) =>
-            {
-                var info = new ProcessStartInfo(file, args + (input ? " --model SP-2" : "")) { UseShellExecute = false, WorkingDirectory = Bin, RedirectStandardOutput = true, RedirectStandardInput = input };
-                info.EnvironmentVariables["HOME"] = home;
-                processes.Add(Process.Start(info));
-                return processes.Last();
-            };
-            using (var smtp = new SmtpRun())
-            try
-            {
-                // A managed ink printer (the stand-in as model SP-2), the custom mail server and a notification profile, as the
-                // program keeps them.
-                string address = DeviceSettingTests.StartPrinter(run, out Process printer);
-                string data = Path.Combine(home, ".config", "Welsalio BranoZa");
-                Directory.CreateDirectory(data);
-                File.WriteAllText(Path.Combine(data, "DeviceList.xml"), "<DeviceList Version=\"0.0.0.0\" Edition=\"EndUser\"><CombinedDeviceInfoList>"
-                    + "<CombinedDeviceInfo NickName=\"Press\" SeriesName=\"StandInInk\" WorkingFolderName=\"SP-2 SI000123\" Guid=\"" + Guid.NewGuid() + "\">"
-                    + "<ConnectionSetting VerifyingDeviceType=\"Ethernet\" PortType=\"Ethernet\" IpAddress=\"" + address + "\" PortName=\"\" RemoteAccess=\"False\" />"
-                    + "<ModelInfo LongModelName=\"StandIn Ink Printer SP-2\" MibModelName=\"SP-2\" SerialNumber=\"SI000123\" FirmwareVersion=\"1.20\" FmiVersion=\"1.00\"><Summary /></ModelInfo>"
-                    + "<RemoteManagementInfo ComputerName=\"PC\" /></CombinedDeviceInfo></CombinedDeviceInfoList></DeviceList>");
-                string plain = Path.Combine(home, "settings.xml");
-                File.WriteAllText(plain, "<BranoZa Edition=\"EndUser\"><Preference><MailSettings><UseBrivaVoServer>False</UseBrivaVoServer><SenderMailAddress>branoza@test.example</SenderMailAddress>"
-                    + "<SmtpServer>127.0.0.1</SmtpServer><SmtpPort>" + smtp.Port + "</SmtpPort></MailSettings></Preference></BranoZa>");
-                using (Stream encoded = Rcf.Encode(plain))
-                using (Stream file = File.Create(SettingsFile))
-                    encoded.CopyTo(file);
-                File.WriteAllText(Path.Combine(data, "Component.EventMail.settings"), "<EventMailComponent Version=\"1.0.0.0\" Edition=\"EndUser\"><EventMailPanelSettings>"
-                    + MailManagerTests.SettingXml("Office", "a@test.example;b@test.example") + "</EventMailPanelSettings></EventMailComponent>");
-
-                StartApp();
-                CancelSilverlightDialog();
-                string main = MainWindow();
-                ShowEventMailPanel(main);
-                string history = Path.Combine(data, "DeviceHistory", "SP-2 SI000123", "DeviceHistory.dhf");
-                Assert.True(SpinWait.SpinUntil(() => File.Exists(history), 60000), "the monitoring reads the printer");
-                string mailInfo = Path.Combine(Path.GetDirectoryName(history), "EventMailInfo.xml");
-                Func<string, bool> watch = status => SpinWait.SpinUntil(() => { try { return File.ReadAllText(mailInfo).Contains(">" + status + "<"); } catch (IOException) { return false; } }, 4000);
-                for (int i = 0; i < 3 && !watch("Watching"); i++)
-                    Click(main, 402, 47);                               // Start Watching, with Office (the first click may only activate the window)
-                Assert.True(watch("Watching"));
-                Action<string> printerSays = line => printer.StandardInput.WriteLine(line);
-
-                // A job start: data type, ink mode, then name and media, 32 bytes of text each.
-                Func<string, string> text = value => string.Concat(Encoding.ASCII.GetBytes(value.PadRight(32, '\0')).Select(b => b.ToString("X2")));
-                printerSays("event 1A 00" + "0000000F" + text("Poster") + text("Vinyl"));
-                printerSays("printing on");
-                Assert.Contains("Subject: [Press] Job started Poster", smtp.Mails(1, 60000).Last());
-                printerSays("event 1B");
-                printerSays("printing off");
-                Assert.Contains("Subject: [Press] Job finished Poster", smtp.Mails(2, 60000).Last());
-                printerSays("event 15 01");                             // servo error
-                printerSays("error 5");
-                Assert.Matches("Subject: \\[Press\\] Stopped: \\S+", smtp.Mails(3, 60000).Last());
-                printerSays("ink C 10");                                // below the profile's 30 %
-                string[] mails = smtp.Mails(4, 60000);
-                Assert.Contains("Subject: [Press] Low ink Cyan", mails.Last());
-                Assert.All(mails, mail => Assert.Matches("To: .*a@test.example.*b@test.example", mail));
-
-                for (int i = 0; i < 3 && !watch("Stop"); i++)
-                    Click(main, 510, 47);                               // Stop Watching
-                Assert.True(watch("Stop"));
-                printerSays("error 0");
-                printerSays("event 1A 00" + "0000000F" + text("Banner") + text("Vinyl"));
-                printerSays("printing on");
-                printerSays("ink M 5");
-                Assert.Equal(4, smtp.Mails(5, 15000).Length);
-                ExitFromTray();
-            }
-            finally
-            {
-                foreach (var process in processes.Where(p => !p.HasExited))
-                    process.Kill();
-            }
-        }
-
-        [Fact]
         public void NotificationSettingsKeepAProfileWithTwoAddressesAndRefuseAnInvalidAddress()
         {
             StartApp();
@@ -349,6 +270,141 @@ namespace BranoZa.Tests
             Assert.Equal("[#Device] #Job started #Date #Time", setting.GetEventMailContent(EventMailType.JobStart).Title);
             Assert.Contains("#Event", setting.GetEventMailContent(EventMailType.EmergencyStop).Body);
             Assert.Contains("#Color", setting.GetEventMailContent(EventMailType.LowRemainingInk).Body);
+        }
+    }
+}
+
+namespace BranoZa.Tests
+{
+    /// <summary>
+    /// The Event Mail panel and the mails of its watched printers, from the program's start against the server
+    /// stand-in (whose remote information makes a device managed, as Update Latest Information gets it).
+    /// </summary>
+    [Collection("X display")]
+    public class MailTests : IDisposable
+    {
+        readonly ServerRun run = new ServerRun();
+
+        public void Dispose() => run.Dispose();
+
+        static string Device(string name, string series, string model, string address) => "<CombinedDeviceInfo NickName=\"" + name + "\" SeriesName=\"" + series
+            + "\" WorkingFolderName=\"" + model + " SI000123\" Guid=\"" + Guid.NewGuid() + "\"><ConnectionSetting VerifyingDeviceType=\"Ethernet\" PortType=\"Ethernet\" IpAddress=\""
+            + address + "\" PortName=\"\" RemoteAccess=\"False\" /><ModelInfo LongModelName=\"" + series + " " + model + "\" MibModelName=\"" + model
+            + "\" SerialNumber=\"SI000123\" FirmwareVersion=\"1.20\" FmiVersion=\"1.00\"><Summary /></ModelInfo></CombinedDeviceInfo>";
+
+        [Fact]
+        public void WatchedPrinterMailsItsJobsEmergencyStopAndLowInkUntilTheWatchStops()
+        {
+            var processes = new System.Collections.Generic.List<Process>();
+            string model = " --model SP-2";
+            Func<string, string, bool, Process> start = (file, args, input) =>
+            {
+                processes.Add(Process.Start(new ProcessStartInfo(file, args + model) { UseShellExecute = false, WorkingDirectory = SmtpRun.Bin, RedirectStandardOutput = true, RedirectStandardInput = input }));
+                return processes.Last();
+            };
+            using (var smtp = new SmtpRun())
+            try
+            {
+                // An ink printer (the stand-in as model SP-2) and a printer whose states have texts (SP-1), neither managed
+                // yet, with their descriptions beside the program; the custom mail server and a notification profile, as the
+                // program keeps them.
+                string address = DeviceSettingTests.StartPrinter(start, out Process printer);
+                model = "";
+                string plotterAddress = DeviceSettingTests.StartPrinter(start, out Process plotter);
+                foreach (string fmi in Directory.GetFiles(Path.Combine(SmtpRun.Bin, "Device"), "*.fmi", SearchOption.AllDirectories))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(run.Home, "app", fmi.Substring(SmtpRun.Bin.Length + 1))));
+                    File.Copy(fmi, Path.Combine(run.Home, "app", fmi.Substring(SmtpRun.Bin.Length + 1)));
+                }
+                Directory.CreateDirectory(run.AppData);
+                File.WriteAllText(Path.Combine(run.AppData, "DeviceList.xml"), "<DeviceList Version=\"0.0.0.0\" Edition=\"EndUser\"><CombinedDeviceInfoList>"
+                    + Device("Press", "StandInInk", "SP-2", address) + Device("Plotter", "StandIn", "SP-1", plotterAddress) + "</CombinedDeviceInfoList></DeviceList>");
+                string plain = Path.Combine(run.Home, "settings.xml");
+                File.WriteAllText(plain, "<BranoZa Edition=\"EndUser\"><Preference><MailSettings><UseBrivaVoServer>False</UseBrivaVoServer><SenderMailAddress>branoza@test.example</SenderMailAddress>"
+                    + "<SmtpServer>127.0.0.1</SmtpServer><SmtpPort>" + smtp.Port + "</SmtpPort></MailSettings></Preference></BranoZa>");
+                using (Stream encoded = Rcf.Encode(plain))
+                using (Stream file = File.Create(Path.Combine(run.AppData, "Welsalio BranoZa.settingsc")))
+                    encoded.CopyTo(file);
+                File.WriteAllText(Path.Combine(run.AppData, "Component.EventMail.settings"), "<EventMailComponent Version=\"1.0.0.0\" Edition=\"EndUser\"><EventMailPanelSettings>"
+                    + MailManagerTests.SettingXml("Office", "a@test.example;b@test.example") + "</EventMailPanelSettings></EventMailComponent>");
+
+                run.StartServer();
+                run.StartApp();
+                string main = run.MainWindow;
+                StartTests.ShowEventMailPanel(main);
+
+                // Not managed: each row's status shows the management-setting link, which opens Device Settings.
+                // (The links' x, y, width and height on the screen, the press's row first.)
+                int[][] links = ServerRun.Until(() => ServerRun.Windows("^Management setting required$") is var shown && shown.Length == 2 ? shown : null)
+                    .Select(link => new[] { "Absolute upper-left X", "Absolute upper-left Y", "Width", "Height" }.Select(key =>
+                        int.Parse(System.Text.RegularExpressions.Regex.Match(ServerRun.Output("xwininfo", "-id " + link), key + ":\\s+(\\d+)").Groups[1].Value)).ToArray())
+                    .OrderBy(link => link[1]).ToArray();
+                int[] cell = links[1];
+                ServerRun.Xdotool("mousemove " + (links[0][0] + 10) + " " + (links[0][1] + 5) + " click 1");
+                ServerRun.Until(() => ServerRun.Windows("^Device Settings$").FirstOrDefault());
+                ServerRun.Press("Cancel");
+                Assert.True(SpinWait.SpinUntil(() => ServerRun.Windows("^Device Settings$").Length == 0, 10000));
+
+                // The server's remote information makes both managed (Update Latest Information): the status cells show
+                // the state; the plotter's (its row's cell, where the link stood) follows the printer.
+                File.WriteAllText(Path.Combine(run.Data, "RemoteInfo.xml"), "<RemoteInfoResponseList>" + string.Concat(new[] { "SP-1", "SP-2" }.Select(m =>
+                    "<RemoteInfoComponent><DeviceID MibName=\"" + m + "\" SerialNumber=\"SI000123\" /><RemoteManagementInfo ComputerName=\"PC\" InstallationID=\"1\" /></RemoteInfoComponent>"))
+                    + "</RemoteInfoResponseList>");
+                run.UpdateFromMenu();
+                ServerRun.Until(() => ServerRun.Windows("^Management setting required$").Length == 0, 60000);
+                Func<string> plotterStatus = () => ServerRun.Output("bash", "-c \"import -window root png:- | convert png:- -crop " + cell[2] + "x" + cell[3] + "+" + cell[0] + "+" + cell[1]
+                    + " +repage -colorspace gray -threshold 50% -format '%[fx:round(w*h*(1-mean))] %#' info:\"");
+                string ready = ServerRun.Until(() => plotterStatus() is var s && !s.StartsWith("0 ") ? s : null);
+                plotter.StandardInput.WriteLine("printing on");
+                string printing = ServerRun.Until(() => plotterStatus() is var s && !s.StartsWith("0 ") && s != ready ? s : null);
+                plotter.StandardInput.WriteLine("error 5");
+                ServerRun.Until(() => plotterStatus() is var s && !s.StartsWith("0 ") && s != ready && s != printing ? s : null);
+
+                string history = Path.Combine(run.AppData, "DeviceHistory", "SP-2 SI000123", "DeviceHistory.dhf");
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(history), 60000), "the monitoring reads the printer");
+                string mailInfo = Path.Combine(Path.GetDirectoryName(history), "EventMailInfo.xml");
+                Func<string, bool> watch = status => SpinWait.SpinUntil(() => { try { return File.ReadAllText(mailInfo).Contains(">" + status + "<"); } catch (IOException) { return false; } }, 4000);
+                for (int i = 0; i < 3 && !watch("Watching"); i++)
+                    ServerRun.Click(main, 402, 47);                     // Start Watching, with Office, for Press (the first click may only activate the window)
+                Assert.True(watch("Watching"));
+                Action<string> printerSays = line => printer.StandardInput.WriteLine(line);
+
+                // A job start: data type, ink mode, then name and media, 32 bytes of text each.
+                Func<string, string> text = value => string.Concat(Encoding.ASCII.GetBytes(value.PadRight(32, '\0')).Select(b => b.ToString("X2")));
+                printerSays("event 1A 00" + "0000000F" + text("Poster") + text("Vinyl"));
+                printerSays("printing on");
+                Assert.Contains("Subject: [Press] Job started Poster", smtp.Mails(1, 60000).Last());
+                printerSays("event 1B");
+                printerSays("printing off");
+                Assert.Contains("Subject: [Press] Job finished Poster", smtp.Mails(2, 60000).Last());
+                printerSays("event 15 01");                             // servo error
+                printerSays("error 5");
+                Assert.Matches("Subject: \\[Press\\] Stopped: \\S+", smtp.Mails(3, 60000).Last());
+                printerSays("ink C 10");                                // below the profile's 30 %
+                Assert.Contains("Subject: [Press] Low ink Cyan", smtp.Mails(4, 60000).Last());
+                printerSays("ink Y 10");
+                string[] mails = smtp.Mails(5, 60000);
+                Assert.Contains("Subject: [Press] Low ink Yellow", mails.Last());
+                Assert.All(mails, mail => Assert.Matches("To: .*a@test.example.*b@test.example", mail));
+
+                for (int i = 0; i < 3 && !watch("Stop"); i++)
+                    ServerRun.Click(main, 510, 47);                     // Stop Watching
+                Assert.True(watch("Stop"));
+                printerSays("error 0");
+                printerSays("event 1A 00" + "0000000F" + text("Banner") + text("Vinyl"));
+                printerSays("printing on");
+                printerSays("ink M 5");
+                Assert.Equal(5, smtp.Mails(6, 15000).Length);
+                ServerRun.Xdotool("mousemove 12 12 click 3");
+                Thread.Sleep(800);
+                ServerRun.Xdotool("mousemove 55 53 click 1");
+                Assert.True(run.App.WaitForExit(30000), "the program ends");
+            }
+            finally
+            {
+                foreach (var process in processes.Where(p => !p.HasExited))
+                    process.Kill();
+            }
         }
     }
 }

@@ -84,6 +84,9 @@ namespace BranoZa.Components.EventMail
             {
                 mainForm.StatusWatcher.StatusChanged += this.StatusWatcher_StatusChanged;
             }
+            // A device's management comes with the server's remote information (Update Latest Information).
+            var remote = owner.Components.Find<RemoteComponent>();
+            if (remote != null) remote.AddUpdateLatestInfoCompletedHandler(this.panel.DeviceStatusChanged);
 
             this.ApplyStatusPanelComponentHandler(this.panel);
             this.mailManager.Localize();
@@ -156,6 +159,7 @@ namespace BranoZa.Components.EventMail
 
         private void StatusWatcher_StatusChanged(object sender, DeviceStatusWatcherEventArgs e)
         {
+            this.panel.DeviceStatusChanged(e.CombinedDeviceInfo);
             EventMailManager eventMailManager = this.panel.EventMailManager;
             eventMailManager.UpdateDeviceStatus(e.CombinedDeviceInfo);
             var entries = eventMailManager.GetPreMailEntryList(e.CombinedDeviceInfo);

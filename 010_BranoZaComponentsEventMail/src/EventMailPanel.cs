@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Button = System.Windows.Forms.Button;
 
 using BranoZa.Components.Core;
+using DeviceDataGridView = BranoZa.Components.CommonUI.DeviceDataGridView;
 using BranoZa.Components.DeviceSetting;
 using BranoZa.Components.EventMail.Properties;
 
@@ -16,7 +17,9 @@ namespace BranoZa.Components.EventMail
     /// </summary>
     public class EventMailPanel : DeviceContentPanel
     {
-        private DataGridView deviceView;
+        /// <summary>The device's status, where the "Management setting required" link stands for an unmanaged device.</summary>
+        private const int StatusColumnIndex = 6;
+        private DeviceDataGridView deviceView;
         private ComboBox settingComboBox;
         private Button startButton;
         private Button stopButton;
@@ -79,11 +82,12 @@ namespace BranoZa.Components.EventMail
         public override void Localize()
         {
             this.Text = ResourceService.GetString("EventMailPanel_Title");
-            this.deviceView.Columns[1].HeaderText = ResourceService.GetString("EventMailPanel_Column_Device");
+            this.deviceView.Columns[0].HeaderText = ResourceService.GetString("EventMailPanel_Column_Device");
             this.deviceView.Columns[2].HeaderText = ResourceService.GetString("EventMailPanel_Column_Watch");
             this.deviceView.Columns[3].HeaderText = ResourceService.GetString("EventMailPanel_Column_Setting");
             this.deviceView.Columns[4].HeaderText = ResourceService.GetString("EventMailPanel_Column_Events");
             this.deviceView.Columns[5].HeaderText = ResourceService.GetString("EventMailPanel_Column_Unsent");
+            this.deviceView.Columns[StatusColumnIndex].HeaderText = ResourceService.GetString("EventMailPanel_Column_Status");
             this.startButton.Text = ResourceService.GetString("EventMailPanel_StartWatch");
             this.stopButton.Text = ResourceService.GetString("EventMailPanel_StopWatch");
             this.settingButton.Text = ResourceService.GetString("EventMail_ManageNotificationSetting");
@@ -126,18 +130,39 @@ namespace BranoZa.Components.EventMail
                 bool invalid = setting.IsInValidLowRemainingInk() && info.IsInvalidInkRemainDeviceType();
                 Image image = watching ? (invalid ? Resources.EventMail_Invalid_Run : Resources.EventMail_Run) : (invalid ? Resources.EventMail_Invalid_Stop : Resources.EventMail_Stop);
                 string events = setting == null ? string.Empty : string.Join(", ",
-                    Enum.GetValues(typeof(EventMailType)).Cast<EventMailType>().Where(t => setting.GetEventMailContent(t).IsValid).Select(t => t.ToString()));
-                int row = this.deviceView.Rows.Add(image, info.NickName,
+                    Enum.GetValues(typeof(EventMailType)).Cast<EventMailType>().Where(t => setting.GetEventMailContent(t).IsValid).Select(t => ResourceService.GetString("EventMailPanel_" + (t == EventMailType.JobEnd ? "JobFinish" : t.ToString()) + "IconText")));
+                int row = this.deviceView.Rows.Add(null, image,
                     ResourceService.GetString(watching ? "EventMailPanel_Watching" : "EventMailPanel_Stopped"),
                     mailInfo.AppliedSettingName, events, mailInfo.SendMailQueue.Count);
                 this.deviceView.Rows[row].Tag = info;
+                this.deviceView.Update_NickName(this.deviceView.Rows[row]);
+                this.deviceView.Rows[row].SetDeviceStatusToCell(StatusColumnIndex, info);
             }
             if (this.deviceView.Rows.Count > 0)
             {
-                this.deviceView.CurrentCell = this.deviceView.Rows[Math.Min(selectedRow, this.deviceView.Rows.Count - 1)].Cells[1];
+                this.deviceView.CurrentCell = this.deviceView.Rows[Math.Min(selectedRow, this.deviceView.Rows.Count - 1)].Cells[0];
             }
             this.UpdateSelection();
             this.warningBox.Visible = this.MailSettings != null && !this.MailSettings.IsValid();
+        }
+
+        /// <summary>
+        /// A device's status changed (the main form's status watcher, or its management after Update
+        /// Latest Information): its row's name icon and status cell follow, on the panel's thread.
+        /// </summary>
+        public override void DeviceStatusChanged(ICombinedDeviceInfo combinedDeviceInfo)
+        {
+            if (this.InvokeRequired)
+            {
+                if (this.IsHandleCreated) this.BeginInvoke(new Action<ICombinedDeviceInfo>(this.DeviceStatusChanged), combinedDeviceInfo);
+                return;
+            }
+            foreach (DataGridViewRow row in this.deviceView.Rows)
+            {
+                if (row.Tag != combinedDeviceInfo) continue;
+                this.deviceView.Update_NickName(row);
+                row.SetDeviceStatusToCell(StatusColumnIndex, (CombinedDeviceInfo)combinedDeviceInfo);
+            }
         }
 
         private NotificationSetting FindSetting(string settingName)
@@ -205,7 +230,7 @@ namespace BranoZa.Components.EventMail
 
         private void InitializeComponent()
         {
-            this.deviceView = new DataGridView();
+            this.deviceView = new DeviceDataGridView();
             this.settingComboBox = new ComboBox();
             this.startButton = new Button();
             this.stopButton = new Button();
@@ -270,6 +295,8 @@ namespace BranoZa.Components.EventMail
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            this.NeedManagementLinkControl.TargetColumnIndex = StatusColumnIndex;
+            this.NeedManagementLinkControl.Attach(this.deviceView);
             var widths = this.PanelStatus == null ? null : this.PanelStatus.DeviceViewStatus.ColumnWidths;
             for (int i = 0; widths != null && i < widths.Length && i < this.deviceView.Columns.Count; i++)
             {
