@@ -357,6 +357,8 @@ namespace BranoZa.Tests
                 string ready = ServerRun.Until(() => plotterStatus() is var s && !s.StartsWith("0 ") ? s : null);
                 plotter.StandardInput.WriteLine("printing on");
                 string printing = ServerRun.Until(() => plotterStatus() is var s && !s.StartsWith("0 ") && s != ready ? s : null);
+                plotter.StandardInput.WriteLine("printing off");                // ready again: what the update showed
+                ServerRun.Until(() => plotterStatus() == ready);
                 plotter.StandardInput.WriteLine("error 5");
                 ServerRun.Until(() => plotterStatus() is var s && !s.StartsWith("0 ") && s != ready && s != printing ? s : null);
 
