@@ -111,8 +111,9 @@ namespace BranoZa.Tests
             ServerRun.Type(dialog, 250, 30, Id);
             ServerRun.Type(dialog, 250, 59, Password);
             ServerRun.Press("Log In");
-            // The strip shows the ID, and Log Out in place of Log In.
-            ServerRun.Until(() => ServerRun.Windows("^" + Regex.Escape(Id) + "$").FirstOrDefault());
+            // The strip shows the ID (its label draws it), and Log Out in place of Log In.
+            string label = ServerRun.Until(() => ServerRun.Windows("^" + Regex.Escape(Id) + "$").FirstOrDefault());
+            ServerRun.Until(() => int.Parse(Output("bash", "-c \"import -window " + label + " png:- | convert png:- -colorspace gray -threshold 50% -negate -format '%[fx:round(w*h*mean)]' info:\"")) > 0);
 
             ServerRun.Press("Log Out");
             ServerRun.Until(() => ServerRun.Windows("^Log In$").FirstOrDefault());

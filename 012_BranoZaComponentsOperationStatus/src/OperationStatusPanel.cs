@@ -111,6 +111,8 @@ namespace BranoZa.Components.OperationStatus
 			// The label is exactly one text line high, so the centring in
 			// MoveLoginLogoutComponents centres the text itself.
 			welsalioIDLabel.Height = welsalioIDLabel.Font.Height;
+			// Mono draws no text in a Label exactly one font height high; one pixel more draws it.
+			if (Type.GetType("Mono.Runtime") != null) welsalioIDLabel.Height++;
 
 			// Must run before the StopClick subscription and ChangeDrawPosition, which use
 			// progressPanel and the animation windows created here.
