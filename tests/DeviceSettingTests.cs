@@ -240,7 +240,13 @@ namespace BranoZa.Tests
             Thread.Sleep(1500);
             Xdotool("key Return");
             Thread.Sleep(1000);
-            SelectRow(dialog, 0);                               // Beta is renamed
+            SelectRow(dialog, 0);                               // Beta is renamed, first to nothing:
+            Xdotool("mousemove --window " + dialog + " 276 239 click --repeat 3 1 key ctrl+a BackSpace");
+            Press("OK");                                        // refused, the dialog stays with its edits
+            Assert.True(SpinWait.SpinUntil(() => Windows().Count(w => w.name == "OK") == 2, 30000), "an empty nickname is refused");
+            Xdotool("key Return");
+            Thread.Sleep(1500);
+            Assert.NotNull(WaitForWindow("^Device Settings$", 0));
             Xdotool("mousemove --window " + dialog + " 276 239 click --repeat 3 1 key ctrl+a type Delta");
             Press("OK");
 

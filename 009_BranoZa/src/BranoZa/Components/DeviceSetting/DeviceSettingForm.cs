@@ -46,6 +46,9 @@ namespace BranoZa.Components.DeviceSetting
         public DeviceSettingForm()
         {
             InitializeComponent();
+            // Mono closes a modal dialog as soon as a button gives it its DialogResult, before the
+            // button's Click runs; there okButton_Click gives OK itself once its checks pass.
+            if (Type.GetType("Mono.Runtime") != null) this.okButton.DialogResult = DialogResult.None;
 
             this.addButton.EnabledImage = global::BranoZa.Components.DeviceSetting.Properties.Resources.add_rest;
             this.addButton.DiabledImage = global::BranoZa.Components.DeviceSetting.Properties.Resources.add_disable;
@@ -715,8 +718,8 @@ namespace BranoZa.Components.DeviceSetting
 
                 if (JudgeCombinedDeviceInfo(info) == false)
                 {
-                    // okButton carries DialogResult.OK from the designer. Resetting it to None
-                    // keeps the dialog open when a check fails.
+                    // okButton carries DialogResult.OK from the designer (not under Mono, see the
+                    // constructor). Resetting it to None keeps the dialog open when a check fails.
                     DialogResult = DialogResult.None;
                     return;
                 }
@@ -773,6 +776,7 @@ namespace BranoZa.Components.DeviceSetting
                 SetDeviceManagement();
                 ShowVersaWorksRestartMessage();
             }
+            DialogResult = DialogResult.OK;
         }
         
         private bool CheckSameDevice(CombinedDeviceInfo info1, CombinedDeviceInfo info2)
