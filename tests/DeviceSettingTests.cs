@@ -275,8 +275,25 @@ namespace BranoZa.Tests
         {
             string address = StartPrinter((file, args, input) => Run(file, args + " --fmi 2.00", input), out Process printer);
             WriteDeviceList(("Press", address, "SI000123"));
-            app = Run("mono", "\"Welsalio BranoZa.exe\" -minimized");
+            StartApp();
             Assert.NotNull(WaitForWindow("^Press.*not supported", 60000));
+            Assert.True(SpinWait.SpinUntil(() => WaitForWindow("not supported", 0) == null, 30000), "the balloon closes");
+
+            // A device added in the run gets its balloon as well, once it reports an unknown version.
+            string added = StartPrinter((file, args, input) => Run(file, args + " --serial SI000456", input), out Process other);
+            OpenDeviceSettings();
+            Press("Add");
+            Thread.Sleep(1000);
+            EnterAddress(added);
+            Press("Check Connection");
+            Assert.NotNull(WaitForWindow("^SI000456$"));
+            Press("OK");
+            Assert.True(SpinWait.SpinUntil(() => { try { return DeviceListXml(DeviceListFile).Contains("SI000456"); } catch (Exception) { return false; } }, 30000));
+            other.StandardInput.WriteLine("quit");
+            other.WaitForExit();
+            StartPrinter((file, args, input) => Run(file, "stubs/PrinterStandIn.exe --address " + added + " --serial SI000456 --fmi 9.99", input), out other);
+            Assert.NotNull(WaitForWindow("^SP-1.*not supported", 90000));
+            Assert.True(SpinWait.SpinUntil(() => WaitForWindow("not supported", 0) == null, 30000), "the balloon closes");
         }
     }
 }

@@ -64,6 +64,7 @@ namespace BranoZa.Components.DeviceSetting
 				return;
 
 			this.unsupportedFmiMonitor.BalloonTip = mainForm.BalloonTip;
+			this.unsupportedFmiMonitor.Owner = mainForm;
 			this.unsupportedFmiMonitor.StatusWatcher = mainForm.StatusWatcher;
 			// These are lambdas, so the culture and the list field are read each time the monitor
 			// calls them, not when it is set up.

@@ -19,6 +19,13 @@ namespace BranoZa.Components.DeviceSetting
 
         public ApplicationBalloonTip BalloonTip { get; set; }
 
+        /// <summary>
+        /// The balloon is shown on this control's thread (the UI thread): status changes come on
+        /// the watcher's threads, where the balloon would never close. (Mono's InvokeRequired can
+        /// answer false on those threads, so it is not asked.)
+        /// </summary>
+        public Control Owner { get; set; }
+
         public DeviceStatusWatcher StatusWatcher { get; set; }
 
         public Func<CultureInfo> GetCurrentCultureHandler { get; set; }
@@ -64,7 +71,8 @@ namespace BranoZa.Components.DeviceSetting
             {
                 CultureInfo culture = GetCurrentCultureHandler == null ? CultureInfo.CurrentUICulture : GetCurrentCultureHandler();
                 string text = string.Format(culture, "{0}\n{1}", info.NickName, UnsupportedVersionString_GridView);
-                notifyIcon.ShowBalloonTip(BALLOON_TIMEOUT, Application.ProductName, text, ToolTipIcon.Warning);
+                Action showTip = () => notifyIcon.ShowBalloonTip(BALLOON_TIMEOUT, Application.ProductName, text, ToolTipIcon.Warning);
+                if (Owner != null && Owner.IsHandleCreated) Owner.BeginInvoke(showTip); else showTip();
             }
         }
 
