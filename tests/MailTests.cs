@@ -199,7 +199,7 @@ namespace BranoZa.Tests
                 Type("user");
                 Xdotool("key Tab");
                 Type("secret");
-                Click(preferences, 299, 284);
+                Click(WaitForWindows("^OK$").First(), 10, 10);
                 Thread.Sleep(3000);
                 Assert.Empty(WaitForWindows("^Preferences$", true, 0));
 

@@ -127,6 +127,24 @@ namespace BranoZa.Tests
             }
 
             [Fact]
+            public void MailPageShowsWholeWithItsPasswordBoxInsideTheDialog()
+            {
+                Start();
+                OpenPreferences();
+                string preferences = WaitForWindows("^Preferences$").First();
+                Click(preferences, 138, 10);
+                Thread.Sleep(1500);
+                // The bottoms (screen y + height) of the Mail page and of the windows within it (xwininfo's
+                // tree, indented under it), the password box the lowest of its controls.
+                string[] lines = Output("xwininfo", "-tree -id " + preferences).Split('\n');
+                int page = Array.FindIndex(lines, line => line.Contains("\"Mail\"")), indent = lines[page].IndexOf('0');
+                int[] bottoms = lines.Skip(page).TakeWhile((line, i) => i == 0 || line.Length - line.TrimStart().Length > indent)
+                    .Select(line => Regex.Match(line, "x(\\d+)[+-]-?\\d+[+-]-?\\d+\\s+\\+-?\\d+\\+(-?\\d+)")).Where(m => m.Success)
+                    .Select(m => int.Parse(m.Groups[1].Value) + int.Parse(m.Groups[2].Value)).ToArray();
+                Assert.True(bottoms.Length > 20 && bottoms.Skip(1).All(bottom => bottom <= bottoms[0]), "the page's controls lie inside it");
+            }
+
+            [Fact]
             public void StartAutomaticallyTakesTheProgramsErrorPathWithoutComAndTheProgramGoesOn()
             {
                 Start();

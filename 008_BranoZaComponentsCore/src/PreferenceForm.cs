@@ -65,6 +65,25 @@ namespace BranoZa.Components.Core
             }
         }
 
+        /// <summary>
+        /// Each page shows whole: the dialog grows by what the farthest control of a page (the
+        /// panels scale with the font) lies beyond its page, with the panels' margin of 6.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            int right = 0, bottom = 0;
+            foreach (TabPage page in tabControl.TabPages)
+            {
+                foreach (Control control in page.Controls[0].Controls)
+                {
+                    right = Math.Max(right, control.Right + 6 - page.ClientSize.Width);
+                    bottom = Math.Max(bottom, control.Bottom + 6 - page.ClientSize.Height);
+                }
+            }
+            ClientSize += new System.Drawing.Size(right, bottom);
+        }
+
         public override void Localize()
         {
             Text = ResourceService.GetString("PreferenceForm_Title");
