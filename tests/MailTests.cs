@@ -311,11 +311,6 @@ namespace BranoZa.Tests
                 string address = DeviceSettingTests.StartPrinter(start, out Process printer);
                 model = "";
                 string plotterAddress = DeviceSettingTests.StartPrinter(start, out Process plotter);
-                foreach (string fmi in Directory.GetFiles(Path.Combine(SmtpRun.Bin, "Device"), "*.fmi", SearchOption.AllDirectories))
-                {
-                    Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(run.Home, "app", fmi.Substring(SmtpRun.Bin.Length + 1))));
-                    File.Copy(fmi, Path.Combine(run.Home, "app", fmi.Substring(SmtpRun.Bin.Length + 1)));
-                }
                 Directory.CreateDirectory(run.AppData);
                 File.WriteAllText(Path.Combine(run.AppData, "DeviceList.xml"), "<DeviceList Version=\"0.0.0.0\" Edition=\"EndUser\"><CombinedDeviceInfoList>"
                     + Device("Press", "StandInInk", "SP-2", address) + Device("Plotter", "StandIn", "SP-1", plotterAddress) + "</CombinedDeviceInfoList></DeviceList>");

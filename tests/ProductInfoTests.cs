@@ -41,8 +41,6 @@ namespace BranoZa.Tests
             string opener = Path.Combine(run.Home, "bin", "xdg-open");
             File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" >> \"$HOME/opened.txt\"\n");
             System.Diagnostics.Process.Start("chmod", "+x \"" + opener + "\"").WaitForExit();
-            Directory.CreateDirectory(Kept(""));
-            File.Copy(Path.Combine(Bin, "Device", "StandIn", "PrinterStandIn.fmi"), Kept("PrinterStandIn.fmi"));
             Directory.CreateDirectory(run.AppData);
             File.WriteAllText(Path.Combine(run.AppData, "DeviceList.xml"), "<DeviceList><CombinedDeviceInfoList><CombinedDeviceInfo NickName=\"SP\" SeriesName=\"StandIn\"><ModelInfo LongModelName=\"StandIn Printer SP-1\" MibModelName=\"SP-1\" /></CombinedDeviceInfo></CombinedDeviceInfoList></DeviceList>");
         }

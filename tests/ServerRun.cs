@@ -42,9 +42,9 @@ namespace BranoZa.Tests
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             // The exe and its .config are copied (Mono finds the .config beside the exe's real
-            // path); the rest is linked.
+            // path); the rest is linked, the device descriptions (Device/<series>) as well.
             string app = Path.Combine(Home, "app");
-            foreach (string dir in new[] { Bin, Path.Combine(Bin, "Language"), Path.Combine(Bin, "Components") }.Where(Directory.Exists))
+            foreach (string dir in new[] { Bin, Path.Combine(Bin, "Language"), Path.Combine(Bin, "Components") }.Concat(Directory.GetDirectories(Path.Combine(Bin, "Device"))).Where(Directory.Exists))
             {
                 string to = Path.Combine(app, dir.Substring(Bin.Length).TrimStart('/'));
                 Directory.CreateDirectory(to);
