@@ -41,8 +41,9 @@ namespace BranoZa.Tests
             run.StartApp();
 
             run.PressF5(() => File.Exists(Kept("GlobalMessage.xml")) && File.ReadAllText(Kept("GlobalMessage.xml")).Contains("first"));
-            // Kept with the server's time, so the next update asks before it downloads again.
-            Assert.Equal(File.GetLastWriteTimeUtc(served).ToString("s"), File.GetLastWriteTimeUtc(Kept("GlobalMessage.xml")).ToString("s"));
+            // Kept with the server's time (set once the file is written), so the next update asks before it downloads again.
+            string time = File.GetLastWriteTimeUtc(served).ToString("s");
+            Assert.Equal(time, ServerRun.Until(() => File.GetLastWriteTimeUtc(Kept("GlobalMessage.xml")).ToString("s") is var kept && kept == time ? kept : null, 5000));
 
             File.WriteAllText(served, File.ReadAllText(served).Replace("first", "second"));
             File.SetLastWriteTimeUtc(served, DateTime.UtcNow.AddMinutes(1));
