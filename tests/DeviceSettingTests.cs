@@ -142,6 +142,14 @@ namespace BranoZa.Tests
             return Encoding.UTF8.GetString(data);
         }
 
+        /// <summary>The saved device list once it meets the condition, read only when the program has
+        /// written all of it; null when it does not in time.</summary>
+        string SavedDeviceList(Func<string, bool> condition, int timeoutMs)
+        {
+            string xml = null;
+            return SpinWait.SpinUntil(() => { try { xml = DeviceListXml(DeviceListFile); return condition(xml); } catch (Exception) { return false; } }, timeoutMs) ? xml : null;
+        }
+
         /// <summary>A DeviceList.xml as the program writes it (the program turns it into DeviceList.xmlc).</summary>
         void WriteDeviceList(params (string nickName, string address, string serial)[] devices)
         {
@@ -173,9 +181,8 @@ namespace BranoZa.Tests
             Assert.Contains("Ready to print", names);
             Press("OK");
 
-            // Read once the program has written the whole file.
-            string xml = null;
-            Assert.True(SpinWait.SpinUntil(() => { try { xml = DeviceListXml(DeviceListFile); return true; } catch (Exception) { return false; } }, 30000));
+            string xml = SavedDeviceList(saved => true, 30000);
+            Assert.NotNull(xml);
             Assert.Contains("IpAddress=\"" + address + "\"", xml);
             Assert.Contains("LongModelName=\"StandIn Printer SP-1\"", xml);
             Assert.Contains("SerialNumber=\"SI000123\"", xml);
@@ -251,8 +258,7 @@ namespace BranoZa.Tests
             Press("OK");
 
             // The devices that do not answer are asked for their status first, then the list is saved.
-            // (The file can be read while the program writes it.)
-            Assert.True(SpinWait.SpinUntil(() => { try { return NickNames(DeviceListXml(DeviceListFile)).SequenceEqual(new[] { "Delta", "Alpha" }); } catch (Jaltavel.RcfCodec.RcfException) { return false; } }, 60000));
+            Assert.NotNull(SavedDeviceList(saved => NickNames(saved).SequenceEqual(new[] { "Delta", "Alpha" }), 60000));
         }
 
         [Fact]
@@ -288,7 +294,7 @@ namespace BranoZa.Tests
             Press("Check Connection");
             Assert.NotNull(WaitForWindow("^SI000456$"));
             Press("OK");
-            Assert.True(SpinWait.SpinUntil(() => { try { return DeviceListXml(DeviceListFile).Contains("SI000456"); } catch (Exception) { return false; } }, 30000));
+            Assert.NotNull(SavedDeviceList(saved => saved.Contains("SI000456"), 30000));
             other.StandardInput.WriteLine("quit");
             other.WaitForExit();
             StartPrinter((file, args, input) => Run(file, "stubs/PrinterStandIn.exe --address " + added + " --serial SI000456 --fmi 9.99", input), out other);

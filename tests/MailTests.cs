@@ -392,10 +392,7 @@ namespace BranoZa.Tests
                 printerSays("printing on");
                 printerSays("ink M 5");
                 Assert.Equal(5, smtp.Mails(6, 15000).Length);
-                ServerRun.Xdotool("mousemove 12 12 click 3");
-                Thread.Sleep(800);
-                ServerRun.Xdotool("mousemove 55 53 click 1");
-                Assert.True(run.App.WaitForExit(30000), "the program ends");
+                Assert.True(run.ExitFromTray(), "the program ends");
             }
             finally
             {

@@ -36,10 +36,7 @@ namespace BranoZa.Tests
             Thread.Sleep(2000);
 
             // On exit the device list keeps what the server answered.
-            ServerRun.Xdotool("mousemove 12 12 click 3");
-            Thread.Sleep(800);
-            ServerRun.Xdotool("mousemove 55 53 click 1");
-            Assert.True(run.App.WaitForExit(30000), "the program ends");
+            Assert.True(run.ExitFromTray(), "the program ends");
             Jaltavel.RcfCodec.Rcf.Decode(Path.Combine(run.AppData, "DeviceList.xmlc"), out byte[] data, out string name);
             string devices = System.Text.Encoding.UTF8.GetString(data);
             Assert.Contains("ComputerName=\"OTHER-PC\"", devices);

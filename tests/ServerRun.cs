@@ -108,6 +108,15 @@ namespace BranoZa.Tests
 
         public int CountRequests(string path) { lock (Requests) return Requests.Count(r => r.Contains(path)); }
 
+        /// <summary>Exits the program from the tray menu (its last item); tells whether it ended in time.</summary>
+        public bool ExitFromTray()
+        {
+            Xdotool("mousemove 12 12 click 3");
+            Thread.Sleep(800);
+            Xdotool("mousemove 55 53 click 1");
+            return App.WaitForExit(30000);
+        }
+
         /// <summary>Clicks the shown window (a button, a link) with that name, the newest where several
         /// have it (a dialog's Log In over the status strip's).</summary>
         public static void Press(string name) => Click(Until(() => Windows("^" + name + "$").OrderBy(long.Parse).LastOrDefault()), 5, 5);
