@@ -291,11 +291,21 @@ namespace BranoZa.Tests
         [Fact]
         public void KeptListIsListedAtStartWithoutTheServer()
         {
-            // The list an earlier run downloaded; no server runs.
+            // The list and the server resource an earlier run downloaded; no server runs.
             Directory.CreateDirectory(Path.Combine(run.AppData, "ResourceUpdater"));
             File.Copy(Path.Combine(Bin, "stubs", "Public", "ResourceUpdater", "UpdateResourceInfo.xml"), Path.Combine(run.AppData, "ResourceUpdater", "UpdateResourceInfo.xml"));
+            XElement resource = XElement.Load(Path.Combine(Bin, "stubs", "ServerResource.xml"));
+            resource.SetAttributeValue("DefaultServer", run.Url);
+            resource.Save(Path.Combine(run.AppData, "ServerResource.xml"));
             run.StartApp();
+            ServerRun.Click(RunUpdateAsks(), 10, 10);
+            // The updater cannot be downloaded: the program stays, Run Update asks again and the menus work.
+            ServerRun.Until(() => ServerRun.Windows("^OK$").Length == 0);
             RunUpdateAsks();
+            ServerRun.Press("Cancel");
+            run.Menu(125, 0);
+            Assert.NotNull(ServerRun.Until(() => ServerRun.Windows("^Welsalio ID Login$").FirstOrDefault()));
+            Assert.False(run.App.HasExited);
         }
 
         [Fact]

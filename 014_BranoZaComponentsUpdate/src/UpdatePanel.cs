@@ -354,12 +354,21 @@ namespace BranoZa.Components.Update
                     this.BeginInvoke(this.PanelController.ApplicationExit);
                 }
             };
-            updater.UpdateIsEnd += (s, ev) =>
+            Action ended = () =>
             {
                 this.PanelController.RemoveWorkingResourceUpdater(updater);
                 this.PanelController.NotifyUpdaterIdleStatus(updater);
                 this.SetMenuOperationEnableHandler?.Invoke(true);
                 this.ShowSelection();
+            };
+            updater.UpdateIsEnd += (s, ev) => ended();
+            // Without a SynchronizeObject no UpdateIsEnd comes; an updater that did not start gives the program back.
+            updater.UpdaterProcessStartCanceled += (s, ev) =>
+            {
+                if (needAppExit)
+                {
+                    this.BeginInvoke(ended);
+                }
             };
 
             this.updateButton.Enabled = false;
