@@ -16,8 +16,9 @@ namespace BranoZa.Components.EventMail
         {
             this.DeviceViewStatus = new DataGridViewStatus();
 
-            // カラム幅の初期値
-            this.DeviceViewStatus.ColumnWidths = new int[] { 100, 143, 94, 79, 90, 104 };
+            // カラム幅の初期値: the watch picture's column fits its picture, and the last, Status, the
+            // "Management setting required" link and the status texts, so all show at the window's first size.
+            this.DeviceViewStatus.ColumnWidths = new int[] { 100, 24, 94, 79, 90, 104, 180 };
         }
 
         #region IXmlIO メンバ

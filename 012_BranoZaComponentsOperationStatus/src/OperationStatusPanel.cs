@@ -111,8 +111,9 @@ namespace BranoZa.Components.OperationStatus
 			// The label is exactly one text line high, so the centring in
 			// MoveLoginLogoutComponents centres the text itself.
 			welsalioIDLabel.Height = welsalioIDLabel.Font.Height;
-			// Mono draws no text in a Label exactly one font height high; one pixel more draws it.
-			if (Type.GetType("Mono.Runtime") != null) welsalioIDLabel.Height++;
+			// Mono draws a Label's text about three pixels lower than the font's height allows (none
+			// at all in a label exactly that high); four pixels more draw it whole, descenders too.
+			if (Type.GetType("Mono.Runtime") != null) welsalioIDLabel.Height += 4;
 
 			// Must run before the StopClick subscription and ChangeDrawPosition, which use
 			// progressPanel and the animation windows created here.
