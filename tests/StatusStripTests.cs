@@ -31,10 +31,14 @@ namespace BranoZa.Tests
 
         static string Output(string file, string args) => ServerRun.Output(file, args);
 
-        /// <summary>Dark pixels of the progress message line (the panel's text, left of Stop); a capture
-        /// that gives no number (the window not ready to be captured) is taken again.</summary>
-        int MessagePixels() => int.Parse(ServerRun.Until(() => Regex.Match(Output("bash", "-c \"import -window " + run.MainWindow + " png:- | convert png:- -crop 290x20+258+" + (StripTop + 18)
-            + " +repage -colorspace gray -threshold 50% -negate -format '%[fx:round(w*h*mean)]' info:\""), "^\\d+$") is Match m && m.Success ? m.Value : null));
+        /// <summary>Dark pixels of a window's capture, cut to a part of it where crop names one (convert's
+        /// "-crop WxH+X+Y +repage"); a capture that gives no number (the window not ready to be captured)
+        /// is taken again.</summary>
+        static int DarkPixels(string window, string crop = "") => int.Parse(ServerRun.Until(() => Regex.Match(Output("bash", "-c \"import -window " + window + " png:- | convert png:- " + crop
+            + " -colorspace gray -threshold 50% -negate -format '%[fx:round(w*h*mean)]' info:\""), "^\\d+$") is Match m && m.Success ? m.Value : null));
+
+        /// <summary>Dark pixels of the progress message line (the panel's text, left of Stop).</summary>
+        int MessagePixels() => DarkPixels(run.MainWindow, "-crop 290x20+258+" + (StripTop + 18) + " +repage");
 
         /// <summary>Clicks Stop, the strip's only small square window (its place follows the font's scaling).</summary>
         void ClickStop()
@@ -114,7 +118,7 @@ namespace BranoZa.Tests
             ServerRun.Press("Log In");
             // The strip shows the ID (its label draws it), and Log Out in place of Log In.
             string label = ServerRun.Until(() => ServerRun.Windows("^" + Regex.Escape(Id) + "$").FirstOrDefault());
-            ServerRun.Until(() => int.Parse(Output("bash", "-c \"import -window " + label + " png:- | convert png:- -colorspace gray -threshold 50% -negate -format '%[fx:round(w*h*mean)]' info:\"")) > 0);
+            ServerRun.Until(() => DarkPixels(label) > 0);
 
             ServerRun.Press("Log Out");
             ServerRun.Until(() => ServerRun.Windows("^Log In$").FirstOrDefault());
