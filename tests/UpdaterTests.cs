@@ -133,6 +133,27 @@ namespace BranoZa.Tests
         }
 
         [Fact]
+        public void SilentUpdateThatCannotWriteAFileSaysSoAndEndsWithAnError()
+        {
+            File.WriteAllText(InstalledExe, "old");
+            Process.Start("chattr", "+i \"" + InstalledExe + "\"").WaitForExit();
+            try
+            {
+                StartUpdater("-silent -bootFileName \"" + InstalledExe + "\" -language en");
+
+                // The locked file stops the copy: its message, then the end, and the old program is not started.
+                string ok = Windows("^OK$").First();
+                Assert.True(SpinWait.SpinUntil(() => { Click(ok, 10, 10); return updater.WaitForExit(3000); }, 60000), "the updater ends");
+                Assert.Equal(1, updater.ExitCode);
+                Assert.Empty(StartedFromInstall());
+            }
+            finally
+            {
+                Process.Start("chattr", "-i \"" + InstalledExe + "\"").WaitForExit();
+            }
+        }
+
+        [Fact]
         public void CancelLeavesTheFolderAsItWas()
         {
             File.WriteAllText(InstalledExe, "old");

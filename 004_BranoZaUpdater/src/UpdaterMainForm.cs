@@ -81,7 +81,14 @@ namespace BranoZa_Updater
             // exits once copying is done, and Welsalio BranoZa is not started on this path.
             System.Threading.Thread thr = new System.Threading.Thread(() =>
             {
-                this.CopyResourceFiles();
+                try
+                {
+                    this.CopyResourceFiles();
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                }
                 Application.Exit();
             });
             thr.Start();
@@ -98,7 +105,16 @@ namespace BranoZa_Updater
             this.progressForm.Update();
             this.progressForm.SetProgress(0);
             System.Threading.Thread.Sleep(2000);
-            this.CopyResourceFiles();
+            try
+            {
+                this.CopyResourceFiles();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                Environment.ExitCode = 1;
+                return;
+            }
             this.BootWelsalioBranoZa();
         }
 

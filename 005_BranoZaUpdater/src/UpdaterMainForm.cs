@@ -105,7 +105,17 @@ namespace BranoZa_Updater
             this.progressForm.Update();
             this.progressForm.SetProgress(0);
             Thread.Sleep(2000);
-            CopyResourceFiles();
+            try
+            {
+                CopyResourceFiles();
+            }
+            catch (Exception ex)
+            {
+                // The exit code stays non-zero for the program that waits on this one.
+                MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                Environment.ExitCode = 1;
+                return;
+            }
 
             BootWelsalioBranoZa();
         }
