@@ -83,10 +83,17 @@ namespace BranoZa_Updater
 
             // The thread is not a background thread, so the process stays alive until the copy
             // finishes. Application.Exit then closes all forms from this worker thread once the
-            // copy has succeeded.
+            // copy has ended, after any failure has been shown to the user.
             Thread tr = new Thread(delegate()
             {
-                CopyResourceFiles();
+                try
+                {
+                    CopyResourceFiles();
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
                 Application.Exit();
             });
             tr.Start();
@@ -225,7 +232,7 @@ namespace BranoZa_Updater
                     UpdateProgressForm((int)((float)(100 * count) / totalCount));
                     // Any write failure ends both loops. Files already written stay overwritten,
                     // later ones are not written, and the exception goes out to the caller. In the
-                    // async path that means Application.Exit is not reached.
+                    // async path the caller shows the error and then exits.
                     System.IO.File.WriteAllBytes(kvp.Key, kvp.Value);
                     count++;
                     // The pause adds up: 30 files times 150 ms is at least 4.5 seconds, on top of
