@@ -115,9 +115,9 @@ namespace BranoZa.Common.Device
         public XElement ToXElement()
         {
             XElement element = new XElement(NODE_NAME);
-            // DateTime.ToString uses the current culture for separators, while Create parses as
-            // ja-JP.
-            string dateString = DateTime.ToString(DATE_FORMAT);
+            // Formatted with the invariant culture so the separators stay '/' and ':', which
+            // Create parses as ja-JP.
+            string dateString = DateTime.ToString(DATE_FORMAT, CultureInfo.InvariantCulture);
             element.Add(new XAttribute("DateTime", dateString));
 
             if (!String.IsNullOrEmpty(SystemSetting))
