@@ -282,7 +282,7 @@ namespace BranoZa.Common
 			new string[] { "  ", "OPEN" },
 
 			new string[] { "WF", "OPEN" },	// Wallis and Futuna
-			new string[] { "UK", "DGB" },	// United Kindom
+			new string[] { "GB", "DGB" },	// United Kindom
 			new string[] { "IO", "OPEN" },	// British Indian Ocean Territory
 			new string[]   { "VG", "DGA" },	// British Virgin Islands
 			new string[] { "KR", "GEN" },	// Korea, Republic of
@@ -363,10 +363,11 @@ namespace BranoZa.Common
                 // 128 is the byte size of the allocation and is also passed as the size argument.
                 int bufferSize = 128;
                 buffer = Marshal.AllocHGlobal(bufferSize);
-                // The return value of GetGeoInfo is not checked; the string is read from the
-                // buffer regardless.
-                GetGeoInfo(geoId, SYSGEOTYPE.GEO_ISO2, buffer, bufferSize, 0);
-                result = Marshal.PtrToStringAuto(buffer);
+                // The string is read from the buffer only when GetGeoInfo reports success.
+                if (GetGeoInfo(geoId, SYSGEOTYPE.GEO_ISO2, buffer, bufferSize, 0) > 0)
+                {
+                    result = Marshal.PtrToStringAuto(buffer);
+                }
             }
             catch (Exception ex)
             {
