@@ -401,10 +401,12 @@ namespace BranoZa.Common.SoftwareCenter
                 foreach (XElement e in element.Elements(SoftwareContent.NODE_NODE))
                 {
                     Language l;
-                    // A failed content parse returns null under key zero; a second failure tries
-                    // to add zero again and throws, so the whole entry becomes null.
+                    // A failed content parse returns null and is skipped.
                     SoftwareContent content = SoftwareContent.Create(e, out l);
-                    entry.ContentList.Add(l, content);
+                    if (content != null)
+                    {
+                        entry.ContentList.Add(l, content);
+                    }
                 }
             }
             catch (Exception ex)
@@ -429,9 +431,12 @@ namespace BranoZa.Common.SoftwareCenter
             this.Clear();
             foreach (XElement entryElement in element.Elements("SoftwareInfoEntry"))
             {
-                // Entries that fail to parse are added as null.
+                // Entries that fail to parse are skipped.
                 var entry = SoftwareInfoEntry.Create(entryElement);
-                this.Add(entry);
+                if (entry != null)
+                {
+                    this.Add(entry);
+                }
             }
         }
 
