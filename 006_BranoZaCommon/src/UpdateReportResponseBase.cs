@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Xml;
 using System.Xml.Linq;
 
 namespace BranoZa.Common
@@ -136,9 +137,17 @@ namespace BranoZa.Common
         /// <returns>生成されたインスタンス。読み込みに失敗した場合はnull。</returns>
         public static T Create<T>(byte[] bytes) where T : UpdateReportResponseBase, new()
         {
-            // Invalid XML makes XElement.Parse throw here, outside the catch, so it does not
-            // become null.
-            return Create<T>(XElement.Parse(Encoding.UTF8.GetString(bytes)));
+            // Invalid XML makes XElement.Parse throw here; that is turned into null.
+            XElement element;
+            try
+            {
+                element = XElement.Parse(Encoding.UTF8.GetString(bytes));
+            }
+            catch (XmlException)
+            {
+                return default(T);
+            }
+            return Create<T>(element);
         }
 
         /// <summary>
