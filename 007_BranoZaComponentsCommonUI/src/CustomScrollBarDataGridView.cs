@@ -155,7 +155,7 @@ namespace BranoZa.Components.CommonUI
                     // Pixels of drag per step. Example: bar 200, box 50 and MaximumValue 5 give 30
                     // pixels. MaximumValue must be non-zero here; the box-equals-bar check in
                     // OnMouseDown is what keeps a drag from starting when it is 0.
-                    int moveRange = (this.barRect.Width - this.boxRect.Width) / this.MaximumValue;
+                    int moveRange = Math.Max(1, (this.barRect.Width - this.boxRect.Width) / this.MaximumValue);
 
                     // The anchor only moves once a whole step has been taken, so slow drags add up
                     // until they cross the threshold.
@@ -302,16 +302,16 @@ namespace BranoZa.Components.CommonUI
             {
                 if (this.Value > 0)
                 {
-                    // Index 1 is treated as the left end here, so stepping back from it sets Value
+                    // Index 0 is treated as the left end here, so stepping back from it sets Value
                     // to 0 without moving the grid further.
-                    if (this.dataGridView.FirstDisplayedScrollingColumnIndex != 1)
+                    if (this.dataGridView.FirstDisplayedScrollingColumnIndex != 0)
                     {
                         this.dataGridView.FirstDisplayedScrollingColumnIndex -= 1;
                         this.Value = this.dataGridView.FirstDisplayedScrollingColumnIndex;
                     }
                     else
                     {
-                        this.dataGridView.FirstDisplayedScrollingColumnIndex = 1;
+                        this.dataGridView.FirstDisplayedScrollingColumnIndex = 0;
                         this.Value = 0;
                     }
                 }
@@ -384,7 +384,7 @@ namespace BranoZa.Components.CommonUI
                 if (this.scrollBoxDragFlag && dataGridView.RowCount !=0)
                 {
                     int deltaY = e.Location.Y - this.oldMouseLocation.Y;
-                    int moveRange = (this.barRect.Height - this.boxRect.Height) / this.MaximumValue;
+                    int moveRange = Math.Max(1, (this.barRect.Height - this.boxRect.Height) / this.MaximumValue);
 
                     if (Math.Abs(deltaY) >= moveRange)
                     {
