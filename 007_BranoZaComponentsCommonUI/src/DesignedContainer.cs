@@ -309,7 +309,11 @@ namespace BranoZa.Components.CommonUI
 		protected override void OnResize(EventArgs e) 
 		{
 			base.OnResize(e);
+			this.UpdatePanelBounds();
+		}
 
+		private void UpdatePanelBounds()
+		{
             int x = this.Padding.Left;
             int y = headerLabel.Bottom + panel.Margin.Top;
             int width = headerLabel.Width;
@@ -354,10 +358,10 @@ namespace BranoZa.Components.CommonUI
 		private void UpdateLabelLayout(DesignedContainer.DesignedPanelLabel label)
 		{
 			int height = 0;
-			// Text is measured only once the handle exists, since CreateGraphics needs one.
-			if (label.Created && !label.IsDisposed && !string.IsNullOrEmpty(label.Text))
+			// Before the label's handle exists the text is measured on a screen graphics instead.
+			if (!label.IsDisposed && !string.IsNullOrEmpty(label.Text))
 			{
-				using (Graphics g = label.CreateGraphics())
+				using (Graphics g = label.Created ? label.CreateGraphics() : Graphics.FromHwnd(IntPtr.Zero))
 				{
 					SizeF size = g.MeasureString(label.Text, label.Font);
 					int measuredHeight = (int) (size.Height + 1);
@@ -370,6 +374,7 @@ namespace BranoZa.Components.CommonUI
 				height = height == 0 ? label.LineWidth : height + label.LineMargin + label.LineWidth;
 			}
 			label.Height = height;
+			this.UpdatePanelBounds();
 			label.Invalidate();
 		}
 
