@@ -172,10 +172,10 @@ namespace BranoZa.Components.CommonUI
 		{
 			base.OnPaint(pe);
 			// The base image and this state image are both drawn. The state image is drawn at the
-			// clip rectangle's origin without scaling.
+			// control's origin without scaling.
 			Image img = this.Image;
 			if (img != null)
-				pe.Graphics.DrawImageUnscaled(img, pe.ClipRectangle);
+				pe.Graphics.DrawImageUnscaled(img, Point.Empty);
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)
@@ -193,8 +193,14 @@ namespace BranoZa.Components.CommonUI
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
-			// Invalidates on every move so the hover image shows right away. There is no leave
-			// handler, so the hover image can remain after the pointer exits.
+			// Invalidates on every move so the hover image shows right away. The leave handler
+			// repaints once the pointer exits.
+			this.Invalidate();
+		}
+
+		protected override void OnMouseLeave(EventArgs e)
+		{
+			base.OnMouseLeave(e);
 			this.Invalidate();
 		}
 
