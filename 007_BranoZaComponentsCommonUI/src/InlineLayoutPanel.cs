@@ -41,7 +41,7 @@ namespace BranoZa.Components.CommonUI
 
         void InlineLayoutPanel_ControlAdded(object sender, ControlEventArgs e)
         {
-            ((ImageLabel)e.Control).Relayout();
+            if (e.Control is ImageLabel) ((ImageLabel)e.Control).Relayout();
             Relayout();
         }
 
@@ -78,6 +78,7 @@ namespace BranoZa.Components.CommonUI
                     // always placed, even when it is wider than the panel.
                     if (width + c.Width > this.Width && width != 0)
                     {
+                        c.ResumeLayout();
                         break;
                     }
                     i++;
@@ -92,6 +93,7 @@ namespace BranoZa.Components.CommonUI
                     {
                         prevHeight = c.Height;
                     }
+                    c.ResumeLayout();
                 }
                 // No gap above the first line, marginTop between later lines.
                 currentTop += currentTop == 0 ? 0 : marginTop;
