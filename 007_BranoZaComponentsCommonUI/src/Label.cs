@@ -30,7 +30,12 @@ namespace BranoZa.Components.CommonUI
 		public LabelType Type
 		{
 			get { return type; }
-			set { type = value; }
+			set
+			{
+				type = value;
+				fontSize = (value == LabelType.Headline || value == LabelType.SubHeadline) ? 12 : 10;
+				this.Font = new Font(this.Font.FontFamily, fontSize);
+			}
 		}
 
 		private StringFormat strFormat = new StringFormat();
@@ -45,7 +50,7 @@ namespace BranoZa.Components.CommonUI
 			this.strFormat.LineAlignment = StringAlignment.Center;
 
 			// Runs before any caller can set Type, so type is still Headline here and the font is
-			// always 12; a later Type change does not update fontSize or Font.
+			// always 12; a later Type change updates fontSize and Font in the Type setter.
 			switch (this.type)
 			{
 				case LabelType.Headline:
