@@ -480,7 +480,7 @@ public class ListView : System.Windows.Forms.ListView, IVScrollControl
         base.OnPaint(e);
 
         Size size = controller.ScrollBar.Size;
-        Bitmap bitmap = new(size.Width, size.Height);
+        using Bitmap bitmap = new(size.Width, size.Height);
 
         controller.ScrollBar.DrawToBitmap(bitmap, controller.ScrollBar.ClientRectangle);
         e.Graphics.DrawImage(bitmap, 0, 0);
@@ -537,7 +537,6 @@ public class ListView : System.Windows.Forms.ListView, IVScrollControl
             case WM_DESTROY:
                 // The header subclass is released before the native windows are destroyed.
                 header.ReleaseHandle();
-                base.WndProc(ref m);
                 break;
             case WM_SETFONT:
                 // Every font set on the list is replaced with a font of size itemFontHeight (13)
