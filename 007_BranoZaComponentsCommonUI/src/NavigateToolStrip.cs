@@ -36,7 +36,7 @@ public class NavigateToolStrip : ToolStrip
 
         protected override void OnRenderToolStripBackground(ToolStripRenderEventArgs e)
         {
-            Rectangle rect = e.ToolStrip.Bounds;
+            Rectangle rect = new(Point.Empty, e.ToolStrip.Size);
             // Shrinks the fill by one pixel at the top and bottom so the border lines stay
             // visible.
             rect.Inflate(0, -1);
@@ -53,12 +53,12 @@ public class NavigateToolStrip : ToolStrip
             // show.
             if (DisableUpperBorder)
             {
-                Rectangle rect = e.ToolStrip.Bounds;
+                Rectangle rect = new(Point.Empty, e.ToolStrip.Size);
                 e.Graphics.DrawLine(toolStripBorderPen, rect.X, rect.Bottom - 2, rect.Width, rect.Bottom - 2);
             }
             else
             {
-                Rectangle rect = e.ToolStrip.Bounds;
+                Rectangle rect = new(Point.Empty, e.ToolStrip.Size);
                 rect.X -= 1;
                 rect.Width += 2;
                 rect.Height -= 2;
