@@ -116,6 +116,8 @@ namespace BranoZa.Components.CommonUI
 		private void Parent_SizeChanged(object sender, System.EventArgs e)
 		{
 			// Leaves a strip at the right and bottom of the parent for the scroll bar.
+			if (this.Parent == null)
+				return;
 			this.Size=new Size(this.Parent.Width-ScrollBar.ARROW_BUTTON_WIDTH,this.Parent.Height-ScrollBar.ARROW_BUTTON_HEIGHT);
 		}
 
@@ -205,7 +207,7 @@ namespace BranoZa.Components.CommonUI
 		private void SetPanelSize()
 		{ 
 			//Panel에서 좌우,상하의 폭 얻기
-			int left = this.Left, right = this.Right, top = this.Top, bottom = this.Bottom;
+			int left = 0, right = this.Width, top = 0, bottom = this.Height;
 
 			//ScrollBar Y축 최대값 얻기
 			foreach (Control control in this.Controls)
