@@ -61,15 +61,15 @@ namespace BranoZa.Components.CommonUI
 		private void contentControl_Layout(object sender, LayoutEventArgs e)
 		{
 			// Limits follow the content's MinimumSize and MaximumSize each time it lays out, and
-			// until then the minimum height is 100. An int.MaxValue limit is cut by two margins,
-			// the same as the field's starting value.
+			// until then the minimum height is 100. A zero (unset) or int.MaxValue limit becomes
+			// int.MaxValue cut by two margins, the same as the field's starting value.
 			minimum=contentControl.MinimumSize;
 			maximum=contentControl.MaximumSize;
 
-			if (maximum.Width==int.MaxValue)
+			if (maximum.Width==int.MaxValue || maximum.Width==0)
 				maximum.Width=int.MaxValue - 2 * contentControlMargin;
 
-			if (maximum.Height==int.MaxValue)
+			if (maximum.Height==int.MaxValue || maximum.Height==0)
 				maximum.Height=int.MaxValue - 2 * contentControlMargin;
 		}
 		private void contentControl_LocationChanged(object sender, EventArgs e)
@@ -265,7 +265,7 @@ namespace BranoZa.Components.CommonUI
 				{
 					Height=minimum.Height + resizeButtonWidth + 2 * contentControlMargin;
 				}
-				else if (newHeight>(maximum.Height+resizeButtonWidth +2 * contentControlMargin))
+				else if (newHeight - resizeButtonWidth - 2 * contentControlMargin > maximum.Height)
 				{
 					Height = maximum.Height + resizeButtonWidth + 2 * contentControlMargin;
 				}
