@@ -196,7 +196,7 @@ namespace BranoZa.Components.CommonUI
 				{
 					Height=minimum.Height + resizeButtonWidth;
 				}
-				else if (newHeight > (maximum.Height  + resizeButtonWidth ))
+				else if (maximum.Height > 0 && newHeight - resizeButtonWidth > maximum.Height)
 				{
 					Height=maximum.Height + resizeButtonWidth; 
 				}
