@@ -164,6 +164,7 @@ namespace BranoZa.Components.CommonUI
         case 0x101:
         case 0x113:
         case 0x201:            // 单击鼠标左键
+        case 0x20A:            // mouse wheel
           // Asks the control for its first visible line and keeps that as the scroll value.
           topLineIndex = SendMessage(this.Handle.ToInt32(), 0xce, 0, 0);
 
