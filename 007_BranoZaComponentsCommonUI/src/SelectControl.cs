@@ -178,6 +178,7 @@ namespace BranoZa.Components.CommonUI
             if (window.Parent != null)
             {
                 window.Parent.Controls.Add(coverPanel);
+                coverPanel.Size = window.Parent.Size;
             }
             coverPanel.BringToFront();
             coverPanel.Visible = false;
@@ -282,7 +283,10 @@ namespace BranoZa.Components.CommonUI
         {
             // Keeps the backdrop covering the whole parent so clicks outside the drop-down reach
             // it.
-            coverPanel.Size = this.Parent.Size;
+            if (this.Parent != null)
+            {
+                coverPanel.Size = this.Parent.Size;
+            }
         }
 
         #region Handlers for button clicked, moved into, moved out and more.
