@@ -175,9 +175,9 @@ namespace BranoZa.Components.CommonUI
 
         private void PaintHoverBackground(PaintEventArgs e)
         {
-            // Gradient and outline use the clip rectangle, so a partial repaint draws a border
-            // around that part only.
-            Rectangle rect = e.ClipRectangle;
+            // Gradient and outline use the client rectangle, so a partial repaint draws the
+            // border around the whole button.
+            Rectangle rect = ClientRectangle;
             using (LinearGradientBrush b = new LinearGradientBrush(rect, color_hoverTop, color_hoverBottom, 90F))
             {
                 e.Graphics.FillRectangle(b, rect);
@@ -187,7 +187,7 @@ namespace BranoZa.Components.CommonUI
         private void PaintPressBackground(PaintEventArgs e)
         {
 
-            Rectangle rect = e.ClipRectangle;
+            Rectangle rect = ClientRectangle;
             using (LinearGradientBrush b = new LinearGradientBrush(rect, color_pressTop, color_pressBottom, 90F))
             {
                 e.Graphics.FillRectangle(b, rect);
