@@ -36,12 +36,22 @@ namespace BranoZa.Components.CommonUI
         public Control Panel1
         {
             get => upperPanel;
-            set => upperPanel = value;
+            set
+            {
+                Controls.Remove(upperPanel);
+                upperPanel = value;
+                Controls.Add(upperPanel);
+            }
         }
         public Control Panel2
         {
             get => bottomPanel;
-            set => bottomPanel = value;
+            set
+            {
+                Controls.Remove(bottomPanel);
+                bottomPanel = value;
+                Controls.Add(bottomPanel);
+            }
         }
         /// <summary>
         /// The split is top and bottom, so the splitter's "width" is the height of the splitter
