@@ -246,10 +246,11 @@ namespace BranoZa.Components.CommonUI
 				bool flag = true;
 				if (this.currentIndex >= 0)
 				{
-					// When the current entry is about:blank, the new URL is not added and the
+					// When the current entry is about:blank, the new URL replaces it and the
 					// index does not move.
 					if (this.historyList[this.currentIndex] == AboutBlankUrl)
 					{
+						this.historyList[this.currentIndex] = urlStr;
 						flag = false;
 					}
 				}
