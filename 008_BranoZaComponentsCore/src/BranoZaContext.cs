@@ -590,6 +590,10 @@ namespace BranoZa.Components.Core
         {
           nextCulture = new CultureInfo("zh-TW");
         }
+        else
+        {
+          nextCulture = CultureInfo.CreateSpecificCulture(this.cultureInfo.Name);
+        }
       }
       else
       {
