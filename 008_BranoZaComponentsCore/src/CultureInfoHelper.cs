@@ -47,7 +47,7 @@ namespace BranoZa.Components.Core
         /// </summary>
         public static void SetCurrentThreadCulture(CultureInfo cultureInfo)
         {
-            CultureInfo specificCulture = CreateSpecificCulture(cultureInfo);
+            CultureInfo specificCulture = CreateSpecificCulture(cultureInfo) ?? CultureInfo.CreateSpecificCulture(cultureInfo.Name);
             Thread.CurrentThread.CurrentCulture = specificCulture;
             Thread.CurrentThread.CurrentUICulture = specificCulture;
         }
