@@ -19,8 +19,8 @@ namespace BranoZa.Components.Core
         /// <returns>変換した日付文字列</returns>
         public static string ToCustomDateString(this DateTime date)
         {
-            // This formats with the current culture, not DateFormatProvider.
-            return date.ToString(CustomDateFormat);
+            // This formats with DateFormatProvider so the result parses back consistently.
+            return date.ToString(CustomDateFormat, DateFormatProvider);
         }
 
         /// <summary>
