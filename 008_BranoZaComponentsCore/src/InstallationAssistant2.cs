@@ -76,11 +76,23 @@ namespace BranoZa.Components.Core
         protected virtual bool InstallationWorkStart()
         {
             bool result = false;
+            Exception error = null;
             ThreadStart procedure = () =>
                 {
-                    TraceInformation("■サーバからインストール情報の取得 [ 開始 ]");
-                    result = ExecuteInstallation();
-                    TraceInformation("■サーバからインストール情報の取得 [ 終了 ]");
+                    try
+                    {
+                        TraceInformation("■サーバからインストール情報の取得 [ 開始 ]");
+                        result = ExecuteInstallation();
+                        TraceInformation("■サーバからインストール情報の取得 [ 終了 ]");
+                    }
+                    catch (ThreadAbortException)
+                    {
+                        throw;
+                    }
+                    catch (Exception ex)
+                    {
+                        error = ex;
+                    }
                 };
             installationThread = new Thread(procedure)
             {
@@ -90,6 +102,8 @@ namespace BranoZa.Components.Core
             installationThread.Start();
             // Blocks the DoWork thread so that result is final before it is returned as e.Result.
             installationThread.Join();    // 呼び出し元はブロックされる
+            if (error != null)
+                throw error;
 
             return result;
         }
