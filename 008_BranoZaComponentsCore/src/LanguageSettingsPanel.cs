@@ -139,7 +139,7 @@ namespace BranoZa.Components.Core {
 			langComboBox.Items.Clear();
 			var cultureInfo = langSetting.CultureInfo;
 
-			if (ResourceService.SupportedCultures?.Length != 0) {
+			if ((ResourceService.SupportedCultures?.Length ?? 0) != 0) {
 				var currentLangIndex = -1;
 				var enIndex = -1;
 
