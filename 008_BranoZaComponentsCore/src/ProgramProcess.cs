@@ -81,7 +81,7 @@ namespace BranoZa.Components.Core
                         // カスタムカーソルなどが使われていると、
                         // プロセスからウィンドウハンドルが取れなくなるため、
                         // 代わりにUSER32.dllのFindWindow()関数を利用
-                        hWnd = Win32.FindWindow(null, windowTilte.ToCharArray());
+                        hWnd = Win32.FindWindow(null, (windowTilte + "\0").ToCharArray());
                     }
 
                     // Returns the first other instance found, even when its handle is zero.
@@ -173,7 +173,17 @@ namespace BranoZa.Components.Core
 
                 // Waits up to timeout_ms for the other instance to release its mutex; a mutex
                 // acquired here is released at once so it is not kept.
-                if (mutex.WaitOne(timeout_ms))
+                bool acquired;
+                try
+                {
+                    acquired = mutex.WaitOne(timeout_ms);
+                }
+                catch (AbandonedMutexException)
+                {
+                    // 既存プロセスが開放せずに終了した場合も、ミューテックスは取得済み
+                    acquired = true;
+                }
+                if (acquired)
                 {
                     // 自分で得たミューテックスは速やかに開放
                     tracer.TraceInformation("ミューテックス取得待ち完了");
