@@ -71,7 +71,7 @@ namespace BranoZa.Components.Core
                 Name = this.GetType().Name
             };
 
-            _thread.Start();
+            _thread.Start(new WaitHandle[] { _threadStopEvent, _showRequestEvent });
         }
         public void StopObserve()
         {
@@ -79,15 +79,17 @@ namespace BranoZa.Components.Core
                 return;
 
             // Set first so WaitAny returns index 0 and the loop exits. Join waits at most one
-            // second; after that the handles are closed regardless.
+            // second; after that the observer thread closes the handles when it exits.
             _threadStopEvent.Set();
-            _thread.Join(1000);
+            bool stopped = _thread.Join(1000);
             _thread = null;
 
-            _threadStopEvent.Close();
+            if (stopped)
+                _threadStopEvent.Close();
             _threadStopEvent = null;
 
-            _showRequestEvent.Close();
+            if (stopped)
+                _showRequestEvent.Close();
             _showRequestEvent = null;
         }
         #endregion
@@ -96,23 +98,29 @@ namespace BranoZa.Components.Core
 
         private void ObserveThreadEntry(object obj)
         {
+            WaitHandle[] waitHandles = (WaitHandle[])obj;
             try
             {
-                while (ObserveRequest())
+                while (ObserveRequest(waitHandles))
                 {
                 }
             }
             catch (ThreadAbortException) { }
             catch (Exception) { throw; }
+            finally
+            {
+                foreach (WaitHandle h in waitHandles)
+                    h.Close();
+            }
         }
 
         private bool ObserveRequest()
         {
-            WaitHandle[] waitHandles = new WaitHandle[]
-            {
-                _threadStopEvent,
-                _showRequestEvent,
-            };
+            return ObserveRequest(new WaitHandle[] { _threadStopEvent, _showRequestEvent });
+        }
+
+        private bool ObserveRequest(WaitHandle[] waitHandles)
+        {
             // WaitAny returns the lowest signalled index, so a stop request wins over a pending
             // show request.
             int index = WaitHandle.WaitAny(waitHandles);
