@@ -130,6 +130,7 @@ namespace BranoZa.Components.Core {
 			updateInfoWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(updateInfoWorker_RunWorkerCompleted);
 			updateInfoWorker.RunWorkerCompleted += UpdateCompleted;
 			updateInfoWorker.WorkerSupportsCancellation = true;
+			invokingWorkersCompletedEvent.Reset();
 			updateInfoWorker.RunWorkerAsync();
 		}
 
@@ -139,6 +140,7 @@ namespace BranoZa.Components.Core {
 
 			// With no registered invokers, no status is shown, but completion handlers still fire.
 			if (this.invokerInstanceList.Count() == 0) {
+				invokingWorkersCompletedEvent.Set();
 				return;
 			}
 			// 更新処理を行うinvokerのリスト。
@@ -164,6 +166,8 @@ namespace BranoZa.Components.Core {
 
 				// ステータスパネル非表示処理
 				UpdateStatus(false);
+			} else {
+				invokingWorkersCompletedEvent.Set();
 			}
 
 			tracer.TraceInformation(string.Format("updateInfoWorker: DoWork End.\n"));
@@ -174,6 +178,12 @@ namespace BranoZa.Components.Core {
 			// invokingWorkers.
 			if (e.Cancelled || e.Error != null) {
 				CancelInvokingWorkers(true);
+				// An error before any invoker started leaves nothing to set the event.
+				lock (this.invokingWorkers) {
+					if (this.invokingWorkers.Count == 0) {
+						invokingWorkersCompletedEvent.Set();
+					}
+				}
 			}
 		}
 
@@ -371,13 +381,25 @@ namespace BranoZa.Components.Core {
 
 			private void worker_DoWork(object sender, DoWorkEventArgs e) {
 				var invoker = e.Argument as IInvokable;
-				ThreadStart imfChecker = new ThreadStart(invoker.OnUpdateLatestInformation);
+				Exception error = null;
+				ThreadStart imfChecker = delegate {
+					try {
+						invoker.OnUpdateLatestInformation();
+					} catch (ThreadAbortException) {
+						throw;
+					} catch (Exception ex) {
+						error = ex;
+					}
+				};
 				wokerThread = new Thread(imfChecker);
 				wokerThread.Name = invoker.ToString();
 				wokerThread.Start();
 				// Join keeps DoWork open until the invoker thread ends, so RunWorkerCompleted
 				// follows the real finish, including an abort.
 				wokerThread.Join();
+				if (error != null) {
+					throw error;
+				}
 			}
 
 			private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
