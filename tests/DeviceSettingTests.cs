@@ -232,6 +232,22 @@ namespace BranoZa.Tests
         }
 
         [Fact]
+        public void NicknameTypedBeforeTheCheckIsKept()
+        {
+            string address = StartPrinter(Run, out Process printer);
+            StartApp();
+            OpenDeviceSettings();
+
+            Xdotool("mousemove --window " + WaitForWindow("^Device Settings$") + " 276 239 click --repeat 3 1 key ctrl+a type Office");
+            EnterAddress(address);
+            Press("Check Connection");
+            Assert.NotNull(WaitForWindow("^SI000123$"));
+            Press("OK");
+
+            Assert.NotNull(SavedDeviceList(saved => NickNames(saved).SequenceEqual(new[] { "Office" }), 30000));
+        }
+
+        [Fact]
         public void DevicesAreReorderedRenamedAndDeletedOnOk()
         {
             WriteDeviceList(("Alpha", "127.255.255.251", "SI000001"), ("Beta", "127.255.255.252", "SI000002"), ("Gamma", "127.255.255.253", "SI000003"));

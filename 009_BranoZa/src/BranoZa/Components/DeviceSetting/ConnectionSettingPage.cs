@@ -455,7 +455,7 @@ namespace BranoZa.Components.DeviceSetting
 
 		private bool IsDefaultNickName(string nickName, ModelInfo modelInfo)
 		{
-			if ( nickName.IndexOf(nickName) == 0) {
+			if ( modelInfo != null && !string.IsNullOrEmpty(modelInfo.MibModelName) && nickName.IndexOf(modelInfo.MibModelName) == 0) {
 				return true;
 			}
 
