@@ -86,8 +86,7 @@ namespace BranoZa.Components.DeviceSetting
 		}
 
 		/// <summary>
-		/// Remove is not handled and throws, so a single row removal from the grid ends up here as
-		/// an exception.
+		/// Remove drops the labels of rows that are no longer in the grid.
 		/// </summary>
 		void SyncRowCollection(CollectionChangeAction action)
 		{
@@ -100,8 +99,29 @@ namespace BranoZa.Components.DeviceSetting
 				{
 					pair.Value.LinkClicked -= new LinkLabelLinkClickedEventHandler(linkLabel_LinkClicked);
 					dataGrid.Controls.Remove(pair.Value);
+					pair.Value.Dispose();
 				}
 				this.rowLinkLabelList.Clear();
+			}
+			else if (action == CollectionChangeAction.Remove)
+			{
+				List<DataGridViewRow> removedRows = new List<DataGridViewRow>();
+				foreach (DataGridViewRow row in this.rowLinkLabelList.Keys)
+				{
+					if (row.DataGridView != dataGrid)
+					{
+						removedRows.Add(row);
+					}
+				}
+				foreach (DataGridViewRow row in removedRows)
+				{
+					RowLinkLabel label = this.rowLinkLabelList[row];
+					label.LinkClicked -= new LinkLabelLinkClickedEventHandler(linkLabel_LinkClicked);
+					dataGrid.Controls.Remove(label);
+					label.Dispose();
+					this.rowLinkLabelList.Remove(row);
+				}
+				return;
 			}
 
 			// 要素が追加された場合は list を追加する。
@@ -143,6 +163,7 @@ namespace BranoZa.Components.DeviceSetting
 		class RowLinkLabel : LinkLabel
 		{
 			private DataGridViewRow attachedRow;
+			private DataGridView attachedGrid;
 
 			/// <summary>
 			/// Tracing is Off by default; raise the level to see the event order.
@@ -155,6 +176,7 @@ namespace BranoZa.Components.DeviceSetting
 				// Hidden until the first grid paint computes its bounds.
 				this.Visible = false;
 				this.attachedRow = row;
+				this.attachedGrid = row.DataGridView;
 
 				this.Name = "RowLinkLabel";
 				this.AutoSize = false;
@@ -167,8 +189,7 @@ namespace BranoZa.Components.DeviceSetting
 				this.TextAlign = ContentAlignment.MiddleLeft;
 
 				this.Text = "RowLinkLabel";
-				// These handlers are never removed, so a discarded label still receives grid
-				// events.
+				// These handlers are removed when the label is disposed.
 				this.attachedRow.DataGridView.Paint += new PaintEventHandler(DataGridView_Paint);
 				this.attachedRow.DataGridView.SelectionChanged += new EventHandler(DataGridView_SelectionChanged);
 				this.attachedRow.DataGridView.GotFocus += new EventHandler(DataGridView_FocusChanged);
@@ -188,6 +209,19 @@ namespace BranoZa.Components.DeviceSetting
 			
 
 			public Size DrawOffset { get; set; }
+
+			protected override void Dispose(bool disposing)
+			{
+				if (disposing && this.attachedGrid != null)
+				{
+					this.attachedGrid.Paint -= new PaintEventHandler(DataGridView_Paint);
+					this.attachedGrid.SelectionChanged -= new EventHandler(DataGridView_SelectionChanged);
+					this.attachedGrid.GotFocus -= new EventHandler(DataGridView_FocusChanged);
+					this.attachedGrid.LostFocus -= new EventHandler(DataGridView_FocusChanged);
+					this.attachedGrid = null;
+				}
+				base.Dispose(disposing);
+			}
 
 			//See Also:DataGridViewNoItemLinkLabel.OnGotFocus()
 			protected override void OnGotFocus(EventArgs e)
