@@ -212,6 +212,8 @@ namespace BranoZa.Components.DeviceSetting.DeviceHistoryInfos
 
             public override string ToString()
             {
+                if (this.Elements.Count == 0)
+                    return "";
                 StringBuilder sb = new StringBuilder();
                 // Joins the items with single spaces, with no space after the last one.
                 for (int i = 0; i < this.Elements.Count - 1; i++)
