@@ -682,7 +682,7 @@ namespace BranoZa.Components.DeviceSetting
                 item.SubItems[1].Text = nickName;
                 item.SubItems[1].ForeColor = color;
 
-                item.SubItems[2].Text = e.CombinedDeviceInfo.ModelInfo.LongModelName;
+                item.SubItems[2].Text = (e.CombinedDeviceInfo.ModelInfo != null) ? e.CombinedDeviceInfo.ModelInfo.LongModelName : string.Empty;
                 item.SubItems[2].ForeColor = color;
 
                 if (e.CombinedDeviceInfo.DeviceInfo.ConnectionSetting.Type == Jaltavel.Device.ConnectionType.Ethernet)
@@ -1186,7 +1186,7 @@ namespace BranoZa.Components.DeviceSetting
             string confirmMessage = null;
             confirmMessage += ResourceService.GetString("DeviceSettingForm_ConfirmUploadDHF");
             confirmMessage += "\r\n\r\n";
-            confirmMessage += String.Format("{0} {1}\r\n", ResourceService.GetString("DeviceSettingForm_StausLabel_ModelName"), info.ModelInfo.LongModelName);
+            confirmMessage += String.Format("{0} {1}\r\n", ResourceService.GetString("DeviceSettingForm_StausLabel_ModelName"), (info.ModelInfo != null) ? info.ModelInfo.LongModelName : string.Empty);
             confirmMessage += String.Format("{0} {1}\r\n", ResourceService.GetString("DeviceSettingForm_StatusLabel_SerialNumber"), info.DeviceInfo.SerialNumber);
             if (MessageBox.Show(this, confirmMessage, Application.ProductName, MessageBoxButtons.OKCancel, MessageBoxIcon.None) != DialogResult.OK)
             {
