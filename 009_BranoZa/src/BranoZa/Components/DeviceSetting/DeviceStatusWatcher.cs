@@ -145,6 +145,11 @@ namespace BranoZa.Components.DeviceSetting
         ManualResetEvent manualEvent;
 
         /// <summary>
+        /// 待機とリセットをまとめて行うためのロック
+        /// </summary>
+        private readonly object notifySyncRoot = new object();
+
+        /// <summary>
         /// 監視開始用スレッド
         /// </summary>
         private Thread notifyerStartThread;
@@ -394,8 +399,8 @@ namespace BranoZa.Components.DeviceSetting
 		/// </summary>
 		private void NotifyerStartThread()
 		{
-			// The dictionary is enumerated on this thread without a lock; Register or UnRegister
-			// during start-up can break the enumeration.
+			// The dictionary is copied before enumeration on this thread, so Register or UnRegister
+			// during start-up does not break the enumeration.
 			int count = this.statusNotifyerList.Count;
 			if (count == 0)
 			{
@@ -408,7 +413,7 @@ namespace BranoZa.Components.DeviceSetting
 			int i = 0;
 
 			// デバイス個々について監視開始
-			var notifyerlist = this.statusNotifyerList;
+			var notifyerlist = this.statusNotifyerList.ToArray();
 			foreach (var pair in notifyerlist)
 			{
 				// 監視開始(同一タイミングで通知しない)
@@ -485,10 +490,15 @@ namespace BranoZa.Components.DeviceSetting
             tracer.TraceInformation("DeviceStatusChanged：開始");
 
             // 他の処理待ち
-            manualEvent.WaitOne();
-            // WaitOne and Reset together admit one notification at a time, but the two calls are
-            // separate, so two threads woken together can both pass.
-            manualEvent.Reset();
+            lock (this.notifySyncRoot)
+            {
+                manualEvent.WaitOne();
+                // WaitOne and Reset are taken together under a lock, so only one notification
+                // is admitted at a time.
+                manualEvent.Reset();
+            }
+            try
+            {
 
             tracer.TraceInformation("DeviceStatusChanged：差分検査");
 
@@ -496,7 +506,7 @@ namespace BranoZa.Components.DeviceSetting
 			if (notifyer != null)
 			{
 				// A notifier no longer in the list, for example after UnRegister, is ignored.
-				var combinedDeviceInfo = statusNotifyerList.GetKey(notifyer);
+				var combinedDeviceInfo = statusNotifyerList.ToArray().FirstOrDefault(pair => pair.Value == notifyer).Key;
 				if (combinedDeviceInfo != null)
 				{
 					// デバイス自身の識別検査
@@ -556,9 +566,12 @@ namespace BranoZa.Components.DeviceSetting
 			}
 
             tracer.TraceInformation("DeviceStatusChanged：終了");
-
-            // インスタンスへの通知を終了
-            manualEvent.Set();
+            }
+            finally
+            {
+                // インスタンスへの通知を終了
+                manualEvent.Set();
+            }
         }
 
         /// <summary>
@@ -741,7 +754,7 @@ namespace BranoZa.Components.DeviceSetting
 				sb.AppendFormat("登録デバイス情報\n");
 				// Lists every registered device so the mismatching status can be matched against
 				// the others.
-				foreach (var item in statusNotifyerList.Keys)
+				foreach (var item in statusNotifyerList.Keys.ToArray())
                 {
 					string serialNumber = string.Empty;
 					if(item.LastValidDeviceInfo.DeviceStatus != null)
