@@ -114,6 +114,11 @@ namespace BranoZa.Components.DeviceSetting.Event
                             counter = 0;
                             buffer.Clear();
                             state = State.Data;
+                            if (length == 0)
+                            {
+                                ret.Add(keyName, new byte[0]);
+                                state = State.Footer;
+                            }
                         }
                         else
                         {
@@ -128,8 +133,8 @@ namespace BranoZa.Components.DeviceSetting.Event
                         break;
                     case State.Data:
                         ++counter;
-                        // Counter is raised before the compare, so a zero length never matches and
-                        // that entry swallows the rest of the input.
+                        // Counter is raised before the compare, so this state needs a length of at
+                        // least one; a zero one-byte length is finished in Lengh1.
                         if (counter == length)
                         {
                             var tableData = buffer.ToArray();
