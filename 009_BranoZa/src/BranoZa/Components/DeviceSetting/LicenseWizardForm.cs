@@ -53,12 +53,15 @@ namespace BranoZa.Components.DeviceSetting
                         selectedPage.CanGoPrevChanged -= selectedPage_CanGoPrevChanged;
                     }
                     selectedPage = value;
-                    // A null value here would throw; the SelectedIndexChanged handler checks for
+                    // A null value subscribes nothing; the SelectedIndexChanged handler checks for
                     // null before reading members but still assigns a null SelectedTab to this
                     // property.
-                    selectedPage.CanCancelChanged += selectedPage_CanCancelChanged;
-                    selectedPage.CanGoNextChanged += selectedPage_CanGoNextChanged;
-                    selectedPage.CanGoPrevChanged += selectedPage_CanGoPrevChanged;
+                    if (selectedPage != null)
+                    {
+                        selectedPage.CanCancelChanged += selectedPage_CanCancelChanged;
+                        selectedPage.CanGoNextChanged += selectedPage_CanGoNextChanged;
+                        selectedPage.CanGoPrevChanged += selectedPage_CanGoPrevChanged;
+                    }
                 }
             }
         }
