@@ -151,12 +151,12 @@ namespace BranoZa.Components.DeviceSetting
             // header/footer
             using (Pen pen = new Pen(Color.FromArgb(160, 160, 160), 2f))
             {
-                // Positions come from ClipRectangle, so when only part of the page is repainted
-                // the rules follow the dirty area rather than the page bounds.
-                e.Graphics.DrawLine(pen, new Point(12, 53), new Point(e.ClipRectangle.Width - 13, 53));
-                // The footer rule is drawn on the last pixel row of the clip area; for example, a
+                // Positions come from ClientRectangle, so when only part of the page is repainted
+                // the rules still follow the page bounds rather than the dirty area.
+                e.Graphics.DrawLine(pen, new Point(12, 53), new Point(this.ClientRectangle.Width - 13, 53));
+                // The footer rule is drawn on the last pixel row of the client area; for example, a
                 // height of 400 puts it at y = 399.
-                e.Graphics.DrawLine(pen, new Point(12, e.ClipRectangle.Height - 1), new Point(e.ClipRectangle.Width - 13, e.ClipRectangle.Height - 1));
+                e.Graphics.DrawLine(pen, new Point(12, this.ClientRectangle.Height - 1), new Point(this.ClientRectangle.Width - 13, this.ClientRectangle.Height - 1));
             }
         }
     }
