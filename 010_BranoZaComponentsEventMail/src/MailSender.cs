@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Mail;
 using System.Text;
@@ -139,7 +140,7 @@ namespace BranoZa.Components.EventMail
                 // The formatted text is built but not used; only the status code reaches the
                 // caller.
                 string str = string.Format("SmtpClient:({0}) {1}", exception4.StatusCode, exception4.Message);
-                list.Add(exception4.StatusCode);
+                list.AddRange(Enumerable.Repeat(exception4.StatusCode, entry.DestinationAddressCollection.Count));
             }
             catch (Exception exception5)
             {
@@ -228,7 +229,7 @@ namespace BranoZa.Components.EventMail
 
             // Returned when every server threw or the list is empty, so SendMail then reports
             // GeneralFailure.
-            return new SmtpStatusCode[] { SmtpStatusCode.GeneralFailure };
+            return Enumerable.Repeat(SmtpStatusCode.GeneralFailure, entry.DestinationAddressCollection.Count).ToArray();
 
         }
 
