@@ -135,7 +135,16 @@ namespace BranoZa.Components.EventMail
             {
                 // Zero bytes means the server closed the stream, so the chain stops and no further
                 // lines arrive.
-                if (stream.EndRead(ar) == 0) return;
+                int read;
+                try
+                {
+                    read = stream.EndRead(ar);
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                if (read == 0) return;
                 byte b = readBuffer[0];
                 lock (receiveBuffer)
                 {
@@ -152,9 +161,14 @@ namespace BranoZa.Components.EventMail
                         receiveBuffer.Clear();
                     }
                 }
-                // A read error here throws on a thread-pool thread rather than reaching Inspect's
-                // catch.
-                stream.BeginRead(readBuffer, 0, 1, ReceiveCallback, null);
+                // A read error here ends the chain, so later replies time out in ReadLine.
+                try
+                {
+                    stream.BeginRead(readBuffer, 0, 1, ReceiveCallback, null);
+                }
+                catch (Exception)
+                {
+                }
             }
 
             public string ReadLine()
