@@ -227,6 +227,11 @@ namespace BranoZa.Components.EventMail.StateMachine
                 this.OnTransitionOccurredEvent(EventMailType.JobEnd);
                 this.Shift(state);
             }
+            // EmargencyStop → JobExecuting: メール発信なしで状態遷移
+            else if (state == DeviceOperatingState.JobExecuting)
+            {
+                this.Shift(state);
+            }
         }
 
 
