@@ -151,8 +151,8 @@ namespace BranoZa.Components.EventMail.StateMachine
             {
                 var context = (Context)value;
                 this.CurrentState = context.CurrentState;
-                // The restored dictionary is used as is; if its count differs from InkCount, the
-                // next sync clears and rebuilds it, losing the restored flags.
+                // The restored dictionary is used as is; if its count differs from the number of
+                // distinct colours, the next sync clears and rebuilds it, losing the restored flags.
                 this.lowerInkColorList = context.LowerInkColorList;
             }
         }
@@ -299,7 +299,7 @@ namespace BranoZa.Components.EventMail.StateMachine
             }
 
             // 残インクが少ないインク色が無いなら、遷移
-            if (this.lowerInkColorList.Count == 0)
+            if (this.lowerInkColorList.ContainsValue(true) == false)
             {
                 this.Shift(State.Enough);
             }
@@ -338,6 +338,10 @@ namespace BranoZa.Components.EventMail.StateMachine
             this.keyObject.KeyTables = spInfo.KeyTableList;
 
             // 最後に RawData を拾って終了
+            if (this.combinedDeviceInfo.DeviceInfo.DeviceStatus == null)
+            {
+                return false;
+            }
             this.keyObject.RawData = this.combinedDeviceInfo.DeviceInfo.DeviceStatus.RawData;
             return true;
         }
@@ -354,7 +358,7 @@ namespace BranoZa.Components.EventMail.StateMachine
 
             // The map is rebuilt only when the colour count changes, which also clears every
             // noticed flag.
-            if (this.lowerInkColorList.Count != this.InkCount)
+            if (this.lowerInkColorList.Count != inkInfo.InkColorList.Take(this.InkCount).Distinct().Count())
             {
                 this.lowerInkColorList.Clear();
                 for (int i = 0; i < this.InkCount; i++)
@@ -685,6 +689,10 @@ namespace BranoZa.Components.EventMail.StateMachine
                 }
 
                 XmlAttribute tmpXmlAttribute;
+                if (this.LowerInkColorList == null)
+                {
+                    this.LowerInkColorList = new Dictionary<InkColor, bool>();
+                }
                 foreach (XmlNode lowerNode in node.SelectNodes("LowerInkColorList/LowerInkColor"))
                 {
                     InkColor color = (InkColor)Enum.Parse(typeof(InkColor), lowerNode.InnerText);
