@@ -45,10 +45,11 @@ namespace BranoZa.Components.OperationStatus {
                     return;
                 }
                 this.image = value;
-                // Item size follows the new image. Setting null passes the check above and then
-                // throws on value.Width.
-                this.Width = value.Width;
-                this.Height = value.Height;
+                // Item size follows the new image. Setting null keeps the current size.
+                if (value != null) {
+                    this.Width = value.Width;
+                    this.Height = value.Height;
+                }
             }
         }
     }
