@@ -88,8 +88,8 @@ namespace BranoZa.Components.OperationStatus
                 // change rebuilds the cached images.
                 base.X = value.X;
                 base.Y = value.Y;
-                base.Width = value.Width;
-                base.Height = value.Height;
+                this.Width = value.Width;
+                this.Height = value.Height;
             }
         }
 
