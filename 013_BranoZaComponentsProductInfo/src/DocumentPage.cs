@@ -139,7 +139,7 @@ namespace BranoZa.Components.ProductInfo
         public void CreateDocuments()
         {
             // 前回の情報を削除する
-            documentInfoPanel.Controls.Clear();
+            ClearDocumentControls();
             // Clearing also detaches the no-document label, so it stays out of the panel unless
             // the empty case adds it back. MoveToCenter ignores it while it has no parent.
             separatorControlList.Clear();  // 区分線情報を削除
@@ -278,6 +278,30 @@ namespace BranoZa.Components.ProductInfo
         }
 
         /// <summary>
+        /// パネルの内容を取り除き、メッセージラベル以外のコントロールと読み込んだ画像を破棄する。
+        /// </summary>
+        private void ClearDocumentControls()
+        {
+            List<Control> oldControls = new List<Control>();
+            foreach (Control control in documentInfoPanel.Controls)
+            {
+                if (control != noDocumentMessageLabel) { oldControls.Add(control); }
+            }
+            documentInfoPanel.Controls.Clear();
+            foreach (Control control in oldControls)
+            {
+                PictureBox pictureBox = control as PictureBox;
+                if (pictureBox != null && pictureBox.Image != null)
+                {
+                    Image image = pictureBox.Image;
+                    pictureBox.Image = null;
+                    if (image != newMark) { image.Dispose(); }
+                }
+                control.Dispose();
+            }
+        }
+
+        /// <summary>
         /// Device series get a directory created when none is found, while application series are
         /// only looked up. Other series types yield an empty string, which makes the picture path
         /// the bare file name.
@@ -360,9 +384,9 @@ namespace BranoZa.Components.ProductInfo
         {
             using (Pen borderLinePen = new Pen(ColorPalette.BorderLine))
             {
-                Rectangle rect = e.ClipRectangle;
+                Rectangle rect = this.librarybasePanel.ClientRectangle;
                 // DrawRectangle covers one pixel beyond its width and height, so both are reduced
-                // to keep the border inside the clipped area.
+                // to keep the border inside the panel.
                 --rect.Width;
                 --rect.Height;
                 e.Graphics.DrawRectangle(borderLinePen, rect);
