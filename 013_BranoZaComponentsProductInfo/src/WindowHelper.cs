@@ -18,7 +18,7 @@ namespace BranoZa.Components.ProductInfo
 			try {
 				// An exception from the lookup, such as for an id with no running process, is
 				// caught and ignored.
-				Process.GetProcessById(pid);
+				BringToFront(Process.GetProcessById(pid));
 			} catch (Exception ) {
 			}
 		}
