@@ -195,7 +195,7 @@ namespace BranoZa.Components.Update
                         // A non-string registry value is treated the same as a missing one.
                         if (value == null) return "";
                         
-                        return Path.Combine(value, m.Groups[2].Value);
+                        return Path.Combine(value, m.Groups[2].Value.TrimStart('\\'));
                     }
 
                     return "";
