@@ -180,7 +180,7 @@ namespace BranoZa.Components.Update
                     }
                     File.Move(_downloadTempFilePath, _downloadDestFilePath);
 
-                    if (client.ResponseHeaders != null)
+                    if (client.ResponseHeaders != null && client.ResponseHeaders[HttpResponseHeader.LastModified] != null)
                     {
                         // Set LastModifiedTime
                         var lastModified = DateTime.Parse(client.ResponseHeaders[HttpResponseHeader.LastModified]);
