@@ -57,16 +57,16 @@ namespace Jaltavel
             if (DataRange.TryParse(position, out dataRange))
             {
                 // int.MaxValue means the range runs to the end of the buffer. With a 4-byte buffer
-                // and start byte 1, bit 0, size is 32 - (8 + 7) = 17.
+                // and start byte 1, bit 0, size is 32 - (8 + 0) = 24.
                 if (dataRange.Size == int.MaxValue)
                 {
-                    dataRange.Size = (data.Length * 8) - ((dataRange.Start.Byte * 8) + (7 - dataRange.Start.Bit));
+                    dataRange.Size = (data.Length * 8) - ((dataRange.Start.Byte * 8) + dataRange.Start.Bit);
                 }
                 else if (dataRange.Size == -1)
                 {
                     if (returnType == typeof(string) || returnType == typeof(string[]))
                     {
-                        dataRange.Size = (data.Length * 8) - ((dataRange.Start.Byte * 8) + (7 - dataRange.Start.Bit));
+                        dataRange.Size = (data.Length * 8) - ((dataRange.Start.Byte * 8) + dataRange.Start.Bit);
                     }
                     else
                     {
@@ -935,8 +935,8 @@ namespace Jaltavel
             for (int i = 0; i < arrayLength; i++)
             {
                 var array = GetStringValue(data, tempDataRange, lengthType, endian, encoding);
-                array.Trim();
-                arrays[i] = array;
+                if (array == null) break;
+                arrays[i] = array.Trim();
                 // The next string starts one byte past the decoded character count, which assumes
                 // one byte per character plus one terminator byte.
                 tempDataRange.Offset((array.Length + 1) * 8);
