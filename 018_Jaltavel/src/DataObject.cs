@@ -113,13 +113,13 @@ namespace Jaltavel
 		public DataObject(byte[] rawData, Encoding encoding)
 		{
 			this.rawData = rawData;
-			this.encoding = encoding;
+			this.Encoding = encoding;
 		}
 
 
 		public DataObject(Encoding encoding)
 		{
-			this.encoding = encoding;
+			this.Encoding = encoding;
 		}
 
 
