@@ -129,7 +129,7 @@ namespace Jaltavel
 				dataIndex = dataIndex + EVENT_ID_LEN;
 
 				//4
-				if (data.Length < dataIndex + 1)
+				if (data.Length < dataIndex + 1 || (data[dataIndex] > 0x7F && data.Length < dataIndex + 2))
 					break;//pass
 				int len = GetLen(dataIndex);
 				// A first byte with its high bit set means two length bytes, so 0x81 0x02 gives 258.
