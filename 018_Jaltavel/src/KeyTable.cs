@@ -125,7 +125,7 @@ namespace Jaltavel
 
         public bool Contains(KeyValuePair<string, Key> item)
         {
-            return innerDic.ContainsKey(item.Key) && innerDic.ContainsValue(item.Value);
+            return innerDic.TryGetValue(item.Key, out var value) && EqualityComparer<Key>.Default.Equals(value, item.Value);
         }
 
         public void CopyTo(KeyValuePair<string, Key>[] array, int arrayIndex)
@@ -209,7 +209,7 @@ namespace Jaltavel
 
         public override int GetHashCode()
         {
-            return Name.ToLower().GetHashCode();
+            return encodeType.GetHashCode() ^ (dataLengthType.GetHashCode() * 31) ^ Count;
         }
 
         /// <summary>
