@@ -313,9 +313,9 @@ namespace Jaltavel
                     return false;
                 }
                 // 二次元配列表記の場合は要素数を取得する
-                if (size2Group.Success && !string.IsNullOrEmpty(size2Group.Value.Trim())) {
-                    int size2 = 0;
-                    if (int.TryParse(size2Group.Value.Trim(), out size2)) {
+                if (size2Group.Success) {
+                    int size2 = -1;
+                    if (string.IsNullOrEmpty(size2Group.Value.Trim()) || int.TryParse(size2Group.Value.Trim(), out size2)) {
                         size = new int[] { size1, size2 };
                     } else {
                         // 二次元配列の要素数が数値に変換できない場合はエラー
