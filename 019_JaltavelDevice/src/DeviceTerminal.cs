@@ -97,11 +97,11 @@ namespace Jaltavel.Device
 				try
 				{
 					var s = this.stream;
-					if (s != null)
-					{
-						byte[] buffer = this.buffer;
-						this.stream.BeginRead(buffer, 0, buffer.Length, ReadCallback, s);
-					}
+					// A stream closed meanwhile issues no read, so nothing would set receiveDone.
+					if (s == null)
+						break;
+					byte[] buffer = this.buffer;
+					s.BeginRead(buffer, 0, buffer.Length, ReadCallback, s);
 
 					// Blocks until receiveDone is set. A ReadCallback override must always set it,
 					// including on failure, or this thread never wakes.
@@ -201,8 +201,9 @@ namespace Jaltavel.Device
 			// 送信終了が通知されるまで待ち合わせる
 			sendDone.Reset();
 			var s = this.stream;
-			if(s != null)
-				this.stream.BeginWrite(buffer, offset, size, WriteCallback, s);
+			if(s == null)
+				throw new DeviceTerminalException(new InvalidOperationException());
+			s.BeginWrite(buffer, offset, size, WriteCallback, s);
 			// Blocks until WriteCallback sets sendDone, so an override that keeps this Send must
 			// set it in every case.
 			sendDone.WaitOne();
