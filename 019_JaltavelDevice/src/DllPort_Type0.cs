@@ -130,6 +130,8 @@ namespace Jaltavel.Device
             if (disposing)
             {
                 DisposeManaged();
+                DisposeUnmanaged();
+                FreeDll();
             }
             else
             {
