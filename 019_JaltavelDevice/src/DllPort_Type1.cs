@@ -55,6 +55,7 @@ namespace Jaltavel.Device
             if (disposing)
             {
                 DisposeManaged();
+                DisposeUnmanaged();
             }
             else
             {
