@@ -81,10 +81,7 @@ namespace Jaltavel.Device
             {
                 DisposeManaged();
             }
-            else
-            {
-                DisposeUnmanaged();
-            }
+            DisposeUnmanaged();
         }
 
         public void Dispose()
