@@ -70,9 +70,12 @@ namespace Jaltavel.Device {
             int n = Math.Min(arr1len, arr2len);
             for (int i = 0; i < n; i++)
             {
-                // Parts are compared as strings, so "10" sorts before "9"; 1.10 counts as older
-                // than 1.9.
-                int res = arr1[i].CompareTo(arr2[i]);
+                // Numeric parts are compared as numbers, so 1.10 counts as newer than 1.9;
+                // other parts are compared as strings.
+                int p1, p2;
+                int res = (int.TryParse(arr1[i], out p1) && int.TryParse(arr2[i], out p2))
+                    ? p1.CompareTo(p2)
+                    : arr1[i].CompareTo(arr2[i]);
                 if (res != 0) return res;
             }
             // When the shared parts match, more parts means newer: 1.2 comes before 1.2.1.
