@@ -5,6 +5,7 @@ using System.Diagnostics;
 
 namespace Jaltavel.Device {
     #region " InkInfo "
+    [Serializable()]
     public class InkConfig : Information<InkConfig> {
         public InkConfig() {
             this.Name = string.Empty;
