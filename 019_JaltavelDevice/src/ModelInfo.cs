@@ -99,12 +99,15 @@ namespace Jaltavel.Device {
         // ICloneable
 
         public override object Clone() {
-            // Copies only the three name strings; head positions, ink config and tag keep their
-            // constructor defaults in the copy.
+            // Copies the name strings and head positions; ink config and tag are shared with the
+            // original.
             ModelInfo modelInfo = new ModelInfo();
             modelInfo.Name = this.Name;
             modelInfo.mibModelName = this.mibModelName;
             modelInfo.bitmapFileName = this.bitmapFileName;
+            modelInfo.headPositionIndexList = this.headPositionIndexList == null ? null : (int[])this.headPositionIndexList.Clone();
+            modelInfo.inkConfigList = this.inkConfigList;
+            modelInfo.tag = this.tag;
             return modelInfo;
         }
 
