@@ -103,6 +103,8 @@ namespace Jaltavel.Device
 			res.Name = (String)base.Name.Clone();
 			res.dllName = (String)this.dllName.Clone();
 			res.interfaceType = (String)this.interfaceType.Clone();
+			res.driverName = this.driverName;
+			res.apiVersion = this.apiVersion;
 
 			return res;
 		}
