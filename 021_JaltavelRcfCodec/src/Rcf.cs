@@ -367,7 +367,7 @@ namespace Jaltavel.RcfCodec
         /// </summary>
         private static void AppendFile(Stream stream, string filePath)
         {
-            FileStream fs = File.Open(filePath, FileMode.Open);
+            FileStream fs = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             int dataSize = ((int)(fs.Length));
             byte[] data = new byte[dataSize];
             fs.Read(data, 0, dataSize);
