@@ -38,6 +38,8 @@ namespace BranoZa.EndUser.Customer
             this.customerInfoSettingForm.InstallationAssistant = owner.InstallationAssistant;
             this.customerInfoSettingForm.ServerResource = owner.ServerResource.CustomerManagement;
             this.customerInfoSettingForm.CustomerSettings = customerSettings;
+
+            owner.MainForm.Shown += new EventHandler(MainForm_Shown);
         }
 
         public override DialogResult ShowDialog()
