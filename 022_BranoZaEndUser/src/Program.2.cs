@@ -189,10 +189,9 @@ namespace BranoZa.EndUser
         /// </summary>
         static private void AbnormalExit(string brief, Exception e)
         {
-            // This only writes trace output and does not end the process. Failures while tracing
-            // are swallowed so the handler itself never throws. After a ThreadException the
-            // message loop keeps running, while an unhandled domain exception still ends the
-            // process.
+            // This writes trace output, shows an error message and then ends the process.
+            // Failures while tracing or showing the message are swallowed so the handler itself
+            // never throws.
             try
             {
                 System.Diagnostics.Trace.WriteLine(brief);
@@ -200,11 +199,15 @@ namespace BranoZa.EndUser
                 System.Diagnostics.Trace.WriteLine(e.Message);
                 System.Diagnostics.Trace.WriteLine(e.Source);
                 System.Diagnostics.Trace.WriteLine(e.StackTrace);
+
+                MessageBox.Show(ErrorCaption, ErrorText, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (Exception)
             {
                 // nth to do
             }
+
+            Environment.Exit(1);
         }
     }
 }
