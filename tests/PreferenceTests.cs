@@ -145,7 +145,7 @@ namespace BranoZa.Tests
             }
 
             [Fact]
-            public void StartAutomaticallyTakesTheProgramsErrorPathWithoutComAndTheProgramGoesOn()
+            public void StartAutomaticallyTakesTheProgramsErrorPathWithoutComAndTheProgramEndsWithItsMessage()
             {
                 Start();
                 OpenPreferences();
@@ -153,12 +153,16 @@ namespace BranoZa.Tests
                 Press("OK");
 
                 // No COM here: creating the WSH shell fails inside the page's SyncSetting, and the
-                // program's handler of thread exceptions takes it.
+                // program's handler of thread exceptions takes it: its message (a second OK, over the
+                // Preferences') tells of the fatal error, and the program ends.
                 WaitForTrace("##### Application_ThreadException #####");
                 Assert.Contains("LanguageSettingsPanel.SyncSetting", Trace);
-                WaitForTrace(UpdateEnd);
-                Assert.Empty(WaitForWindows("^Preferences$", true, 0));
-                program.ExitFromTray();
+                ServerRun.Until(() => ServerRun.Windows("^OK$").Length > 1);
+                ServerRun.Xdotool("key Return");
+                // Mono runs the finalizers at the exit: the still shown tray icon's waits on the
+                // display until the runtime gives up on it (40 s).
+                Assert.True(program.app.WaitForExit(60000), "the program ends");
+                Assert.Equal(1, program.app.ExitCode);
             }
 
             /// <summary>

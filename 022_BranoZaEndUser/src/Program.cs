@@ -194,6 +194,16 @@ namespace BranoZa.EndUser
             catch (Exception)
             {
             }
+
+            try
+            {
+                MessageBox.Show(ErrorCaption, ErrorText);
+            }
+            catch (Exception)
+            {
+            }
+
+            Environment.Exit(1);
         }
 
         #endregion
