@@ -196,7 +196,7 @@ namespace BranoZa.Components.Common.BrivaVoId
                 ApplyInternetProxyHandler();
             }
 
-            webBrowser.Navigate(url);
+            webBrowser.Invoke((MethodInvoker)delegate { webBrowser.Navigate(url); });
 
             // スレッド処理結果を渡す
             e.Result = reachable;
