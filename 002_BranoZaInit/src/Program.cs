@@ -20,7 +20,16 @@ namespace BranoZaInit
 			var mutex = new Mutex(false, "Welsalio BranoZa Mutex");
 			// Zero timeout: if another process holds this named mutex, exit at once instead of
 			// waiting.
-			if (mutex.WaitOne(0, false) == false)
+			bool acquired;
+			try
+			{
+				acquired = mutex.WaitOne(0, false);
+			}
+			catch (AbandonedMutexException)
+			{
+				acquired = true;
+			}
+			if (acquired == false)
 			{
 				MessageBox.Show(ResourceManager.GetString("Message_CannotStart"), "BranoZaInit");
 				return;

@@ -48,7 +48,16 @@ namespace BranoZa_Updater
             // The silent update starts as Welsalio BranoZa exits, so only a start by hand asks
             // whether it runs.
             var mutex = new Mutex(false, "Welsalio BranoZa Mutex");
-            if (!silent && !mutex.WaitOne(0, false))
+            bool acquired;
+            try
+            {
+                acquired = silent || mutex.WaitOne(0, false);
+            }
+            catch (AbandonedMutexException)
+            {
+                acquired = true;
+            }
+            if (!acquired)
             {
                 MessageBox.Show(resourceManager[MultiLanguageResourceManager.StringTag.MessageBox_BranoZaIsRuning], Application.ProductName);
                 return;

@@ -49,7 +49,15 @@ namespace BranoZa.EndUser
                 // A zero timeout takes the named mutex without waiting. The result is checked only
                 // after the context is initialized and the splash is shown, so the message appears
                 // over the splash.
-                bool createNewAppMutexStatus = createNewAppMutex.WaitOne(0, false);
+                bool createNewAppMutexStatus;
+                try
+                {
+                    createNewAppMutexStatus = createNewAppMutex.WaitOne(0, false);
+                }
+                catch (AbandonedMutexException)
+                {
+                    createNewAppMutexStatus = true;
+                }
 
                 //スプラッシュスクリーン表示オプションの取得
                 bool minimize = false;

@@ -57,7 +57,16 @@ namespace BranoZa.EndUser
                 Mutex mutex2 = new Mutex(false, @"Welsalio BranoZa Mutex");
                 // A zero timeout never blocks; this is true only when no other process holds the
                 // named mutex.
-                bool isFirstInstance = mutex2.WaitOne(0, false);
+                bool isFirstInstance;
+                try
+                {
+                    isFirstInstance = mutex2.WaitOne(0, false);
+                }
+                catch (AbandonedMutexException)
+                {
+                    // An instance that ended without releasing the mutex leaves it to this one.
+                    isFirstInstance = true;
+                }
 
                 // スタートアップ起動判定
                 bool isMinimized = false;
