@@ -55,7 +55,7 @@ namespace BranoZa.Components.CommonUI
 	    protected override void OnPaint(PaintEventArgs e)
 		{
             base.OnPaint(e);
-            Rectangle rect = new Rectangle(e.ClipRectangle.X, e.ClipRectangle.Y, e.ClipRectangle.Width - 1, e.ClipRectangle.Height - 1);
+            Rectangle rect = new Rectangle(this.ClientRectangle.X, this.ClientRectangle.Y, this.ClientRectangle.Width - 1, this.ClientRectangle.Height - 1);
             e.Graphics.DrawRectangle(Pens.Gray, rect);
 		}
 
@@ -70,21 +70,21 @@ namespace BranoZa.Components.CommonUI
             // Draw image and on left
 			Rectangle imageRect = new Rectangle();
             Image image = chkbox.Image;
-			imageRect.X = e.ClipRectangle.X + 13 + 3;
+			imageRect.X = chkbox.ClientRectangle.X + 13 + 3;
 			// Requires an image for every checkbox; a missing ImageList key gives a null Image
 			// here.
-			imageRect.Y = (e.ClipRectangle.Height - chkbox.Image.Height) / 2;
+			imageRect.Y = (chkbox.ClientRectangle.Height - chkbox.Image.Height) / 2;
 			imageRect.Width = image.Width;
 			imageRect.Height = image.Height;
             e.Graphics.DrawImage(image, imageRect);
             
             // Paints over the default image and text to the right of the image, then redraws the
             // text itself.
-            e.Graphics.FillRectangle(new SolidBrush(chkbox.BackColor), imageRect.Right, e.ClipRectangle.Y, e.ClipRectangle.Width, e.ClipRectangle.Height);
+            e.Graphics.FillRectangle(new SolidBrush(chkbox.BackColor), imageRect.Right, chkbox.ClientRectangle.Y, chkbox.ClientRectangle.Width, chkbox.ClientRectangle.Height);
             // Draw text on right of the image
 			Point textLocation = new Point();
 			textLocation.X = imageRect.Right + 1;
-            textLocation.Y = (e.ClipRectangle.Height - chkbox.Font.Height) / 2;
+            textLocation.Y = (chkbox.ClientRectangle.Height - chkbox.Font.Height) / 2;
             e.Graphics.DrawString(chkbox.Text, chkbox.Font, new SolidBrush(chkbox.ForeColor), textLocation);
         }
         private void chkbox_CheckedChanged(object sender, EventArgs e)

@@ -237,7 +237,7 @@ namespace BranoZa.Components.CommonUI
             }
 
             // 上記以外は領域の中央に描画
-            Rectangle rect = e.ClipRectangle;
+            Rectangle rect = this.ClientRectangle;
             // One line, or four or more, are centred in the band from y 20 to 88, which ends where
             // the button starts.
             rect.Y = 20;
