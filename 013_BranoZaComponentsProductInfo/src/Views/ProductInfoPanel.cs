@@ -181,8 +181,14 @@ namespace BranoZa.Components.ProductInfo.Views
 			// Hidden while its pages go: Mono otherwise moves the focus onto the emptied tab control.
 			bool listShown = this.tabControl.Visible;
 			this.tabControl.Visible = false;
+			var oldTabPages = this.tabControl.TabPages.Cast<TabPage>().ToArray();
 			this.tabControl.TabPages.Clear();
 			this.pages.Clear();
+			// The old pages go with their documents' controls, as DocumentPage's rebuild does.
+			foreach (TabPage oldTabPage in oldTabPages)
+			{
+				oldTabPage.Dispose();
+			}
 			foreach (DocumentLibrary.Tab tab in library.TabList)
 			{
 				var page = new DocumentPage
