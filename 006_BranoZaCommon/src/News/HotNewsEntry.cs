@@ -74,7 +74,10 @@ namespace BranoZa.Common.News
                     NewsContent ent = NewsContent.Create(node, out lang);
                     // Dictionary.Add throws on a repeated language, and the catch then discards
                     // the whole entry.
-                    hne.ContentList.Add(lang, ent);
+                    if (ent != null)
+                    {
+                        hne.ContentList.Add(lang, ent);
+                    }
                 }
             }
             catch (Exception ex)
