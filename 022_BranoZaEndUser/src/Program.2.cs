@@ -49,7 +49,15 @@ namespace BranoZa.EndUser
                 // A zero timeout takes the named mutex without waiting. The result is checked only
                 // after the context is initialized and the splash is shown, so the message appears
                 // over the splash.
-                bool createNewAppMutexStatus = createNewAppMutex.WaitOne(0, false);
+                bool createNewAppMutexStatus;
+                try
+                {
+                    createNewAppMutexStatus = createNewAppMutex.WaitOne(0, false);
+                }
+                catch (AbandonedMutexException)
+                {
+                    createNewAppMutexStatus = true;
+                }
 
                 //スプラッシュスクリーン表示オプションの取得
                 bool minimize = false;
@@ -189,10 +197,9 @@ namespace BranoZa.EndUser
         /// </summary>
         static private void AbnormalExit(string brief, Exception e)
         {
-            // This only writes trace output and does not end the process. Failures while tracing
-            // are swallowed so the handler itself never throws. After a ThreadException the
-            // message loop keeps running, while an unhandled domain exception still ends the
-            // process.
+            // This writes trace output, shows an error message and then ends the process.
+            // Failures while tracing or showing the message are swallowed so the handler itself
+            // never throws.
             try
             {
                 System.Diagnostics.Trace.WriteLine(brief);
@@ -200,11 +207,15 @@ namespace BranoZa.EndUser
                 System.Diagnostics.Trace.WriteLine(e.Message);
                 System.Diagnostics.Trace.WriteLine(e.Source);
                 System.Diagnostics.Trace.WriteLine(e.StackTrace);
+
+                MessageBox.Show(ErrorCaption, ErrorText, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             catch (Exception)
             {
                 // nth to do
             }
+
+            Environment.Exit(1);
         }
     }
 }
