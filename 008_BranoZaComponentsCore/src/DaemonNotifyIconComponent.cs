@@ -92,7 +92,6 @@ namespace BranoZa.Components.Core
         public override void Terminate()
         {
             base.Terminate();
-            // Issue F_N34-400  Windows認証対応
             // 離席してもデーモン化機能でアプリケーションが終了させないため
             // remotingをcloseする必要がある
             _showWindowRequest.StopObserve();

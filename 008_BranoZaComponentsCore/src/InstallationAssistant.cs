@@ -332,7 +332,7 @@ namespace BranoZa.Components.Core
                 {
                     var xmlServerResource = ServerResource.Load(filePath);
 
-                    // Issue F_N.ALL-009036 公開URLとDefaultServer(DataSyncServer)のアドレスが整合をとれてない状態はおかしいです。
+                    // 公開URLとDefaultServer(DataSyncServer)のアドレスが整合をとれてない状態はおかしいです。
                     if (string.IsNullOrEmpty(xmlServerResource.DefaultServer))
                     {
                         // Throws when the server list is empty; the catch turns that into false.

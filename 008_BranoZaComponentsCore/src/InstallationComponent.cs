@@ -37,7 +37,6 @@ namespace BranoZa.Components.Core
                 InstallationAssistant.InstallationId = owner.ApplicationSettings.InstallationId;
             }
 
-            // Issue F_N0022-000541
             switch (owner.Edition)
             {
                 // Editions not listed leave ServerResource.EditionMode unchanged.
