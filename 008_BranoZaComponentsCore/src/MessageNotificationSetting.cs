@@ -23,7 +23,7 @@ namespace BranoZa.Components.Core
         public MessageNotification? this[string key]
         {
             get { return GetValue(key); }
-            set { Add(key, (MessageNotification?)value); }
+            set { Add(key, value); }
         }
 
         public IEnumerable<string> Keys

@@ -210,7 +210,7 @@ namespace BranoZa.Components.EventMail
 
 							// Confirm old ink status is not empty
 							if( this.inkTankStatus[i] != InkCartridgeSlotStatus.SlotEmpty ) {   // Is not first
-								int lowInkPercent = (int)this.LowInkPercent;
+								int lowInkPercent = this.LowInkPercent;
 								// if last state is not LOW_INK
 								if( !this.mailAlreadyPosted[i] ) {
 									int calculatedRate = (int)( (float)currentInkRemain[i] / (float)currentInkCapacity[i] * 100.0f );

@@ -564,14 +564,14 @@ namespace BranoZa.Components.OperationStatus {
             if (this.updateLatestInfoStatus == null) return;
 
             // 最新更新状態を現在の状態に設定
-            if (((OperationStatus)this.updateLatestInfoStatus).IsBusy)
+            if (this.updateLatestInfoStatus.IsBusy)
             {
                 this.IsBusy = true;
             }
 
-            this.currentOperationStatus.IsBusy = ((OperationStatus)this.updateLatestInfoStatus).IsBusy;
-            this.currentOperationStatus.ProgressMessage = ((OperationStatus)this.updateLatestInfoStatus).ProgressMessage;
-            this.currentOperationStatus.ProgressPercentage = ((OperationStatus)this.updateLatestInfoStatus).ProgressPercentage;
+            this.currentOperationStatus.IsBusy = this.updateLatestInfoStatus.IsBusy;
+            this.currentOperationStatus.ProgressMessage = this.updateLatestInfoStatus.ProgressMessage;
+            this.currentOperationStatus.ProgressPercentage = this.updateLatestInfoStatus.ProgressPercentage;
             
             // 最新情報更新が完了したら、
             if (!this.currentOperationStatus.IsBusy)

@@ -61,9 +61,9 @@ namespace Jaltavel.Device {
         /// Status text is split on semicolons into items, and each item on a colon into key and
         /// value, for example "MDL:X1;VER:2.0".
         /// </summary>
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly char sp1 = (char)';';
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly char sp2 = (char)':';
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly char sp3 = (char)'.';
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly char sp1 = ';';
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly char sp2 = ':';
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly char sp3 = '.';
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly char[] splitter1 = new char[] { sp1 };
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly char[] splitter2 = new char[] { sp2 };
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private static readonly char[] splitter3 = new char[] { sp3 };

@@ -110,7 +110,7 @@ namespace Jaltavel.Device
         {
             // Entry points are cleared even when no library was loaded, so a repeated call only
             // clears them again.
-            HINSTANCE__* ptr = (HINSTANCE__*)hHandle;
+            HINSTANCE__* ptr = hHandle;
             if (ptr != (HINSTANCE__*)(void*)0)
             {
                 Module1.FreeLibrary(ptr);

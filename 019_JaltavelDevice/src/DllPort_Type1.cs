@@ -33,7 +33,7 @@ namespace Jaltavel.Device
 
         protected override unsafe void FreeDll()
         {
-            HINSTANCE__* ptr = (HINSTANCE__*)hHandle;
+            HINSTANCE__* ptr = hHandle;
             // Fields are cleared only while a library handle exists; with none loaded they are
             // left as they are.
             if (ptr != (HINSTANCE__*)(void*)0)

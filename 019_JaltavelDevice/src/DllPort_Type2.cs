@@ -59,7 +59,7 @@ namespace Jaltavel.Device
 
         protected override unsafe void FreeDll()
         {
-            HINSTANCE__* ptr = (HINSTANCE__*)hHandle;
+            HINSTANCE__* ptr = hHandle;
             // Fields are cleared only while a library handle exists.
             if (ptr != (HINSTANCE__*)(void*)0)
             {

@@ -574,7 +574,7 @@ namespace Jaltavel.Device
                 tcpPortInfo.PortNumber = portNumber;
                 // The port number is named by its decimal text, e.g. 9100 gives "9100"; if parsing
                 // fails both stay at their defaults.
-                tcpPortInfo.Name = ((int)portNumber).ToString();
+                tcpPortInfo.Name = portNumber.ToString();
             }
             return tcpPortInfo;
         }
@@ -593,7 +593,7 @@ namespace Jaltavel.Device
             if (portNumberNode != null && portNumberNode.InnerText.TryParseNumberString(ref portNumber))
             {
                 tcpPortInfo.PortNumber = portNumber;
-                tcpPortInfo.Name = ((int)portNumber).ToString();
+                tcpPortInfo.Name = portNumber.ToString();
             }
             // The logical channel is read independently of the port number, so either can be set
             // while the other keeps its default.

@@ -126,7 +126,7 @@ namespace Jaltavel.Device {
             }
             // The packet is valid when the byte sum of all len + 4 bytes, checksum included, wraps
             // to 0xFF. Invalid packets are still returned, with the flag set.
-            bool invalid = (255 !=  (byte)cotempChecksum);
+            bool invalid = (255 !=  cotempChecksum);
             var list = new List<ServicePortData>();
             ServicePortData rslt;
             // In mark mode, each record is the bytes between '{' and "};" inside the data.

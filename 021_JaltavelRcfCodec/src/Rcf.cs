@@ -210,7 +210,7 @@ namespace Jaltavel.RcfCodec
             XmlAttribute sizeAttr = document.CreateAttribute("size");
             sizeAttr.InnerText = file.Length.ToString();
             XmlAttribute offsetAttr = document.CreateAttribute("offset");
-            offsetAttr.InnerText = ((int)(*offset)).ToString();
+            offsetAttr.InnerText = (*offset).ToString();
             *offset = ((int)(*offset + file.Length));
             fileNode.Attributes.Append(nameAttr);
             fileNode.Attributes.Append(sizeAttr);

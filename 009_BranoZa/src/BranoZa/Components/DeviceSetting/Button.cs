@@ -100,7 +100,7 @@ namespace BranoZa.Components.DeviceSetting
 			if (textArea.Height > imageHeight) ht = (textArea.Height - imageHeight);
 
 			Rectangle imageRect = Rectangle.Empty;
-			imageRect.Location = new Point((int)(textArea.X + (xMargin / 2) + 1), (int)(textArea.Y + (ht / 2) + 1));
+			imageRect.Location = new Point(textArea.X + (xMargin / 2) + 1, textArea.Y + (ht / 2) + 1);
 			imageRect.Size = (Image == null) ? Size.Empty : Image.Size;
 
 			if (Image != null) g.DrawImage(Image, imageRect);

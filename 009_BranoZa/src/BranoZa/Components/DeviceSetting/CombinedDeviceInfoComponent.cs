@@ -576,7 +576,7 @@ namespace BranoZa.Components.DeviceSetting
 			// Without a NickName attribute the whole node is skipped and every field keeps its
 			// default. Every other attribute and child node is optional, and a missing one leaves
 			// its field unchanged.
-			XmlAttribute attribute = node.Attributes[XML_NICKNAME_ATTR] as XmlAttribute;
+			XmlAttribute attribute = node.Attributes[XML_NICKNAME_ATTR];
 			if(attribute == null)
 				return;
 			this.nickName = attribute.InnerText;
@@ -615,7 +615,7 @@ namespace BranoZa.Components.DeviceSetting
 			XmlNode connectionNode = node.SelectSingleNode(XML_CONNECTIONSETTING_NODE);
 			if (null != connectionNode)
 			{
-				attribute = connectionNode.Attributes[XML_CONNECTIONSETTING_VERIFYTYPE] as XmlAttribute;
+				attribute = connectionNode.Attributes[XML_CONNECTIONSETTING_VERIFYTYPE];
 				if(attribute != null)
 				{
 					try
@@ -629,7 +629,7 @@ namespace BranoZa.Components.DeviceSetting
 					{}
 				}
 
-                attribute = connectionNode.Attributes[XML_CONNECTIONSETTING_PORTTYPE] as XmlAttribute;
+                attribute = connectionNode.Attributes[XML_CONNECTIONSETTING_PORTTYPE];
 				if(attribute != null)
 				{
 					try
@@ -641,20 +641,20 @@ namespace BranoZa.Components.DeviceSetting
 					{}
 				}
 
-				XmlAttribute ipAddressAttr = connectionNode.Attributes[XML_CONNECTIONSETTING_IPADDRESS] as XmlAttribute;
+				XmlAttribute ipAddressAttr = connectionNode.Attributes[XML_CONNECTIONSETTING_IPADDRESS];
 				IPAddress ipAddress;
 				if (null != ipAddressAttr && IPAddress.TryParse(ipAddressAttr.InnerText, out ipAddress))
 				{
 					this.deviceInfo.IpAddress = ipAddress;
 				}
 
-				XmlAttribute portNameAttr = connectionNode.Attributes[XML_CONNECTIONSETTING_PORTNAME] as XmlAttribute;
+				XmlAttribute portNameAttr = connectionNode.Attributes[XML_CONNECTIONSETTING_PORTNAME];
 				if (null != portNameAttr)
 				{
 					this.deviceInfo.UsbPortName = portNameAttr.InnerText;
 				}
 
-				System.Xml.XmlAttribute remoteAccessAttr = connectionNode.Attributes[XML_CONNECTIONSETTING_ENABLEDREMOTE] as XmlAttribute;
+				System.Xml.XmlAttribute remoteAccessAttr = connectionNode.Attributes[XML_CONNECTIONSETTING_ENABLEDREMOTE];
 				if( null != remoteAccessAttr)
 				{
 					bool isRemote = false;
@@ -671,12 +671,12 @@ namespace BranoZa.Components.DeviceSetting
 				string longModelName = string.Empty;
 				string mibName = string.Empty;
 
-				XmlAttribute longModelInfoAttr = modelInfoNode.Attributes[XML_MODELINFO_LONGNAME] as XmlAttribute;
+				XmlAttribute longModelInfoAttr = modelInfoNode.Attributes[XML_MODELINFO_LONGNAME];
 				if (null != longModelInfoAttr)
 				{
 					longModelName = longModelInfoAttr.InnerText;
 				}
-				XmlAttribute mibNameAttr = modelInfoNode.Attributes[XML_MODELINFO_MIBNAME] as XmlAttribute;
+				XmlAttribute mibNameAttr = modelInfoNode.Attributes[XML_MODELINFO_MIBNAME];
 				if (null != mibNameAttr)
 				{
 					mibName = mibNameAttr.InnerText;
@@ -688,7 +688,7 @@ namespace BranoZa.Components.DeviceSetting
 				DeviceStatus status = new DeviceStatus();
 				status.ModelName	= mibName;
 
-				XmlAttribute serialNumberAttr = modelInfoNode.Attributes[XML_MODELINFO_SERIALNUMBER] as XmlAttribute;
+				XmlAttribute serialNumberAttr = modelInfoNode.Attributes[XML_MODELINFO_SERIALNUMBER];
 				if (null != serialNumberAttr)
 					status.SerialNumber = serialNumberAttr.InnerText;
 
@@ -696,7 +696,7 @@ namespace BranoZa.Components.DeviceSetting
 				if(null != attribute)
 					status.FirmwareVersion = attribute.Value;
 
-				XmlAttribute fmiVersionAttr = modelInfoNode.Attributes[XML_MODELINFO_FMIVERSION] as XmlAttribute;
+				XmlAttribute fmiVersionAttr = modelInfoNode.Attributes[XML_MODELINFO_FMIVERSION];
 				if (null != fmiVersionAttr)
 					status.FmiVersion = fmiVersionAttr.InnerText;
 				
