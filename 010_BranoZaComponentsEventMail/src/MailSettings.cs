@@ -327,8 +327,7 @@ namespace BranoZa.Components.EventMail
                 // server is configured.
                 if (node2 == null)
                 {
-                    var vx = string.IsNullOrEmpty(this.SmtpServer);
-                    this.UseBrivaVoServer = vx;
+                    this.UseBrivaVoServer = string.IsNullOrEmpty(this.SmtpServer);
                 }
 
             }

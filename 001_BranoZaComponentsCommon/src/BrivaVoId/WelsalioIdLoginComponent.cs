@@ -30,7 +30,7 @@ namespace BranoZa.Components.Common.BrivaVoId
 		/// </summary>
 		public WelsalioIdLoginComponent() : base()
 		{
-			this.order = 2010;
+			this.order = DEFAULT_ORDER;
 			this.loginMenuItem = new WelsalioIdLoginMenuItem();
 			this.loginMenuItem.Click += new EventHandler(this.loginMenuItem_Click);
 			this.changePasswordMenuItem = new ChangePasswordMenuItem();
@@ -270,16 +270,14 @@ namespace BranoZa.Components.Common.BrivaVoId
 					{
 						this.WelsalioIdManager.Login(loginSettings.Id, loginSettings.LoginPassword);
 					}
-					catch (LoginFunctionException loginFunctionException1)
+					catch (LoginFunctionException loginFunctionException)
 					{
-						LoginFunctionException loginFunctionException = loginFunctionException1;
 						System.Diagnostics.Trace.WriteLine("ProcessAutoLogin: 自動ログイン実行中に例外が発生しました。");
 						System.Diagnostics.Trace.WriteLine(string.Format("ResultCode={0}", loginFunctionException.ResultCode));
 						System.Diagnostics.Trace.WriteLine(string.Format("LoginResultCode={0}", loginFunctionException.LoginResultCode));
 					}
-					catch (Exception exception1)
+					catch (Exception exception)
 					{
-						Exception exception = exception1;
 						System.Diagnostics.Trace.WriteLine("ProcessAutoLogin: 自動ログイン実行中に例外が発生しました。");
 						System.Diagnostics.Trace.WriteLine(exception);
 					}

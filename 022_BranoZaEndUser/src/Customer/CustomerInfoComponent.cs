@@ -59,7 +59,7 @@ namespace BranoZa.EndUser.Customer
 
         public override ToolStripItem[] MenuItems
         {
-            get { ToolStripItem[] i = this.menus; return i; }
+            get { return this.menus; }
         }
 
         private void MainForm_Shown(object sender, EventArgs e)

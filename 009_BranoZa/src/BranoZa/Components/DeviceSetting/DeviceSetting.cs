@@ -269,8 +269,7 @@ namespace BranoZa.Components.DeviceSetting
         {
             get
             {
-                var items = this.menus;
-                return items;
+                return this.menus;
             }
         }
 
