@@ -39,8 +39,8 @@ namespace BranoZa.Components.CommonUI
 			protected bool barVisible;
 			protected LineType lineType;
 			protected bool lineVisible;
-			protected int lineWidth = 1;
-			protected int lineMargin = 4;
+			protected int lineWidth = LINE_WIDTH;
+			protected int lineMargin = DEFAULT_LINE_MARGIN;
 
 			[DefaultValue(false)]
 			public bool BarVisible

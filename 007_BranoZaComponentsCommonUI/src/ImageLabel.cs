@@ -45,7 +45,7 @@ namespace BranoZa.Components.CommonUI
             e.Graphics.Clear(Color.White);
             if (this.Image != null)
             {
-                e.Graphics.DrawImage(Image, 2, 2);
+                e.Graphics.DrawImage(Image, PADDING, PADDING);
             }
 
             SolidBrush drawBrush = new SolidBrush(this.ForeColor);

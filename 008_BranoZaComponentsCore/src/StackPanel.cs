@@ -215,7 +215,7 @@ namespace BranoZa.Components.Core
             button.AutoToolTip = false;
 
             // Below the 40-pixel default button height, the small-text font is used.
-            if (height < 40)
+            if (height < StackToolStripButton.DEFAULT_HEIGHT)
             {
                 button.Font = buttonSTextFont;
             }

@@ -181,7 +181,7 @@ namespace BranoZa.Components.ProductInfo
             }
 
             const int upper_margin = 8;
-            int yPos = 8;
+            int yPos = upper_margin;
             // Layout is suspended and the page hidden while controls are added, so the panel is
             // not laid out and repainted once per control. Both are restored after the loop.
             documentInfoPanel.SuspendLayout();
@@ -567,7 +567,7 @@ namespace BranoZa.Components.ProductInfo
             {
                 AutoSize = false,
                 Height = 1,
-                Location = new Point(4, yPosition),
+                Location = new Point(SeparatorLeftMargin, yPosition),
                 Width = this.SeparatorWidth
             };
             separatorControl.Paint += (object sender, PaintEventArgs e) =>

@@ -129,11 +129,11 @@ namespace Jaltavel
 				dataIndex = dataIndex + EVENT_ID_LEN;
 
 				//4
-				if (data.Length < dataIndex + 1 || (data[dataIndex] > 0x7F && data.Length < dataIndex + 2))
+				if (data.Length < dataIndex + DATA_LEN_LEN_1 || (data[dataIndex] > 0x7F && data.Length < dataIndex + DATA_LEN_LEN_2))
 					break;//pass
 				int len = GetLen(dataIndex);
 				// A first byte with its high bit set means two length bytes, so 0x81 0x02 gives 258.
-				dataIndex = (data[dataIndex] & 0x80) != 0 ? dataIndex + 2 : dataIndex + 1;
+				dataIndex = (data[dataIndex] & 0x80) != 0 ? dataIndex + DATA_LEN_LEN_2 : dataIndex + DATA_LEN_LEN_1;
 
 				if (data.Length < dataIndex + len)
 					break;//pass
