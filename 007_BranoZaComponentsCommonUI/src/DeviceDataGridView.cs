@@ -21,7 +21,7 @@ namespace BranoZa.Components.CommonUI
         public const int NickNameColumnWidth = 100;
 
         private int itemCount = 0;
-        private int rowIndex_nickName;
+        private int nickNameColumnIndex;
         private DataGridViewImageColumn nickNameColumn;
 
         private int headerHeight;
@@ -99,14 +99,14 @@ namespace BranoZa.Components.CommonUI
             {
                 foreach (DataGridViewRow row in this.Rows)
                 {
-                    this.Update_NickName(row, this.rowIndex_nickName);
+                    this.Update_NickName(row, this.nickNameColumnIndex);
                 }
             }
             else if (this.SelectedRows.Count > 0)
             {
                 foreach (DataGridViewRow row in this.Rows)
                 {
-                    this.Update_NickName(row, this.rowIndex_nickName);
+                    this.Update_NickName(row, this.nickNameColumnIndex);
                 }
             }
         }
@@ -149,7 +149,7 @@ namespace BranoZa.Components.CommonUI
             this.nickNameColumn.Width = 130;
             //
             this.Columns.Add(this.nickNameColumn);
-            this.rowIndex_nickName = this.nickNameColumn.Index;
+            this.nickNameColumnIndex = this.nickNameColumn.Index;
             //
 
             this.DefaultCellStyle = cellStyle2;
@@ -175,7 +175,7 @@ namespace BranoZa.Components.CommonUI
         //
         public void Update_NickName(DataGridViewRow row)
         {
-            Update_NickName(row, this.rowIndex_nickName);
+            Update_NickName(row, this.nickNameColumnIndex);
         }
         //
         // It calculates and updates image size.
@@ -550,14 +550,14 @@ namespace BranoZa.Components.CommonUI
             {
                 foreach (DataGridViewRow row in this.Rows)
                 {
-                    this.Update_NickName(row, this.rowIndex_nickName);
+                    this.Update_NickName(row, this.nickNameColumnIndex);
                 }
             }
             else if (this.SelectedRows.Count > 0)
             {
                 foreach (DataGridViewRow row in this.Rows)
                 {
-                    this.Update_NickName(row, this.rowIndex_nickName);
+                    this.Update_NickName(row, this.nickNameColumnIndex);
                 }
             }
             this.Invalidate();
@@ -571,14 +571,14 @@ namespace BranoZa.Components.CommonUI
             {
                 foreach (DataGridViewRow row in this.Rows)
                 {
-                    this.Update_NickName(row, this.rowIndex_nickName);
+                    this.Update_NickName(row, this.nickNameColumnIndex);
                 }
             }
             else if (this.SelectedRows.Count > 0)
             {
                 foreach (DataGridViewRow row in this.Rows)
                 {
-                    this.Update_NickName(row, this.rowIndex_nickName);
+                    this.Update_NickName(row, this.nickNameColumnIndex);
                 }
             }
             this.Invalidate();

@@ -29,7 +29,7 @@ namespace BranoZa.Components.CommonUI
             XmlNode findNode;
             // The current widths are passed by ref, so ColumnWidths is replaced only when TryParse
             // reports success. Otherwise the previous value stays.
-            int[] emptyArray = ColumnWidths;
+            int[] columnWidths = ColumnWidths;
 
             findNode = node.SelectSingleNode("SelectedIndex");
             // A missing element keeps the current value. Text that is present but not an integer
@@ -39,9 +39,9 @@ namespace BranoZa.Components.CommonUI
                 SelectedIndex = int.Parse(findNode.InnerText);
             }
             findNode = node.SelectSingleNode("ColumnWidths");
-            if (XmlIOHelper.TryParse(findNode, ref emptyArray))
+            if (XmlIOHelper.TryParse(findNode, ref columnWidths))
             {
-                ColumnWidths = emptyArray;
+                ColumnWidths = columnWidths;
             }
             findNode = node.SelectSingleNode("Height");
             if (findNode != null)

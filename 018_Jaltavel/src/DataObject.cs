@@ -145,7 +145,7 @@ namespace Jaltavel
 			// ASCII decoding gives one char per byte, so string indexes equal byte indexes in
 			// this.rawData.
 			ASCIIEncoding enc = new ASCIIEncoding();
-			string rawData = enc.GetString(this.rawData);
+			string rawText = enc.GetString(this.rawData);
 
 			int foundRoot = 0;
 		
@@ -159,7 +159,7 @@ namespace Jaltavel
 				string searchName = ";" + name + ":";
 				try
 				{
-					foundRoot = rawData.IndexOf(searchName,currentIndex);
+					foundRoot = rawText.IndexOf(searchName,currentIndex);
 				}
 				catch (Exception)
 				{
@@ -170,7 +170,7 @@ namespace Jaltavel
 					searchName = name + ":";
 					try
 					{
-						foundRoot = rawData.IndexOf(searchName,currentIndex);
+						foundRoot = rawText.IndexOf(searchName,currentIndex);
 					}
 					catch (Exception)
 					{
@@ -182,10 +182,10 @@ namespace Jaltavel
 				foundRoot = foundRoot + dataStartIndex;
 				// A match only counts when a ':' lies before the next ';'. Otherwise the search
 				// moves one character on and retries.
-				int nextSepIndex = rawData.IndexOf((char)separetor2, foundRoot);
+				int nextSepIndex = rawText.IndexOf(separetor2, foundRoot);
 				if (nextSepIndex != -1)
 				{
-					int foundSepIndex =rawData.IndexOf((char)separetor1, foundRoot, nextSepIndex - foundRoot);
+					int foundSepIndex =rawText.IndexOf(separetor1, foundRoot, nextSepIndex - foundRoot);
 					if (foundSepIndex != -1)
 					{
 						// A length prefix follows the ':'. A first byte up to 127 is the length
@@ -194,7 +194,7 @@ namespace Jaltavel
 						// contain ';' bytes.
 						if (lengthType == DataLengthType.VariableField1Or2ByteLength)
 						{
-							byte info = (byte)this.rawData[foundSepIndex + 1];
+							byte info = this.rawData[foundSepIndex + 1];
 							int len = 0;
 							int dataIndex = foundSepIndex + 1;
 							if (info <= 127)

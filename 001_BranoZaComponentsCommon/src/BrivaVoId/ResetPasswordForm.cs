@@ -69,24 +69,24 @@ namespace BranoZa.Components.Common.BrivaVoId
 		{
 			string text = Application.ProductName;
 			string str = "";
-			string str1 = this.brivaVoIdTextBox.Text;
-			string str2 = this.mibModelNameTextBox.Text;
-			string str3 = this.serialNumberTextBox.Text;
+			string brivaVoId = this.brivaVoIdTextBox.Text;
+			string mibModelName = this.mibModelNameTextBox.Text;
+			string serialNumber = this.serialNumberTextBox.Text;
 			// The checks run in order: empty fields, e-mail format, then model and serial format.
 			// The first failure is shown and the server is never contacted.
-			if (str1.Length == 0 || str2.Length == 0 || str3.Length == 0)
+			if (brivaVoId.Length == 0 || mibModelName.Length == 0 || serialNumber.Length == 0)
 			{
 				str = this.message_UnfilledItemsFound;
 				MessageBox.Show(this, str, text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return;
 			}
-			else if (!InputTextValidiator.IsValidEmail(str1))
+			else if (!InputTextValidiator.IsValidEmail(brivaVoId))
 			{
 				str = ResourceService.GetString("WelsalioIDLoginFormIDFormatInvalid");
 				MessageBox.Show(this, str, text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return;
 			}
-			else if (!InputTextValidiator.IsValidMibModelName(str2) || !InputTextValidiator.IsValidSerialNumber(str3))
+			else if (!InputTextValidiator.IsValidMibModelName(mibModelName) || !InputTextValidiator.IsValidSerialNumber(serialNumber))
 			{
 				str = ResourceService.GetString("ResetPasswordForm_ModelOrSerialFormatInvalid");
 				MessageBox.Show(this, str, text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -103,7 +103,7 @@ namespace BranoZa.Components.Common.BrivaVoId
 				try
 				{
 					str = "";
-					flag = this.RequestPasswordReset(str1, str2, str3);
+					flag = this.RequestPasswordReset(brivaVoId, mibModelName, serialNumber);
 					if (flag)
 					{
 						str = this.message_SendEmailToYou;

@@ -171,7 +171,7 @@ namespace BranoZa.Components.DeviceSetting
         // 指定したフォルダからFMIファイルを探します．
         protected Dictionary<string, List<string>> GetDeviceSeriesDirectories(string searchFolderPath)
         {
-            Dictionary<string, List<string>> Dictionary = new Dictionary<string, List<string>>();
+            Dictionary<string, List<string>> seriesToFmiFiles = new Dictionary<string, List<string>>();
 
             // FMIファイルだけ読む
             string query = string.Format("*{0}*", FMI_FILE_EXT);
@@ -216,12 +216,12 @@ namespace BranoZa.Components.DeviceSetting
                                 ret.Add(fmi);
                             }
                         }
-                        Dictionary.Add(seriesName, ret);
+                        seriesToFmiFiles.Add(seriesName, ret);
                     }
                 }
             }
 
-            return Dictionary;
+            return seriesToFmiFiles;
         }
 
         // 指定したシリーズ機種名定を格納しているフォルダのパスを返します．
