@@ -79,17 +79,11 @@ namespace BranoZa.Components.Core
                 return;
 
             // Set first so WaitAny returns index 0 and the loop exits. Join waits at most one
-            // second; after that the observer thread closes the handles when it exits.
+            // second; the observer thread closes the handles when it exits.
             _threadStopEvent.Set();
-            bool stopped = _thread.Join(1000);
+            _thread.Join(1000);
             _thread = null;
-
-            if (stopped)
-                _threadStopEvent.Close();
             _threadStopEvent = null;
-
-            if (stopped)
-                _showRequestEvent.Close();
             _showRequestEvent = null;
         }
         #endregion
@@ -112,11 +106,6 @@ namespace BranoZa.Components.Core
                 foreach (WaitHandle h in waitHandles)
                     h.Close();
             }
-        }
-
-        private bool ObserveRequest()
-        {
-            return ObserveRequest(new WaitHandle[] { _threadStopEvent, _showRequestEvent });
         }
 
         private bool ObserveRequest(WaitHandle[] waitHandles)
