@@ -86,14 +86,7 @@ namespace BranoZa_Updater
             // copy has ended, after any failure has been shown to the user.
             Thread tr = new Thread(delegate()
             {
-                try
-                {
-                    CopyResourceFiles();
-                }
-                catch (Exception ex)
-                {
-                    MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                }
+                CopyResourceFilesOrShowFailure();
                 Application.Exit();
             });
             tr.Start();
@@ -112,19 +105,31 @@ namespace BranoZa_Updater
             this.progressForm.Update();
             this.progressForm.SetProgress(0);
             Thread.Sleep(2000);
-            try
-            {
-                CopyResourceFiles();
-            }
-            catch (Exception ex)
+            if (!CopyResourceFilesOrShowFailure())
             {
                 // The exit code stays non-zero for the program that waits on this one.
-                MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Environment.ExitCode = 1;
                 return;
             }
 
             BootWelsalioBranoZa();
+        }
+
+        /// <summary>
+        /// Copies the files; a failure is shown to the user and gives false.
+        /// </summary>
+        private bool CopyResourceFilesOrShowFailure()
+        {
+            try
+            {
+                CopyResourceFiles();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
+            }
         }
 
         private void Localize(string twoLetterISOLanguageName)
