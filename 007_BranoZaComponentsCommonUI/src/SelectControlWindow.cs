@@ -55,7 +55,7 @@ namespace BranoZa.Components.CommonUI
 	    protected override void OnPaint(PaintEventArgs e)
 		{
             base.OnPaint(e);
-            Rectangle rect = new Rectangle(this.ClientRectangle.X, this.ClientRectangle.Y, this.ClientRectangle.Width - 1, this.ClientRectangle.Height - 1);
+            Rectangle rect = new Rectangle(0, 0, this.ClientSize.Width - 1, this.ClientSize.Height - 1);
             e.Graphics.DrawRectangle(Pens.Gray, rect);
 		}
 
