@@ -157,9 +157,9 @@ namespace BranoZa.Tests
         [Fact]
         public void EventLengthTakesTwoBytesWhenFirstHasHighBit()
         {
-            // Record 1 has a 5-byte payload written in the two-byte form 0x80 0x05 (headers in host order).
-            byte[] data = { 1, 0, 0, 0, 0, 0, 0, 0, 0x99, 0, 0x80, 0x05, 1, 2, 3, 4, 5,
-                            2, 0, 0, 0, 0, 0, 0, 0, 0x99, 0, 0x00 };
+            // Record 1 has a 5-byte payload written in the two-byte form 0x80 0x05 (headers big-endian).
+            byte[] data = { 0, 0, 0, 1, 0, 0, 0, 0, 0, 0x99, 0x80, 0x05, 1, 2, 3, 4, 5,
+                            0, 0, 0, 2, 0, 0, 0, 0, 0, 0x99, 0x00 };
             var list = new EventLogList(data, DataLengthType.FixedLength, EndianType.BigEndian, Encoding.ASCII);
             Assert.Equal(new uint[] { 1, 2 }, list.Select(e => e.Number));
         }

@@ -188,13 +188,13 @@ namespace Jaltavel
 		}
 
 		/// <summary>
-		/// BitConverter reads temp in the machine's byte order. The LittleEndian branch reverses
-		/// the stored bytes, and the other branch copies them as stored.
+		/// BitConverter reads temp in the machine's byte order, so the stored bytes are reversed
+		/// when their order differs from the machine's and copied as stored otherwise.
 		/// </summary>
 		private uint GetUInt32(int index, EndianType endian)
 		{
 			byte[] temp = new byte[4];
-			if (endian == EndianType.LittleEndian)
+			if ((endian == EndianType.LittleEndian) != BitConverter.IsLittleEndian)
 			{
 				temp[0] = data[index + 3];
 				temp[1] = data[index + 2];
@@ -214,7 +214,7 @@ namespace Jaltavel
 		private ushort GetUInt16(int index, EndianType endian)
 		{
 			byte[] temp = new byte[2];
-			if (endian == EndianType.LittleEndian)
+			if ((endian == EndianType.LittleEndian) != BitConverter.IsLittleEndian)
 			{
 				temp[0] = data[index + 1];
 				temp[1] = data[index];

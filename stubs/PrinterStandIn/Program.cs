@@ -99,11 +99,10 @@ namespace PrinterStandIn
                     case "event":
                         byte[] payload = words.Length > 2 ? Hex(words[2]) : new byte[0];
                         var record = new List<byte>();
-                        // Number, time and event ID in the byte order Jaltavel's EventLogList reads
-                        // them on this (little-endian) host.
-                        record.AddRange(BitConverter.GetBytes((uint)events.Count + 1));
-                        record.AddRange(BitConverter.GetBytes((uint)(DateTime.Now - BaseTime).TotalSeconds));
-                        record.AddRange(BitConverter.GetBytes(Convert.ToUInt16(words[1], 16)));
+                        // Number, time and event ID, most significant byte first.
+                        record.AddRange(BigEndian((uint)events.Count + 1, 4));
+                        record.AddRange(BigEndian((uint)(DateTime.Now - BaseTime).TotalSeconds, 4));
+                        record.AddRange(BigEndian(Convert.ToUInt16(words[1], 16), 2));
                         // Lengths above 127 take two bytes, the first with its high bit set.
                         if (payload.Length > 0x7F)
                             record.AddRange(new[] { (byte)(0x80 | (payload.Length >> 8)), (byte)payload.Length });
