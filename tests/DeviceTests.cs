@@ -193,6 +193,16 @@ namespace BranoZa.Tests
             var records = factory.Product();
             Assert.Equal(new[] { "abc", "" }, records.Select(r => Encoding.ASCII.GetString(r.Data)));
             Assert.False(records[0].Invalid);
+
+            // Two frames buffered at once: a record left open in the first does not run into the second.
+            foreach (string text in new[] { "{ab", "{cd};" })
+            {
+                var next = new List<byte> { 0x21, 0, (byte)text.Length };
+                next.AddRange(Encoding.ASCII.GetBytes(text));
+                next.Add((byte)(0xFF - next.Sum(x => x)));
+                factory.CollectMaterials(next.ToArray());
+            }
+            Assert.Equal(new[] { "cd" }, factory.Product().Select(r => Encoding.ASCII.GetString(r.Data)));
         }
 
         [Fact]

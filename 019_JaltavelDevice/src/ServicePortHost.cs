@@ -129,21 +129,21 @@ namespace Jaltavel.Device {
             bool invalid = (255 !=  cotempChecksum);
             var list = new List<ServicePortData>();
             ServicePortData rslt;
-            // In mark mode, each record is the bytes between '{' and "};" inside the data.
-            // Scanning stops at the first record that is not closed.
+            // In mark mode, each record is the bytes between '{' and "};" inside this packet's data.
+            // Scanning stops at the first record that is not closed there.
             if (this.hasMark) {
                 int sindex = 3;
                 int mdx;
                 int eindex;
                 byte[] temp;
                 for (; sindex < len + 3; ) {
-                    mdx = this.materials.IndexOf(LOG_START_MARK, sindex);
+                    mdx = this.materials.IndexOf(LOG_START_MARK, sindex, len + 3 - sindex);
                     if (mdx == -1) {
                         break;
                     }
                     mdx = mdx + 1;
-                    eindex = this.materials.IndexOf(LOG_END_MARK1, mdx);
-                    if (eindex == -1 || eindex + 1 >= materials.Count || materials[eindex + 1] != LOG_END_MARK2) {
+                    eindex = this.materials.IndexOf(LOG_END_MARK1, mdx, len + 3 - mdx);
+                    if (eindex == -1 || eindex + 1 >= len + 3 || materials[eindex + 1] != LOG_END_MARK2) {
                         break;
                     }
                     int cnt = eindex - mdx;
