@@ -144,6 +144,12 @@ namespace BranoZa.Tests
             Assert.Contains("[Printer A] Job started queued.prn", smtp.Mails(5).Last());
             Assert.True(SpinWait.SpinUntil(() => manager.WaitingMailCount == 0, 10000));
             manager.Stop();
+
+            // Stopped (as at exit): an event still queues its mail, but none is sent.
+            publish(new JobStartMailEntry(time, "Printer A", "after-stop.prn"));
+            Thread.Sleep(6000);
+            Assert.Equal(5, smtp.Mails(6, 0).Length);
+            Assert.Equal(1, manager.WaitingMailCount);
         }
     }
 }

@@ -256,6 +256,7 @@ namespace BranoZa.Components.EventMail {
 		/// </summary>
 		public void Start() {
 			tracer.TraceInformation("開始");
+			isStarted = true;
 			this.SetSendMailTimerEnable();
 		}
 		/// <summary>
@@ -263,7 +264,10 @@ namespace BranoZa.Components.EventMail {
 		/// </summary>
 		public void Stop() {
 			tracer.TraceInformation("停止");
-			sendMailTimer.Stop();
+			lock (waitingMailList) {
+				isStarted = false;
+				sendMailTimer.Stop();
+			}
 		}
 		#endregion
 
@@ -534,8 +538,9 @@ namespace BranoZa.Components.EventMail {
 		/// </summary>
 		private void SetSendMailTimerEnable() {
 			//	送信待ちメールがあるなら動作するし、ないなら止まるっす
+			// After Stop the timer stays off, and the waiting mails stay queued.
 			lock (waitingMailList) {
-				if (waitingMailList.Count > 0) {
+				if (isStarted && waitingMailList.Count > 0) {
 					// Start is skipped when the timer is already running, so an added mail does
 					// not restart the 2 s countdown.
 					if (!sendMailTimer.Enabled) {
@@ -719,6 +724,10 @@ namespace BranoZa.Components.EventMail {
 		/// 送信メール送信タイマー
 		/// </summary>
 		private System.Timers.Timer sendMailTimer;
+		/// <summary>
+		/// Set by Start and cleared by Stop; the send timer runs only while it is set.
+		/// </summary>
+		private bool isStarted;
 
 
 
