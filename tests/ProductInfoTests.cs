@@ -269,6 +269,16 @@ namespace BranoZa.Tests
             Assert.Equal("%PDF-1.4", File.ReadAllText(local));
         }
 
+        [Fact]
+        public void AFileAddressWithASpaceIsComparedByTheFilesTime()
+        {
+            string served = Path.Combine(folder, "served doc.pdf"), local = Path.Combine(folder, "doc.pdf");
+            File.WriteAllText(served, "new");
+            File.WriteAllText(local, "old");
+            File.SetLastWriteTime(local, DateTime.Now.AddDays(-1));
+            Assert.Equal(1, WebClientEx.CompareTime(new Uri(served).AbsoluteUri, local));
+        }
+
         /// <summary>Runs the thread's messages (the completions come through the panel's thread, as on the program's UI thread) until the condition holds.</summary>
         static void Pump(Func<bool> until, int timeoutMs)
         {

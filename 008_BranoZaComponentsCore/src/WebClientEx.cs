@@ -240,17 +240,16 @@ namespace BranoZa.Components.Core
                 req.Timeout = timeout_ms;
                 req.CachePolicy = new RequestCachePolicy(cacheLevel);
                 HttpWebResponse resp = (HttpWebResponse)(req).GetResponse();
-                // Closing the response before reading LastModified is allowed, because the header
-                // values are already held by the response object.
+                // LastModified is read before the response is closed; a closed response refuses it.
+                DateTime lastModified = resp.LastModified;
                 resp.Close();
-                return (resp).LastModified;
+                return lastModified;
             }
             else if (req is FileWebRequest)
             {
                 Uri uri = new Uri(address);
-                // For file: URIs the file system time is used. AbsolutePath keeps URI escaping, so
-                // a path with escaped characters such as spaces may not match the file on disk.
-                return File.GetLastWriteTime(uri.AbsolutePath);
+                // For file: URIs the file system time of the unescaped local path is used.
+                return File.GetLastWriteTime(uri.LocalPath);
             }
             else
             {
