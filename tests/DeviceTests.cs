@@ -181,6 +181,17 @@ namespace BranoZa.Tests
         }
 
         [Fact]
+        public void FloatingPointKeysReadTheirIeeeValue()
+        {
+            var table = new KeyTable("A") { EncodeType = EncodeType.HexString };
+            table.Add(new BasicTypeKey { Name = "S", Type = "Single", Position = "0:0" });
+            table.Add(new BasicTypeKey { Name = "D", Type = "Double", Position = "4:0" });
+            var values = new DeviceStatus("MDL:X;A:3FC00000BFF8000000000000;", new[] { table }, EndianType.BigEndian).GetTable("A").Table;
+            Assert.Equal(1.5f, values.First(kv => kv.Key.Name == "S").Value);
+            Assert.Equal(-1.5, values.First(kv => kv.Key.Name == "D").Value);
+        }
+
+        [Fact]
         public void MarkModeFindsRecordInLastBytesOfFrame()
         {
             var data = Encoding.ASCII.GetBytes("{abc};{};");

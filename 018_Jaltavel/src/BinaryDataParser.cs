@@ -395,13 +395,12 @@ namespace Jaltavel
         }
         private static float GetFloatValue(byte[] data, DataRange dataRange, DataLengthType lengthType, EndianType endian)
         {
-            // This is a numeric conversion of the integer read, not a reinterpretation of IEEE
-            // bits.
-            return (float)GetULongValue(data, dataRange, lengthType, endian);
+            // The bits read are the IEEE value's bits, so they are reinterpreted, not converted.
+            return BitConverter.ToSingle(BitConverter.GetBytes((uint)GetULongValue(data, dataRange, lengthType, endian)), 0);
         }
         private static double GetDoubleValue(byte[] data, DataRange dataRange, DataLengthType lengthType, EndianType endian)
         {
-            return (double)GetULongValue(data, dataRange, lengthType, endian);
+            return BitConverter.Int64BitsToDouble((long)GetULongValue(data, dataRange, lengthType, endian));
         }
 
         #endregion
