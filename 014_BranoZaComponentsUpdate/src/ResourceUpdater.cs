@@ -506,6 +506,11 @@ namespace BranoZa.Components.Update
             {
                 this._workingDownloader.CancelDownloadAsync();
             }
+            // While the device resource file downloads, the device updater's downloader works.
+            if (this.DeviceResourceUpdater != null)
+            {
+                this.DeviceResourceUpdater.CancelDownloadAsync();
+            }
         }
 
         private void InvokeUpdateIsEndEvent(EndType type)
