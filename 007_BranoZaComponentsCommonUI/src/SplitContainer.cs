@@ -10,8 +10,8 @@ namespace BranoZa.Components.CommonUI
     public class SplitContainer : Control
     {
         /// <summary>
-        /// Changing Status through the property relays out the panels immediately. Fixed leaves
-        /// them where they are.
+        /// Changing Status through the property relays out the panels immediately. Fixed keeps
+        /// them split by the rate.
         /// </summary>
         private SplitterStatus status = SplitterStatus.Normal;
         /// <summary>
@@ -273,6 +273,7 @@ namespace BranoZa.Components.CommonUI
                     bottomPanel.Show();
                     break;
                 case SplitterStatus.Fixed:
+                    LayoutSplitByRate();
                     break;
                 default:
                     break;
