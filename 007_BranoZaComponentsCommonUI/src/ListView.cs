@@ -483,7 +483,8 @@ public class ListView : System.Windows.Forms.ListView, IVScrollControl
         using Bitmap bitmap = new(size.Width, size.Height);
 
         controller.ScrollBar.DrawToBitmap(bitmap, controller.ScrollBar.ClientRectangle);
-        e.Graphics.DrawImage(bitmap, 0, 0);
+        // The scrollbar sits in the parent over the list's right edge; its image goes there.
+        e.Graphics.DrawImage(bitmap, controller.ScrollBar.Left - Left, controller.ScrollBar.Top - Top);
 
         e.Graphics.DrawLine(Pens.Red, 0, 0, Width, Height);
     }
