@@ -194,25 +194,24 @@ namespace BranoZa.Tests
         [Fact]
         public void MarkModeFindsRecordInLastBytesOfFrame()
         {
-            var data = Encoding.ASCII.GetBytes("{abc};{};");
-            var frame = new List<byte> { 0x21, 0, (byte)data.Length };
-            frame.AddRange(data);
-            frame.Add((byte)(0xFF - frame.Sum(x => x)));
+            // A frame as the service port sends it: channel, length (2 bytes), the text, checksum.
+            byte[] Frame(string text)
+            {
+                var frame = new List<byte> { 0x21, 0, (byte)text.Length };
+                frame.AddRange(Encoding.ASCII.GetBytes(text));
+                frame.Add((byte)(0xFF - frame.Sum(x => x)));
+                return frame.ToArray();
+            }
             var factory = new ServicePortDataFactory { HasMark = true };
-            factory.CollectMaterials(frame.ToArray());
+            factory.CollectMaterials(Frame("{abc};{};"));
 
             var records = factory.Product();
             Assert.Equal(new[] { "abc", "" }, records.Select(r => Encoding.ASCII.GetString(r.Data)));
             Assert.False(records[0].Invalid);
 
             // Two frames buffered at once: a record left open in the first does not run into the second.
-            foreach (string text in new[] { "{ab", "{cd};" })
-            {
-                var next = new List<byte> { 0x21, 0, (byte)text.Length };
-                next.AddRange(Encoding.ASCII.GetBytes(text));
-                next.Add((byte)(0xFF - next.Sum(x => x)));
-                factory.CollectMaterials(next.ToArray());
-            }
+            factory.CollectMaterials(Frame("{ab"));
+            factory.CollectMaterials(Frame("{cd};"));
             Assert.Equal(new[] { "cd" }, factory.Product().Select(r => Encoding.ASCII.GetString(r.Data)));
         }
 
