@@ -111,7 +111,8 @@ namespace BranoZa.Tests
             // xdotool matches the name Mono gives X as WM_NAME: the UTF-8 bytes of "キャンセル" read as Latin-1.
             Start("^" + Encoding.GetEncoding("ISO-8859-1").GetString(Encoding.UTF8.GetBytes("キャンセル")) + "$");
 
-            Assert.Equal(3, LinkRows().Length);
+            // The panel redraws its links as the update ends: wait until all three show.
+            ServerRun.Until(() => LinkRows().Length == 3);
             ServerRun.Until(() => NewDocuments().Contains("Welsalio BranoZa Guide/ja"));
             Assert.Contains("SP-1 User's Manual/ja", NewDocuments());
             Assert.DoesNotContain("SP-1 Help/ja", NewDocuments());
